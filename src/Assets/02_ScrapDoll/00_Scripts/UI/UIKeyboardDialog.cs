@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// UIKeyboardDialog
+/// Managerにアタッチされている場合のソースです
+/// </summary>
+public class UIKeyboardDialog : MonoBehaviour
+{
+    [SerializeField]
+    private UITextLocalize m_cTitle;    //テキスト:タイトル(INPUT KEY MONITORING)
+    [SerializeField]
+    private UITextLocalize m_cRun;      //テキスト:走る(R-SHIFT)
+    [SerializeField]
+    private UITextLocalize m_cDecide;   //テキスト:決定(ENTER)
+    [SerializeField]
+    private UITextLocalize m_cCansel;   //テキスト:キャンセル(BACK SPASE)
+    [SerializeField]
+    private UITextLocalize m_cPause;    //テキスト:ポーズ(ESC)
+    [SerializeField]
+    private UITextLocalize m_cPush;     //テキスト:マウスを押す(LEFT CLICK)
+    [SerializeField]
+    private UITextLocalize m_cChargePush;//テキスト:マウスを長押(LEFT CLICK HOLD)
+    [SerializeField]
+    private UITextLocalize m_cPetitPush;//テキスト:とても短い間隔でクリック(MOUSE_LIGHT_CLICK)
+    [SerializeField]
+    private UITextLocalize m_cRecycle; //テキスト:コントローラを振る(M)
+    [SerializeField]
+    private UITextLocalize m_cClose; //テキスト:ウィンドウを閉じる(F11)
+
+
+    // Use this for initialization
+    void Start ()
+    {
+		
+	}
+
+    public void RefreshText()
+    {
+        m_cTitle.Refresh();
+        m_cRun.Refresh();
+        m_cDecide.Refresh();
+        m_cCansel.Refresh();
+        m_cPause.Refresh();
+        m_cPush.Refresh();
+        m_cChargePush.Refresh();
+        m_cPetitPush.Refresh();
+        m_cRecycle.Refresh();
+        m_cClose.Refresh();
+    }
+}

@@ -1,0 +1,846 @@
+namespace GameText
+{
+	public enum EGAMEID
+	{
+		eID_NULL = 0,
+
+		eID_NONE = 1,
+		eID_OK=2,
+		eID_DECISION = 6,
+		eID_BACK = 7,
+
+		eID_SPACE = 10,
+		eID_COLON = 11,
+		eID_COUNT_UNIT = 12,
+		eID_PERCENT = 14,
+		eID_ADD_UNIT = 15,
+		eID_SLASH = 23,	//"/"
+		eID_CANCEL = 438,
+		eID_GAME_MONEY_NAME		= 27,
+
+		//	ビームのチーム名
+		eID_TEAM_A_NAME = 73,
+		eID_TEAM_B_NAME = 74,
+		eID_TEAM_C_NAME = 75,
+		eID_TEAM_D_NAME = 76,
+
+		// スキン名
+		eID_SKIN_NAME_01 = 439,	// くるみちゃん
+		eID_SKIN_NAME_02 = 440,	// かなちゃん
+		eID_SKIN_NAME_03 = 441,	// さくらちゃん
+		eID_SKIN_NAME_04 = 442,	// まひろちゃん
+		eID_SKIN_NAME_05 = 443,	// まなみちゃん
+		eID_SKIN_NAME_06 = 444,	// かえでちゃん
+		eID_SKIN_NAME_07 = 445,	// あきほちゃん
+		eID_SKIN_NAME_08 = 446,	// ほのかちゃん
+		eID_SKIN_NAME_09 = 447,	// れいかちゃん
+
+		// キャラクター名
+		eID_CHARA_MAGNEX_NAME = 448,	// マグネックス
+		eID_CHARA_SWEEPPROTO_NAME = 449,	// スウィーププロトタイプ
+
+		// アイテム詳細
+		eID_ITEM_NAME_01 = 450,
+		eID_ITEM_NAME_02 = 451,
+		eID_ITEM_NAME_03 = 452,
+		eID_ITEM_NAME_04 = 453,
+		eID_ITEM_NAME_05 = 454,
+		eID_ITEM_NAME_06 = 455,
+
+		eID_ITEM_DETAIL_01 = 456,
+		eID_ITEM_DETAIL_02 = 457,
+		eID_ITEM_DETAIL_03 = 458,
+		eID_ITEM_DETAIL_04 = 459,
+		eID_ITEM_DETAIL_05 = 460,
+		eID_ITEM_DETAIL_06 = 461,
+
+		// 特殊ブロック詳細
+		eID_GIMMICK_BLOCK_NAME_01 = 503,
+		eID_GIMMICK_BLOCK_NAME_02 = 504,
+		eID_GIMMICK_BLOCK_NAME_03 = 505,
+		eID_GIMMICK_BLOCK_NAME_04 = 506,
+		eID_GIMMICK_BLOCK_NAME_05 = 507,
+		eID_GIMMICK_BLOCK_NAME_06 = 508,
+		eID_GIMMICK_BLOCK_DETAIL_01 = 509,
+		eID_GIMMICK_BLOCK_DETAIL_02 = 510,
+		eID_GIMMICK_BLOCK_DETAIL_03 = 511,
+		eID_GIMMICK_BLOCK_DETAIL_04 = 512,
+		eID_GIMMICK_BLOCK_DETAIL_05 = 513,
+		eID_GIMMICK_BLOCK_DETAIL_06 = 514,
+
+
+
+		//	ダイアログ全般
+		//	基本はHelpUtil.BuildHelpMessagePrefab.cs　で分類する
+		eID_DIALOG_DEFUALT_TITLE			= 49,
+		eID_DIALOG_DEFUALT_INFO				= 50,
+		eID_DIALOG_DEFUALT_OK				= 51,	//	"わかった"
+		eID_DIALOG_DEFUALT_YES				= 52,	//	"はい"
+		eID_DIALOG_DEFUALT_NO				= 53,	//	"いいえ"
+		eID_DIALOG_DEFUALT_01				= 54,
+		eID_DIALOG_DEFUALT_02				= 55,	//	未使用
+		eID_DIALOG_DEFUALT_03				= 56,	//	未使用
+		eID_DIALOG_DEFUALT_04				= 57,	//	未使用
+		//	戦闘関連
+		eID_DIALOG_BATTLE_RESULT_SELECT_TITLE		= 66,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CLEAR_TITLE			= 183,	//	ミッションモードクリア時のダイアログ
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CLEAR_NORMAL_INFO	= 185,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CLEAR_HARD_INFO			= 203,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CLEAR_OK					= 208,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_TITLE				= 184,	//	ミッションモード失敗時の表示
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_INFO				= 186,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_YES					= 204,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_NO					= 205,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_FAILURE_TITLE		= 187,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_FAILURE_INFO		= 188,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_FAILURE_YES			= 206,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_FAILURE_NO			= 207,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CONTINUE_TITLE		= 664,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CONTINUE_INFO		= 665,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CONTINUE_YES		= 666,
+		eID_DIALOG_BATTLE_RESULT_SELECT_MISSION_CONTINUE_NO			= 667,
+		eID_DIALOG_BATTLE_RESULT_SELECT_01			= 67,
+		eID_DIALOG_BATTLE_RESULT_SELECT_02			= 68,
+		eID_DIALOG_BATTLE_RESULT_SELECT_03			= 69,
+		eID_DIALOG_BATTLE_RESULT_SELECT_04			= 70,
+		eID_DIALOG_PAUSE_RESTART_TITLE				= 71,
+		eID_DIALOG_PAUSE_RETIRE_TITLE				= 72,
+		eID_DIALOG_STAGE_SELECT_TITLE				= 77,
+		eID_DIALOG_STAGE_SELECT_INFO				= 78,
+		eID_DIALOG_LANGAUGE_SETTING_TITLE	= 135,
+		eID_DIALOG_LANGAUGE_SETTING_INFO	= 136,
+
+		eID_DIALOG_SHOP_BUY_TITLE					= 141,
+		eID_DIALOG_SHOP_BUY_INFO					= 142,
+		eID_DIALOG_SHOP_BUY_BUTTON_YES				= 143,
+		eID_DIALOG_SHOP_BUY_BUTTON_NO				= 144,
+
+		eID_DIALOG_SHOP_LACK_JUNK_TITLE			= 145,	//	ジャンク不足時のダイアログ
+		eID_DIALOG_SHOP_LACK_JUNK_INFO				= 146,
+		eID_DIALOG_SHOP_LACK_JUNK_BUTTON			= 147,
+
+		eID_DIALOG_SHOP_LOCK_CONTENT_TITLE			= 148,	//	プロトタイプのロック表示メッセージ
+		eID_DIALOG_SHOP_LOCK_CONTENT_INFO			= 149,
+		eID_DIALOG_SHOP_LOCK_CONTENT_BUTTON			= 150,
+
+		eID_DIALOG_BATTLE_RULE_SURVIVAL_TITLE		= 153,	//	サバイバル
+		eID_DIALOG_BATTLE_RULE_SURVIVAL_INFO		= 154,
+		eID_DIALOG_BATTLE_RULE_POINT_TITLE			= 155,	//	ポイント
+		eID_DIALOG_BATTLE_RULE_POINT_INFO			= 156,
+		eID_DIALOG_BATTLE_RULE_JUNK_STEAL_TITLE		= 157,	//	盗む
+		eID_DIALOG_BATTLE_RULE_JUNK_STEAL_INFO		= 158,
+		eID_DIALOG_BATTLE_RULE_BOSS_TITLE			= 159,	//	ボス出現の説明
+		eID_DIALOG_BATTLE_RULE_BOSS_INFO			= 160,
+
+		eID_DIALOG_PANEL_RULE_ARROW_TITLE			= 161,
+		eID_DIALOG_PANEL_RULE_ARROW_INFO			= 162,
+		eID_DIALOG_PANEL_RULE_SLOW_TITLE			= 163,
+		eID_DIALOG_PANEL_RULE_SLOW_INFO				= 164,
+		eID_DIALOG_PANEL_RULE_BOMB_TITLE			= 165,
+		eID_DIALOG_PANEL_RULE_BOMB_INFO				= 166,
+		eID_DIALOG_PANEL_RULE_LOST_TITLE			= 167,
+		eID_DIALOG_PANEL_RULE_LOST_INFO				= 168,
+		eID_DIALOG_PANEL_RULE_WARP_TITLE			= 169,
+		eID_DIALOG_PANEL_RULE_WARP_INFO				= 170,
+
+		eID_DIALOG_ADD_CONTENT_NOTIFY_TITLE				= 171,	//	特許別の追加コンテンツ案内
+		eID_DIALOG_ADD_CONTENT_NOTIFY_INFO				= 172,
+
+		eID_DIALOG_SAME_TEAM_WARNING_TITLE					= 189,	//	ビームのチームが同じ時のダイアログ
+		eID_DIALOG_SAME_TEAM_WARNING_INFO					= 190,
+
+		eID_DIALOG_CONTROLLER_DISCONNECTION_TITLE_01		= 191,	//	コントローラーの切断(戦闘中)
+		eID_DIALOG_CONTROLLER_DISCONNECTION_INFO_01			= 192,
+		eID_DIALOG_CONTROLLER_DISCONNECTION_OK_01			= 193,
+		eID_DIALOG_CONTROLLER_DISCONNECTION_TITLE_02		= 194,	//	コントローラーの切断(戦闘中)
+		eID_DIALOG_CONTROLLER_DISCONNECTION_INFO_02			= 195,
+		eID_DIALOG_CONTROLLER_DISCONNECTION_OK_02			= 196,
+		eID_DIALOG_CONTROLLER_DISCONNECTION_YES_02			= 197,
+		eID_DIALOG_CONTROLLER_DISCONNECTION_NO_02			= 198,
+
+		eID_DIALOG_STAGE_SELECT_CONFIRM_TITLE				= 199,	//	ステージ選択
+		eID_DIALOG_STAGE_SELECT_CONFIRM_INFO				= 200,
+		eID_DIALOG_STAGE_SELECT_CONFIRM_YES					= 201,
+		eID_DIALOG_STAGE_SELECT_CONFIRM_NO					= 202,
+
+		eID_DIALOG_MISSION_EXIST_DATA_TITLE				= 209,	//	ミッションモード・既存データあり
+		eID_DIALOG_MISSION_EXIST_DATA_INFO				= 210,
+		eID_DIALOG_MISSION_EXIST_DATA_YES					= 211,
+		eID_DIALOG_MISSION_EXIST_DATA_NO					= 212,
+
+		eID_DIALOG_MISSION_RULE_TITLE				= 662,	//	ミッションモード・ルール
+		eID_DIALOG_MISSION_RULE_INFO				= 663,
+
+		//	体験版
+		eID_DIALOG_TRIALVERSION_BATTLE_RESULT_INFO				= 671,	//	体験版:とっても楽しい続編開発中！
+		eID_DIALOG_TRIALVERSION_BATTLE_PLAY_COUNT				= 672,	//	体験版:プレイ制限回数の文章
+		eID_DIALOG_RUSH_RESULT_TITLE				= 676,	//	ラッシュモードリザルト
+		eID_DIALOG_RUSH_RESULT_SELECT_00				= 678,	//	バトルリザルト選択「もう一度プレイする」
+		eID_DIALOG_RUSH_RESULT_SELECT_01				= 679,	//	バトルリザルト選択「ホーム戻る」
+
+		eID_DIALOG_TRIAL_VERSION_HOME_MODE_SELECT_INFO			= 714,	//	ホーム画面/モードセレクト/[HELP]/体験版用
+		// 体験版フロンティア情報
+		eID_DIALOG_TRIAL_VERSION_RUSH_MODE_INFO					= 715,	// ラッシュの紹介文
+
+		eID_DIALOG_RUSH_HISSATSU_DETAIL_TITLE					= 746,	// 必殺技＠ポーズ：タイトル
+		eID_DIALOG_RUSH_HISSATSU_DETAIL_INFO					= 747,	// 必殺技＠ポーズ：紹介文
+
+		//	デモもポーズ画面
+		eID_DIALOG_PAUSE_DEMO_RESTART_INFO				= 780,	//	デモ再生画面/ポーズ/再会画面
+
+
+		//	キーボード入力用のダイアログ
+		eID_DIALOG_KEYBOARD_INFO_TITLE	= 800,
+
+		//	ステージ詳細
+		//	1-h
+		eID_STAGE_SP_NAME_01	= 515,	//	小惑星帯B1
+		eID_STAGE_SP_NAME_02	= 516,	//	天王星圏D9
+		eID_STAGE_SP_NAME_03	= 517,	//	海王星圏E1
+		eID_STAGE_SP_NAME_04	= 518,	//	海王星圏E8
+		eID_STAGE_SP_NAME_05	= 519,	//	海王星圏G1
+		eID_STAGE_SP_NAME_06	= 520,	//	冥王星圏A1
+		eID_STAGE_SP_NAME_07	= 521,	//	冥王星圏A6
+		eID_STAGE_SP_NAME_08	= 522,	//	冥王星圏B1
+		eID_STAGE_SP_NAME_09	= 523,	//	海王星圏B4
+		eID_STAGE_SP_NAME_10	= 524,	//	海王星圏C1
+		eID_STAGE_SP_NAME_11	= 525,	//	海王星圏D1
+		eID_STAGE_SP_NAME_12	= 526,	//	海王星圏G2
+		eID_STAGE_SP_NAME_13	= 527,	//	海王星圏F11
+		eID_STAGE_SP_NAME_14	= 528,	//	海王星圏F30
+		eID_STAGE_SP_NAME_15	= 529,	//	海王星圏F40
+		eID_STAGE_SP_NAME_16	= 530,	//	海王星圏F2
+		eID_STAGE_SP_NAME_17	= 531,	//	海王星圏F66
+		eID_STAGE_SP_NAME_18	= 532,	//	海王星圏F77
+		eID_STAGE_SP_NAME_19	= 533,	//	海王星圏F3
+		eID_STAGE_SP_NAME_20	= 534,	//	海王星圏F88
+		eID_STAGE_SP_NAME_21	= 535,	//	冥王星圏A12
+		eID_STAGE_SP_NAME_22	= 536,	//	冥王星圏B12
+		eID_STAGE_SP_NAME_23	= 537,	//	冥王星圏C1
+		eID_STAGE_SP_NAME_24	= 538,	//	冥王星圏H7
+		eID_STAGE_SP_NAME_25	= 539,	//	冥王星圏H14
+		eID_STAGE_SP_NAME_26	= 540,	//	冥王星圏H17
+		eID_STAGE_SP_NAME_27	= 541,	//	冥王星圏H20
+		eID_STAGE_SP_NAME_28	= 542,	//	冥王星圏H22
+		eID_STAGE_SP_NAME_29	= 543,	//	冥王星圏H57
+		eID_STAGE_SP_NAME_30	= 544,	//	冥王星圏H67
+		//	1-j
+		eID_STAGE_JS_NAME_01	= 545,	//	さだめの玉座
+		eID_STAGE_JS_NAME_02	= 546,	//	小惑星帯の守り人
+		eID_STAGE_JS_NAME_03	= 547,	//	上弦の守護者A
+		eID_STAGE_JS_NAME_04	= 548,	//	落日を望む玉座
+		eID_STAGE_JS_NAME_05	= 549,	//	下弦の守護者A
+		eID_STAGE_JS_NAME_06	= 550,	//	欠月を望む玉座
+		eID_STAGE_JS_NAME_07	= 551,	//	巨神樹の守護者
+		eID_STAGE_JS_NAME_08	= 552,	//	烈火のいざない
+		eID_STAGE_JS_NAME_09	= 553,	//	凍土のいざない
+		eID_STAGE_JS_NAME_10	= 554,	//	空間の守護者
+		eID_STAGE_JS_NAME_11	= 555,	//	燃ゆる希望
+		eID_STAGE_JS_NAME_12	= 556,	//	光明を示す者
+		eID_STAGE_JS_NAME_13	= 557,	//	暗黒を舞う者
+		eID_STAGE_JS_NAME_14	= 558,	//	似て非なる皇鎧
+		eID_STAGE_JS_NAME_15	= 559,	//	鏡像の番人
+		eID_STAGE_JS_NAME_16	= 560,	//	上弦の守護者B
+		eID_STAGE_JS_NAME_17	= 561,	//	孤高の番人
+		eID_STAGE_JS_NAME_18	= 562,	//	月影の守護者
+		eID_STAGE_JS_NAME_19	= 563,	//	浮遊要塞
+		eID_STAGE_JS_NAME_20	= 564,	//	空に浮かんだ牧場
+		eID_STAGE_JS_NAME_21	= 565,	//	忘れられた場所
+		eID_STAGE_JS_NAME_22	= 566,	//	記憶に潜む者
+		eID_STAGE_JS_NAME_23	= 567,	//	下弦の守護者B
+		eID_STAGE_JS_NAME_24	= 568,	//	朔夜の闇穴
+		eID_STAGE_JS_NAME_25	= 569,	//	世界を守護する者達
+		eID_STAGE_JS_NAME_26	= 570,	//	月霊を望む玉座
+		eID_STAGE_JS_NAME_27	= 571,	//	虚月を望む玉座
+		eID_STAGE_JS_NAME_28	= 572,	//	空を縛る者
+		eID_STAGE_JS_NAME_29	= 573,	//	堕ちた星
+		eID_STAGE_JS_NAME_30	= 574,	//	魔弦を望む玉座
+		//	1-h詳細
+		eID_STAGE_SP_DETAIL_01	= 575,	//	オールクリア目標ステージ。
+		eID_STAGE_SP_DETAIL_02	= 576,	//	アームである防衛機構を使用。生存率の良さと地上での迅速な対応が可能です。
+		eID_STAGE_SP_DETAIL_03	= 577,	//	釣りをするミシェイルが主役。
+		eID_STAGE_SP_DETAIL_04	= 578,	//	のんびり防衛、自然を守る防衛機構、トップ人物は仙人のようです。
+		eID_STAGE_SP_DETAIL_05	= 579,	//	岩の生物が海を守る。
+		eID_STAGE_SP_DETAIL_06	= 580,	//	幻想が崩れ始める。世界の仕組みに近づく。
+		eID_STAGE_SP_DETAIL_07	= 581,	//	他国の人物が訪れた。
+		eID_STAGE_SP_DETAIL_08	= 582,	//	他国の防衛機構が訪れた。
+		eID_STAGE_SP_DETAIL_09	= 583,	//	なぞなぞの試練
+		eID_STAGE_SP_DETAIL_10	= 584,	//	防衛機構長デスデモーネの曲、出現する外敌強くなる。
+		eID_STAGE_SP_DETAIL_11	= 585,	//	守護する力は目的によって、正義や悪にもなる。
+		eID_STAGE_SP_DETAIL_12	= 586,	//	巨人族の神ネオークス一族のタビトさんの登場。
+		eID_STAGE_SP_DETAIL_13	= 587,	//	自然を汚染する人族と真正面から戦争する準備。
+		eID_STAGE_SP_DETAIL_14	= 588,	//	自然を汚染する人族と戦争開始、自然を守る防衛機構の力転掌する。
+		eID_STAGE_SP_DETAIL_15	= 589,	//	森を利用して敵を妨害する。自然が好きになってくる。
+		eID_STAGE_SP_DETAIL_16	= 590,	//	自然を汚染する人族が不思議な力を持っている。
+		eID_STAGE_SP_DETAIL_17	= 591,	//	ネオクウの仕組みを調査する。
+		eID_STAGE_SP_DETAIL_18	= 592,	//	今まで出会った人族の前で敵が仲間になる、感情移入。
+		eID_STAGE_SP_DETAIL_19	= 593,	//	他国の人物に会い、月防衛機構と協力する。
+		eID_STAGE_SP_DETAIL_20	= 594,	//	今まで追いかけた仲間の正体が暴く。これから人族と直接戦って自然を守る時選択する。
+		eID_STAGE_SP_DETAIL_21	= 595,	//	地上で敵と深い戦闘する。様々の他国の防衛機構に会う。
+		eID_STAGE_SP_DETAIL_22	= 596,	//	地上の仲間が仲間割れし、本部にエラー。
+		eID_STAGE_SP_DETAIL_23	= 597,	//	月防衛機構大幅進上する。
+		eID_STAGE_SP_DETAIL_24	= 598,	//	太陽防衛機構曲激化、ネオクウの真正面に仲間になった敵が襲う。
+		eID_STAGE_SP_DETAIL_25	= 599,	//	太陽防衛機構曲とスペース曲融合、まわりの仲間が敵になり戦う。
+		eID_STAGE_SP_DETAIL_26	= 600,	//	宇宙に出て水星防衛機構使用、本物の敵が出現する真正面。
+		eID_STAGE_SP_DETAIL_27	= 601,	//	今まで知っていたこと全部が嘘で、新しい世界観が登場する。
+		eID_STAGE_SP_DETAIL_28	= 602,	//	金星防衛機構２Pプレイアブル登場、本物の敵が近づいてくると曲が激しくなる。
+		eID_STAGE_SP_DETAIL_29	= 603,	//	本物の敵と決戦
+		eID_STAGE_SP_DETAIL_30	= 604,	//	ラストステージ次回作へつなぐゲームオーバー(２Pで)
+		//	1-j詳細
+		eID_STAGE_JS_DETAIL_01	= 605,	//	各ステージ攻略でスケジュールの速度アップ、宇宙に入るまでのステージ。
+		eID_STAGE_JS_DETAIL_02	= 606,	//	機動性練習の為の収集
+		eID_STAGE_JS_DETAIL_03	= 607,	//	出現速度のパターン練習
+		eID_STAGE_JS_DETAIL_04	= 608,	//	出現速度のパターン練習
+		eID_STAGE_JS_DETAIL_05	= 609,	//	出現速度のパターン練習
+		eID_STAGE_JS_DETAIL_06	= 610,	//	出現速度のパターン練習
+		eID_STAGE_JS_DETAIL_07	= 611,	//	場面を覚えて動く練習
+		eID_STAGE_JS_DETAIL_08	= 612,	//	ヒートで攻撃する為の炎を確認する
+		eID_STAGE_JS_DETAIL_09	= 613,	//	ヒートで攻撃する為の氷を確認する
+		eID_STAGE_JS_DETAIL_10	= 614,	//	ウォープ連続で命中させてみる
+		eID_STAGE_JS_DETAIL_11	= 615,	//	火星の名前の由来を理解する
+		eID_STAGE_JS_DETAIL_12	= 616,	//	世界に光が放たれる、新しくはじまる
+		eID_STAGE_JS_DETAIL_13	= 617,	//	見えないアイテムを収集して防衛機構の力を使えるようにする
+		eID_STAGE_JS_DETAIL_14	= 618,	//	見えないアイテムを収集して他国の防衛機構に攻撃する
+		eID_STAGE_JS_DETAIL_15	= 619,	//	見えないアイテムを収集して自分の力にする
+		eID_STAGE_JS_DETAIL_16	= 620,	//	森を動ける
+		eID_STAGE_JS_DETAIL_17	= 621,	//	動いて近づいてくるアイテム
+		eID_STAGE_JS_DETAIL_18	= 622,	//	見えない地形が見える
+		eID_STAGE_JS_DETAIL_19	= 623,	//	スペースアイテムを利用
+		eID_STAGE_JS_DETAIL_20	= 624,	//	スペースアイテムを利用、見えるようになる
+		eID_STAGE_JS_DETAIL_21	= 625,	//	奇数偶数の地形を見分ける、建物の建築
+		eID_STAGE_JS_DETAIL_22	= 626,	//	出現しない場所で地形作る、出現無い廃墟で防衛機構が出る
+		eID_STAGE_JS_DETAIL_23	= 627,	//	見えている地形を疑う
+		eID_STAGE_JS_DETAIL_24	= 628,	//	バリとシールドで自分の防御
+		eID_STAGE_JS_DETAIL_25	= 629,	//	速い敵にはシールド、遅い敵にはウォープで攻撃。周りの建物保護が大切
+		eID_STAGE_JS_DETAIL_26	= 630,	//	シールドの説明、方向に気をつける
+		eID_STAGE_JS_DETAIL_27	= 631,	//	ゲームに出てきた情報で次のゲーム生成の仕組み
+		eID_STAGE_JS_DETAIL_28	= 632,	//	情報の理解をはじめる
+		eID_STAGE_JS_DETAIL_29	= 633,	//	理解したことを利用して敵をやっつける
+		eID_STAGE_JS_DETAIL_30	= 634,	//	ラストステージ次回作へつなぐゲームオーバー
+
+		//	パック
+		eID_STAGE_PACK_NAME_01	= 635,	//	1-h 基本爆弾タイプ
+		eID_STAGE_PACK_NAME_02	= 636,	//	1-h 防衛機構大幅進行①
+		eID_STAGE_PACK_NAME_03	= 637,	//	1-h 防衛機構大幅進行②
+		eID_STAGE_PACK_NAME_04	= 638,	//	1-h スペースと太陽機構攻防
+		eID_STAGE_PACK_NAME_05	= 639,	//	1-h ２Pの進行と出会い
+		eID_STAGE_PACK_NAME_06	= 640,	//	1-h スピードボールで攻撃型　炎反射で攻撃も
+		eID_STAGE_PACK_NAME_07	= 641,	//	1-j スピードボールで攻撃する方法と敵の防御方法
+		eID_STAGE_PACK_NAME_08	= 642,	//	1-j ２Pの進行と出会い
+
+		eID_STAGE_PACK_DETAIL_01	= 643,	//	ボール爆発頻出
+		eID_STAGE_PACK_DETAIL_02	= 644,	//	防衛機構侵攻
+		eID_STAGE_PACK_DETAIL_03	= 645,	//	防衛機構侵攻
+		eID_STAGE_PACK_DETAIL_04	= 646,	//	月、太陽、金星、水星
+		eID_STAGE_PACK_DETAIL_05	= 647,	//	出会い は 進行速度が同じ
+		eID_STAGE_PACK_DETAIL_06	= 648,	//	スピードボール　氷から炎反射頻出
+		eID_STAGE_PACK_DETAIL_07	= 649,	//	スピードボールヒート頻出
+		eID_STAGE_PACK_DETAIL_08	= 650,	//	スピードボール出会い は 進行速度が同じ
+
+		// ミッションモード
+		eID_MISSION_NORMAL_01		= 462,
+		eID_MISSION_NORMAL_02		= 463,
+		eID_MISSION_NORMAL_03		= 464,
+		eID_MISSION_NORMAL_04		= 465,
+		eID_MISSION_NORMAL_05		= 466,
+		eID_MISSION_NORMAL_06		= 467,
+		eID_MISSION_NORMAL_07		= 468,
+		eID_MISSION_NORMAL_08		= 469,
+		eID_MISSION_NORMAL_09		= 470,
+		eID_MISSION_NORMAL_10		= 471,
+		eID_MISSION_NORMAL_11		= 472,
+		eID_MISSION_NORMAL_12		= 473,
+		eID_MISSION_NORMAL_13		= 474,
+		eID_MISSION_NORMAL_14		= 475,
+		eID_MISSION_NORMAL_15		= 476,
+		eID_MISSION_NORMAL_16		= 477,
+		eID_MISSION_NORMAL_17		= 478,
+		eID_MISSION_NORMAL_18		= 479,
+		eID_MISSION_NORMAL_19		= 480,
+		eID_MISSION_NORMAL_20		= 481,
+		eID_MISSION_HARD_01			= 482,
+		eID_MISSION_HARD_02			= 483,
+		eID_MISSION_HARD_03			= 484,
+		eID_MISSION_HARD_04			= 485,
+		eID_MISSION_HARD_05			= 486,
+		eID_MISSION_HARD_06			= 487,
+		eID_MISSION_HARD_07			= 488,
+		eID_MISSION_HARD_08			= 489,
+		eID_MISSION_HARD_09			= 490,
+		eID_MISSION_HARD_10			= 491,
+		eID_MISSION_HARD_11			= 492,
+		eID_MISSION_HARD_12			= 493,
+		eID_MISSION_HARD_13			= 494,
+		eID_MISSION_HARD_14			= 495,
+		eID_MISSION_HARD_15			= 496,
+		eID_MISSION_HARD_16			= 497,
+		eID_MISSION_HARD_17			= 498,
+		eID_MISSION_HARD_18			= 499,
+		eID_MISSION_HARD_19			= 500,
+		eID_MISSION_HARD_20			= 501,
+
+		//	ホーム画面
+		eHOME_BATTLE_MODE_HELP_00				= 132,
+		eHOME_BATTLE_MODE_HELP_01				= 133,
+		eHOME_BATTLE_MODE_HELP_02				= 134,			//	対戦相手がいないとできません
+
+		//	モード全般
+		eHOME_BATTLE_MODE_NAME_00			= 137,
+		eHOME_BATTLE_MODE_NAME_01				= 138,
+		eHOME_BATTLE_MODE_NAME_02				= 139,
+		eHOME_BATTLE_MODE_NAME_BOSS				= 140,		//	ボス
+
+		//	ミッションモード全般
+		eHOME_MISSION_MODE_NAME_00				= 151,
+		eHOME_MISSION_MODE_NAME_01				= 152,
+
+		eHOME_HAVE_POINT_TITLE					= 213,		//	現在 XXX pt 持っています
+
+
+		eHOME_TOP_SCREEN_TITLE					= 214,
+		eHOME_TOP_LOCAL_BATTLE_BUTTON			= 215,	//	通信対戦
+		eHOME_TOP_MISSION_BATTLE_BUTTON			= 216,	//	ミッションモード
+		eHOME_TOP_TUTORIAL_BUTTON				= 217,
+		eHOME_TOP_SHOP_BUTTON					= 218,
+		eHOME_TOP_LANGEUGE_BUTTON				= 219,
+		eHOME_TOP_HELP							= 220,
+		// 体験版
+		eHOMETOP_RUSH_NAME						= 674,
+		eHOMETOP_RUSH_INFO						= 675,
+
+		eHOME_MISSION_TOP_TITLE					= 221,
+		eHOME_MISSION_TOP_INFO					= 222,
+		//	特殊モード解放
+		eHOME_MISSION_TOP_HARD_RELEASE_INFO		= 223,
+
+		eHOME_SHOP_TITLE						= 224,
+		eHOME_SHOP_TAB_CHARACTER				= 225,
+		eHOME_SHOP_TAB_BLOCK					= 226,
+		eHOME_SHOP_TAB_STAGE					= 227,
+		eHOME_SHOP_HELP_BUY						= 228,		//	ポイントを消費して購入します
+		eHOME_SHOP_CONTENTS_PURCHASED			= 229,		//	アイテムは購入済です。
+		eHOME_SHOP_CONTENTS_USED_POINT			= 230,		//	使用ポイント
+
+		eHOME_STAGE_SELECT_TITLE				= 231,		//	ステージセレクト
+		eHOME_STAGE_SELECT_HELP_RANDOM			= 232,		//	○○ステージからランダムで選出します
+
+		eHOME_TUTORIAL_MENU_TITLE				= 233,
+		eHOME_TUTORIAL_MENU_00					= 234,
+		eHOME_TUTORIAL_MENU_01					= 235,
+		eHOME_TUTORIAL_MENU_02					= 236,
+		eHOME_TUTORIAL_MENU_03					= 237,
+		eHOME_TUTORIAL_MENU_04					= 238,
+		eHOME_TUTORIAL_MENU_05					= 239,
+		eHOME_TUTORIAL_MENU_06					= 240,
+		eHOME_TUTORIAL_MENU_INFO_00				= 773,
+		eHOME_TUTORIAL_MENU_INFO_01				= 774,
+		eHOME_TUTORIAL_MENU_INFO_02				= 775,
+		eHOME_TUTORIAL_MENU_INFO_03				= 776,
+		eHOME_TUTORIAL_MENU_INFO_04				= 777,
+		eHOME_TUTORIAL_MENU_INFO_05				= 778,
+		eHOME_TUTORIAL_MENU_INFO_06				= 779,
+
+		eHOME_LANGAUGE_MENU_TITLE				= 241,
+		eHOME_LANGAUGE_MENU_01					= 242,
+		eHOME_LANGAUGE_MENU_02					= 243,
+		eHOME_LANGAUGE_MENU_03					= 669,
+		eHOME_LANGAUGE_MENU_04					= 670,
+		eHOME_LANGAUGE_MENU_INFO				= 244,
+
+
+		eHOME_BATTLE_PREPARE_01					= 402,
+		eHOME_BATTLE_PREPARE_02					= 403,
+		eHOME_BATTLE_PREPARE_03					= 404,
+		eHOME_BATTLE_PREPARE_04					= 405,
+		eHOME_BATTLE_PREPARE_05					= 406,
+		eHOME_BATTLE_PREPARE_06					= 407,
+		eHOME_BATTLE_PREPARE_07					= 408,
+		eHOME_BATTLE_PREPARE_08					= 409,
+		eHOME_BATTLE_PREPARE_09					= 410,
+		eHOME_BATTLE_PREPARE_10					= 411,
+		eHOME_BATTLE_PREPARE_11					= 412,
+		eHOME_BATTLE_PREPARE_12					= 413,
+		eHOME_BATTLE_PREPARE_13					= 414,
+		eHOME_BATTLE_PREPARE_14					= 415,
+		eHOME_BATTLE_PREPARE_15					= 416,
+		eHOME_BATTLE_PREPARE_16					= 421,
+		eHOME_BATTLE_PREPARE_17					= 422,
+		eHOME_BATTLE_PREPARE_18					= 423,
+		eHOME_BATTLE_PREPARE_19					= 424,
+		eHOME_BATTLE_PREPARE_20					= 699,
+		eHOME_BATTLE_PREPARE_21					= 771,
+		eHOME_BATTLE_MODE_01					= 417,
+		eHOME_TEAM_SETTING_01					= 418,
+		eHOME_TEAM_SETTING_02					= 419,
+		eHOME_TEAM_SETTING_03					= 420,
+		eHOME_MISSION_REMAIN_CONTINUE_COUNT		= 668,
+		eHOME_TOP_BATTLEMODE_PLAY_COUNT			= 673,		//	あと　X　プレイ
+
+		eHOME_HELP_HELPBAR_SELECT				= 680,	//	ヘルプ全般「画面決定/Selectボタン」のヘルプ
+
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_POINT			= 681,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_SURVIVAL		= 682,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_JUNK_STEAL	= 683,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_01		= 700,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_02		= 701,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_03		= 702,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_04		= 703,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_05		= 704,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_06		= 705,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_07		= 706,
+		eHOME_BATTLE_PREPARE_MATCH_DETAIL_RUSH_08		= 707,
+		eHOME_BATTLE_PREPARE_MISSION_TITLE_NORMAL		= 759,
+		eHOME_BATTLE_PREPARE_MISSION_TITLE_HARD			= 760,
+		eHOME_BATTLE_PREPARE_RUSH_RANKING_DATETIME		= 761,
+		eHOME_BATTLE_PREPARE_RUSH_RANKING_DATETIME_INIT	= 762,
+		eHOME_TOP_BATTLE_BUTTON_INFO					= 763,
+		eHOME_TOP_MISSION_BATTLE_BUTTON_INFO			= 764,
+		eHOME_TOP_TUTORIAL_BUTTON_INFO					= 765,
+		eHOME_TOP_SHOP_BUTTON_INFO						= 766,
+		eHOME_TOP_LANGEUGE_BUTTON_INFO					= 767,
+		eHOME_TOP_HELP_BUTTON_NFO						= 768,
+		eHOME_TOP_RUSH_BUTTON_INFO						= 769,
+		eHOME_TOP_END_BUTTON_INFO						= 790,
+		eHOME_TOP_END_DIALOG_TITLE						= 791,
+		eHOME_TOP_END_DIALOG_TEXT						= 792,
+		eHOME_HELP_HOLD_TEXT							= 793,
+
+//================================================
+//================================================
+//================================================
+
+		eTUTORIAL_MOVE_START_CUT			= 79,	//	操作説明_カットシーン文章
+		eTUTORIAL_MOVE_00					= 80,
+		eTUTORIAL_MOVE_01					= 81,
+		eTUTORIAL_MOVE_02					= 82,
+		eTUTORIAL_MOVE_03					= 83,
+		eTUTORIAL_MOVE_CLEAR				= 84,	//	基本操作_クリアダイアログ
+		eTUTORIAL_MOVE_TIPS_DIALOG_TITLE	= 85,	//	基本操作_ヒントダイアログ
+		eTUTORIAL_MOVE_TIPS_DIALOG_INFO		= 173,
+
+
+		eTUTORIAL_PUSH_START_CUT				= 86,	//	操作説明2_はじき返す力の説明_カットシーン文章
+		eTUTORIAL_PUSH_00						= 87,
+		eTUTORIAL_PUSH_01						= 88,
+		eTUTORIAL_PUSH_02						= 89,
+		eTUTORIAL_PUSH_03						= 90,
+		eTUTORIAL_PUSH_04						= 91,
+		eTUTORIAL_PUSH_05						= 92,
+		eTUTORIAL_PUSH_06						= 93,
+		eTUTORIAL_PUSH_07						= 94,
+		eTUTORIAL_PUSH_08						= 95,
+		eTUTORIAL_PUSH_09						= 96,
+		eTUTORIAL_PUSH_10						= 97,
+		eTUTORIAL_NORMA_PUSH_CLEAR					= 98,	//	「そのままで大丈夫！」
+		eTUTORIAL_SMALL_PUSH_CLEAR					= 99,	//	「そのままで大丈夫！」
+		eTUTORIAL_MAX_PUSH_CLEAR					= 100,	//	「そのままで大丈夫！」
+		eTUTORIAL_NORMA_PUSH_TIPS_DIALOG_TITLE		= 101,	//	ヒントタイトル
+		eTUTORIAL_NORMA_PUSH_TIPS_DIALOG_INFO		= 174,	//	出てくるヒント文章
+		eTUTORIAL_SMALL_PUSH_TIPS_DIALOG_TITLE		= 102,	//	ヒントタイトル
+		eTUTORIAL_SMALL_PUSH_TIPS_DIALOG_INFO		= 175,	//	出てくるヒント文章
+		eTUTORIAL_MAX_PUSH_TIPS_DIALOG_TITLE		= 103,	//	ヒントタイトル
+		eTUTORIAL_MAX_PUSH_TIPS_DIALOG_INFO			= 176,	//	出てくるヒント文章
+
+		eTUTORIAL_RESPONSE_START_CUT				= 104,	//	操作説明3_応答速度説明_カットシーン文章
+		eTUTORIAL_RESPONSE_00						= 105,
+		eTUTORIAL_RESPONSE_01						= 106,
+		eTUTORIAL_RESPONSE_02						= 107,
+		eTUTORIAL_RESPONSE_CLEAR					= 108,	//	クリアダイアログ
+		eTUTORIAL_RESPONSE_TIPS_DIALOG_TITLE		= 109,	//	ヒントタイトル
+		eTUTORIAL_RESPONSE_TIPS_DIALOG_INFO			= 177,	//	出てくるヒント文章
+
+		eTUTORIAL_CREATE_BLOCK_START_CUT			= 110,	//	操作説明4_ブロック生成説明_カットシーン文章
+		eTUTORIAL_CREATE_BLOCK_00					= 111,
+		eTUTORIAL_CREATE_BLOCK_01					= 112,
+		eTUTORIAL_CREATE_BLOCK_02					= 113,
+		eTUTORIAL_CREATE_BLOCK_03					= 114,
+		eTUTORIAL_CREATE_BLOCK_CLEAR				= 115,	//	クリアダイアログ
+		eTUTORIAL_CREATE_BLOCK_TIPS_DIALOG_TITLE	= 116,	//	ヒントタイトル
+		eTUTORIAL_CREATE_BLOCK_TIPS_DIALOG_INFO		= 178,	//	出てくるヒント文章
+
+		eTUTORIAL_LEVELUP_START_CUT					= 117,	//	操作説明5_ブロックレベルアップ説明_カットシーン文章
+		eTUTORIAL_LEVELUP_00						= 118,
+		eTUTORIAL_LEVELUP_01						= 119,
+		eTUTORIAL_LEVELUP_02						= 120,
+		eTUTORIAL_LEVELUP_CLEAR						= 121,	//	クリアダイアログ
+		eTUTORIAL_LEVELUP_TIPS_DIALOG_TITLE			= 122,	//	ヒントタイトル
+		eTUTORIAL_LEVELUP_TIPS_DIALOG_INFO			= 179,	//	出てくるヒント文章
+
+		eTUTORIAL_BATTLE_START_CUT					= 123,	//	操作説明6_戦闘説明_カットシーン文章
+		eTUTORIAL_BATTLE_TIPS_DIALOG_TITLE_00		= 124,	//	ヒントタイトル
+		eTUTORIAL_BATTLE_TIPS_DIALOG_INFO_00		= 180,	//	出てくるヒント文章
+		eTUTORIAL_BATTLE_TIPS_DIALOG_TITLE_01		= 125,	//	ヒントタイトル
+		eTUTORIAL_BATTLE_TIPS_DIALOG_INFO_01		= 181,	//	出てくるヒント文章
+		eTUTORIAL_BATTLE_TIPS_DIALOG_TITLE_02		= 126,	//	ヒントタイトル
+		eTUTORIAL_BATTLE_TIPS_DIALOG_INFO_02		= 182,	//	出てくるヒント文章
+		eTUTORIAL_BATTLE_SUCCESS_DIALOG_TITLE		= 127,	//	クリア失敗ダイアログ
+		eTUTORIAL_BATTLE_SUCCESS_DIALOG_INFO_01		= 129,
+		eTUTORIAL_BATTLE_FAILURE_DIALOG_TITLE		= 130,	//	クリア失敗ダイアログ
+		eTUTORIAL_BATTLE_FAILURE_DIALOG_INFO		= 131,	//	クリア失敗文章
+
+		eTUTORIAL_BATTLE_JS_CHEERING				= 654,	//	TUT/開会宣言
+		eTUTORIAL_BATTLE_JS_DELIVERY				= 655,	//	汎用/作業アイテム/["{0}番」郵便がきたよ。早く運んで。]
+		eTUTORIAL_BATTLE_JS_DELIVERY_NOW			= 656,	//	TUT/作業アイテム/回収中
+		eTUTORIAL_BATTLE_JS_SUCTION					= 657,	//	TUT/作業アイテム/[「{0}番」ブロックが移動してるよ。全部集めて。]
+		eTUTORIAL_BATTLE_JS_SUCTION_NOW				= 658,	//	TUT/作業アイテム/回収中
+		eTUTORIAL_BATTLE_JS_MOVE_00					= 659,	//	TUT/作業アイテム/[カーソル移動チュートリアル。たくさんある「{0}番」ブロックに順番に触れてね。]
+		eTUTORIAL_BATTLE_JS_MOVE_01					= 660,	//	TUT/作業アイテム/カーソル移動中[残り{0}箇所]
+		eTUTORIAL_BATTLE_JS_ENEMY_PUSH				= 661,	//	TUT/敵撃破シーン/[作業アイテムのブロックを弾き返して、盛んに飛んでくる妖精をやっつけよう。]
+
+
+//================================================
+//================================================
+//================================================
+
+
+
+		eBATTLE_PAUSE_01			= 425,
+		eBATTLE_PAUSE_02			= 426,		//			[決定]リスタート		[○]リタイア
+		eBATTLE_PAUSE_03			= 427,		//	[SELECT]はヘルプ		[バック]終了して戻る
+		eBATTLE_PAUSE_03_MISSION_INFO = 772,	//	[SELECT]はヘルプ		[○]終了ヒント表示
+		eBATTLE_LINE_REMAIN			= 428,		//	残り
+		eBATTLE_RESULT_01			= 429,
+		eBATTLE_RESULT_02			= 430,
+		eBATTLE_RESULT_03			= 431,
+		eBATTLE_RESULT_04			= 432,
+		eBATTLE_RESULT_05			= 433,
+		eBATTLE_RESULT_06			= 434,	//	(撃破数)
+		eBATTLE_RESULT_07			= 435,
+		eBATTLE_RESULT_08			= 436,
+		eBATTLE_RESULT_09			= 437,
+		eBATTLE_RESULT_10			= 770,	//	ミッションモード：試験管
+
+		eBATTLE_STAGE_COUNT			= 502,	//	○/○
+
+		eBATTLE_MODE_NAME_00		= 651,	//	通信対戦名前表示
+		eBATTLE_MODE_NAME_01		= 652,	//	ミッションノーマル名前表示
+		eBATTLE_MODE_NAME_02		= 653,	//	ミッションハード名前表示
+
+		//	↓ラッシュモード戦闘中
+		eBATTLE_RUSH_WAVE_NAME							= 684,	//	Wave:
+		eBATTLE_RUSH_RESULT_MAX_COMBO_NAME				= 685,	//	最大コンボ
+		eBATTLE_RUSH_RESULT_PLAYTIME_NAME				= 686,	//	プレイタイム
+		eBATTLE_RUSH_RESULT_PLAYTIME_UNIT				= 687,
+
+		//	↓ラッシュモードリザルト
+		eBATTLE_RUSH_RESULT_ENEMY_POINT_NAME			= 688,	//	敵撃破
+		eBATTLE_RUSH_RESULT_WAVE_POINT_NAME				= 689,	//	Wave
+		eBATTLE_RUSH_RESULT_COMBO_POINT_NAME			= 690,	//	コンボポイント
+		eBATTLE_RUSH_RESULT_DESTROY_POINT_NAME			= 691,	//	破壊回避
+		eBATTLE_RUSH_RESULT_SUM_POINT_NAME				= 692,	//	撃破数
+		eBATTLE_RUSH_RESULT_USER_NAME					= 693,	//	ユーザー
+		eBATTLE_RUSH_SCORE_NAME							= 694,	//	Score
+		eBATTLE_RUSH_NEXT_NAME							= 695,	//	NEXT
+		eBATTLE_RUSH_POINT_NAME							= 696,	//	POINT
+		eBATTLE_RUSH_DESTROYED_NAME						= 697,	//	破壊
+		eBATTLE_RUSH_RESULT_HIGHSCORE_UPDATE			= 698,	//	HIGHSCORE!!
+		//	↑ラッシュモードリザルト
+
+
+
+
+		eHELP_TAB_01							= 245,		//	はじめに
+		eHELP_TAB_02							= 246,		//	遊び方
+		eHELP_TAB_03							= 247,		//	クレジット
+		eHELP_MODE_01							= 248,		//	対戦モードの説明
+		eHELP_MODE_02							= 249,
+		eHELP_MODE_05							= 748,		//	ラッシュモード説明
+		eHELP_MODE_03							= 250,		//	ミッションモードの説明
+		eHELP_MODE_04							= 251,		//	遊び方ヘルプメニュー
+		eHELP_BATTLE_01							= 252,		//	戦闘時のルール説明
+		eHELP_BATTLE_02							= 253,
+		eHELP_BATTLE_03							= 254,
+		eHELP_BATTLE_04							= 255,
+		eHELP_BATTLE_05							= 256,
+		eHELP_BATTLE_06							= 257,
+		eHELP_BATTLE_07							= 258,
+		eHELP_OTHER_01							= 259,		//	戦闘時のルール説明
+		eHELP_OTHER_02							= 260,
+		eHELP_MISSION_01						= 261,		//	ミッションモードの説明
+		eHELP_MISSION_02						= 262,
+		eHELP_MISSION_03						= 263,
+		eHELP_MISSION_04						= 264,
+		eHELP_MISSION_05						= 265,
+		eHELP_LOCAL_BATTLE_01					= 266,		//	対戦モードの説明
+		eHELP_LOCAL_BATTLE_02					= 267,
+		eHELP_LOCAL_BATTLE_03					= 268,
+		eHELP_LOCAL_BATTLE_04					= 269,
+		eHELP_LOCAL_BATTLE_05					= 270,
+		eHELP_LOCAL_BATTLE_06					= 271,
+		// ラッシュテキスト群
+		eHELP_RUSH_01							= 749,
+		eHELP_RUSH_02							= 750,
+		eHELP_RUSH_03							= 751,
+		eHELP_RUSH_04							= 752,
+		eHELP_RUSH_05							= 753,
+		eHELP_RUSH_06							= 754,
+		eHELP_RUSH_07							= 755,
+		eHELP_RUSH_08							= 756,
+		eHELP_RUSH_09							= 757,
+		eHELP_RUSH_10							= 758,
+		eHELP_TUTORIAL_01						= 272,		//	チュートリアルの説明
+		eHELP_TUTORIAL_02						= 273,
+		eHELP_TUTORIAL_03						= 274,
+		eHELP_SHOP_01							= 275,		//	ショップの説明
+		eHELP_SHOP_02							= 276,
+		eHELP_SHOP_03							= 277,
+		eHELP_SHOP_04							= 278,
+		eHELP_SHOP_05							= 279,
+		eHELP_INPUT_01							= 280,		//	基本操作方法
+		eHELP_INPUT_02							= 281,
+		eHELP_INPUT_03							= 282,		//	上下移動
+		eHELP_INPUT_04							= 283,		//	上下移動
+		eHELP_INPUT_05							= 284,
+		eHELP_INPUT_06							= 285,
+		eHELP_INPUT_07							= 286,
+		eHELP_MATCH_01							= 287,		//	マッチの説明
+		eHELP_MATCH_02							= 288,
+		eHELP_MATCH_03							= 289,
+		eHELP_MATCH_04							= 290,
+		eHELP_MATCH_05							= 291,
+		eHELP_MATCH_06							= 292,
+		eHELP_MATCH_07							= 293,
+		eHELP_MATCH_08							= 294,
+		eHELP_MATCH_09							= 295,
+		eHELP_MATCH_10							= 296,
+		eHELP_BLOCK_01							= 297,		//	ブロック作成方法の説明
+		eHELP_BLOCK_02							= 298,
+		eHELP_BLOCK_03							= 299,
+		eHELP_BLOCK_04							= 300,
+		eHELP_BLOCK_05							= 301,
+		eHELP_BLOCK_06							= 302,
+		eHELP_BLOCK_07							= 303,
+		eHELP_BLOCK_08							= 304,
+		eHELP_BLOCK_09							= 305,
+		eHELP_BLOCK_10							= 306,
+		eHELP_BLOCK_11							= 307,
+		eHELP_BLOCK_12							= 308,
+		eHELP_BLOCK_13							= 309,
+		eHELP_BLOCK_14							= 310,
+		eHELP_BLOCK_15							= 311,
+		eHELP_BLOCK_16							= 312,
+		eHELP_BLOCK_17							= 313,
+		eHELP_BLOCK_18							= 314,
+		eHELP_BLOCK_19							= 315,
+		eHELP_BLOCK_20							= 316,
+		eHELP_JUMK_01							= 317,		//	ジャンクの説明
+		eHELP_JUMK_02							= 318,
+		eHELP_JUMK_03							= 319,
+		eHELP_JUMK_04							= 320,		//	カーソル切り替え
+		eHELP_JUMK_05							= 321,
+		eHELP_JUMK_06							= 322,
+		eHELP_JUMK_07							= 323,
+		eHELP_JUMK_08							= 324,
+		eHELP_JUMK_09							= 325,
+		eHELP_JUMK_10							= 326,
+		eHELP_JUMK_11							= 327,
+		eHELP_JUMK_12							= 328,
+		eHELP_JUMK_13							= 329,
+		eHELP_JUMK_14							= 330,
+		eHELP_JUMK_15							= 331,
+		eHELP_JUMK_16							= 332,
+		eHELP_JUMK_17							= 333,		//	ソフト銀行
+		eHELP_JUMK_18							= 334,
+		eHELP_JUMK_19							= 335,
+		eHELP_JUMK_20							= 336,		//	サッ飛
+		eHELP_JUMK_21							= 337,
+		eHELP_JUMK_22							= 338,
+		eHELP_JUMK_23							= 339,
+		eHELP_JUMK_24							= 340,
+		eHELP_JUMK_25							= 341,
+		eHELP_JUMK_26							= 342,
+		eHELP_JUMK_27							= 343,		//	本体
+		eHELP_JUMK_28							= 344,
+		eHELP_JUMK_29							= 345,
+		eHELP_JUMK_30							= 346,		//	攻撃の反動
+		eHELP_JUMK_31							= 347,
+		eHELP_JUMK_32							= 348,
+		eHELP_JUMK_33							= 349,		//	金づちマン
+		eHELP_GIMMICK_01						= 350,		//	特殊ブロックの説明
+		eHELP_GIMMICK_02						= 351,
+		eHELP_GIMMICK_03						= 352,
+		eHELP_GIMMICK_04						= 353,
+		eHELP_GIMMICK_05						= 354,
+		eHELP_GIMMICK_06						= 355,
+		eHELP_GIMMICK_07						= 356,
+		eHELP_GIMMICK_08						= 357,
+		eHELP_GIMMICK_09						= 358,
+		eHELP_GIMMICK_10						= 359,
+		eHELP_GIMMICK_11						= 360,
+		eHELP_GIMMICK_12						= 361,
+		eHELP_GIMMICK_13						= 362,
+		eHELP_GIMMICK_14						= 363,
+		eHELP_GIMMICK_15						= 364,
+		eHELP_GIMMICK_16						= 365,
+		eHELP_GIMMICK_17						= 366,
+		eHELP_GIMMICK_18						= 367,
+		eHELP_GIMMICK_19						= 368,
+		eHELP_GIMMICK_20						= 369,
+		eHELP_GIMMICK_21						= 370,
+		eHELP_BOUNS_TIME_01						= 371,
+		eHELP_BOUNS_TIME_02						= 372,
+		eHELP_BOUNS_TIME_03						= 373,		//	宇宙
+		eHELP_BOUNS_TIME_04						= 374,		//	宇宙
+		eHELP_BOUNS_TIME_05						= 375,
+		eHELP_BOUNS_TIME_06						= 376,
+		eHELP_BOUNS_TIME_07						= 377,		//	宇宙
+		eHELP_BOUNS_TIME_08						= 378,		//	宇宙
+		eHELP_BOUNS_TIME_09						= 379,		//	宇宙
+		eHELP_BOUNS_TIME_10						= 380,		//	宇宙
+		eHELP_BOUNS_TIME_11						= 381,
+		eHELP_BOUNS_TIME_12						= 382,
+		eHELP_BOUNS_TIME_13						= 383,		//	惑星
+		eHELP_ITEM_01							= 384,
+		eHELP_ITEM_02							= 385,
+		eHELP_ITEM_03							= 386,
+		eHELP_ITEM_04							= 387,
+		eHELP_ITEM_05							= 388,
+		eHELP_ITEM_06							= 389,
+		eHELP_ITEM_07							= 390,
+		eHELP_ITEM_08							= 391,
+		eHELP_ITEM_09							= 392,
+		eHELP_ITEM_10							= 393,
+		eHELP_ITEM_11							= 394,
+		eHELP_ITEM_12							= 395,
+		eHELP_ITEM_13							= 396,
+		eHELP_ITEM_14							= 397,
+		eHELP_CONTACT_01						= 398,		//	お問い合わせ
+		eHELP_CONTACT_02						= 399,
+		eHELP_CREDIT_01							= 400,
+		eHELP_CREDIT_02							= 401,
+
+		// オープニングテキスト
+		eID_OPENING_MOVIE_TEXT_01 = 716,
+		eID_OPENING_MOVIE_TEXT_02 = 717,
+		eID_OPENING_MOVIE_TEXT_03 = 718,
+		eID_OPENING_MOVIE_TEXT_04 = 719,
+		eID_OPENING_MOVIE_TEXT_05 = 720,
+		eID_OPENING_MOVIE_TEXT_06 = 721,
+		eID_OPENING_MOVIE_TEXT_07 = 722,
+		eID_OPENING_MOVIE_TEXT_08 = 723,
+		eID_OPENING_MOVIE_TEXT_09 = 724,
+		eID_OPENING_MOVIE_TEXT_10 = 725,
+		eID_OPENING_MOVIE_TEXT_11 = 726,
+		eID_OPENING_MOVIE_TEXT_12 = 727,
+		eID_OPENING_MOVIE_TEXT_13 = 728,
+		eID_OPENING_MOVIE_TEXT_14 = 729,
+		eID_OPENING_MOVIE_TEXT_15 = 730,
+		eID_OPENING_MOVIE_TEXT_16 = 731,
+		eID_OPENING_MOVIE_TEXT_17 = 732,
+		eID_OPENING_MOVIE_TEXT_18 = 733,
+		eID_OPENING_MOVIE_TEXT_19 = 734,
+		eID_OPENING_MOVIE_TEXT_20 = 735,
+		eID_OPENING_MOVIE_TEXT_21 = 736,
+		eID_OPENING_MOVIE_TEXT_22 = 737,
+		eID_OPENING_MOVIE_TEXT_23 = 738,
+		eID_OPENING_MOVIE_TEXT_24 = 739,
+		eID_OPENING_MOVIE_TEXT_25 = 740,
+		eID_OPENING_MOVIE_TEXT_26 = 741,
+		eID_OPENING_MOVIE_TEXT_27 = 742,
+		eID_OPENING_MOVIE_TEXT_28 = 743,
+		eID_OPENING_MOVIE_TEXT_29 = 744,
+		eID_OPENING_MOVIE_TEXT_30 = 745,
+
+		eID_MAX = 801,
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using NPC_AI;
+using System.Collections.Generic;
+
+namespace NPC_AI
+{
+    public class Priority_MoveToPlayer_RushVer : PriorityList
+    {
+        public Priority_MoveToPlayer_RushVer(RootSearch cSearch, ref List<AI_Search.EPRIORITY> lstPripritys) :
+            base(ref cSearch, ref lstPripritys, AI_Search.EPRIORITY.ePLAYER_MOVE_RUSH_MODE_VER)
+        {
+        }
+
+        // 成功する条件か
+        public override bool IsSuccess(ref int nX, ref int nZ, ref EMOVE_DIRECTION eDir)
+        {
+            if (m_cSearch.IsPlayerMove_RushVer(ref nX, ref nZ))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        // 移動する前に必要な情報
+        public override void Setparam(ref int nX, ref int nZ, ref EMOVE_DIRECTION eDir)
+        {
+            m_cSearch.SetMoveParam(nX, nZ);
+        }
+
+        public override void SetState()
+        {
+            m_cSearch.SetRootState(NPC_BT.ENPC_STATE.eMOVE);
+            m_cSearch.SetMoveState(Com_Move.ESTATE.ePUSH_AND_MOVE_RUSH_VER);
+        }
+
+        public override bool CheckCalcGoalPos()
+        {
+            m_cSearch.SetSearchType(AstarManager.ESTATE.eIGNORE_CHARACTER_CUBE);
+            return true;
+        }
+
+        public override void ResetParam()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace Stage
+{
+	public enum EJUMK_ID
+	{
+		eID_NULL = 0,
+
+		eID_JUNK_NUT,
+		eID_JUNK_SCREW,
+		eID_JUNK_TV,
+		eID_JUNK_VACUUM_TUBE,
+		eID_JUNK_MINI_GEAR,
+		eID_JUNK_PULG,
+		eID_JUNK_DRY_BATTERY,
+		eID_JUNK_GEAR,
+		eID_JUNK_ARM,
+		eID_JUNK_DUCT,
+		eID_JUNK_IC_CHIP,
+		eID_JUNK_NUT_RARE,
+		eID_JUNK_SCREW_RARE,
+		eID_JUNK_TV_RARE,
+		eID_JUNK_CHARA_HEAD_LV1,
+		eID_JUNK_CHARA_HEAD_LV3,
+
+		eID_MAX,
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace NaughtyAttributes
+{
+    public enum InfoBoxType
+    {
+        Normal,
+        Warning,
+        Error
+    }
+}

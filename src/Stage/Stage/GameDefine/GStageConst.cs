@@ -1,0 +1,189 @@
+using UnityEngine;
+
+namespace Stage
+{
+	public enum ESTAGE_ID
+	{
+		eID_NULL = 0,
+		eID_SIMPLE_STAGE_01,
+		eID_SIMPLE_STAGE_02,
+		eID_SIMPLE_STAGE_03,
+		/// <summary> 通常ステージ </summary>
+		eID_NORMAL_STAGE_00,
+		eID_NORMAL_STAGE_01,
+		eID_NORMAL_STAGE_02,
+
+		/// <summary> 矢印パネル </summary>
+		eID_ARROW_STAGE_00,
+		eID_ARROW_STAGE_01,
+		eID_ARROW_STAGE_02,
+
+		/// <summary> 爆弾パネル </summary>
+		eID_BOMB_STAGE_00,
+		eID_BOMB_STAGE_01,
+		eID_BOMB_STAGE_02,
+
+		/// <summary> 減速パネル </summary>
+		eID_DECELERATION_STAGE_00,
+		eID_DECELERATION_STAGE_01,
+		eID_DECELERATION_STAGE_02,
+
+		/// <summary> 紛失パネル </summary>
+		eID_LOST_STAGE_00,
+		eID_LOST_STAGE_01,
+		eID_LOST_STAGE_02,
+
+		/// <summary> 転送パネル </summary>
+		eID_TELEPORT_STAGE_00,
+		eID_TELEPORT_STAGE_01,
+		eID_TELEPORT_STAGE_02,
+
+		/// <summary> 福袋パネル </summary>
+		eID_SHOP_STAGE_00,
+		eID_SHOP_STAGE_01,
+		eID_SHOP_STAGE_02,
+
+		/// <summary> キケンパネル </summary>
+		eID_CHAOS_STAGE_00,
+		eID_CHAOS_STAGE_01,
+		eID_CHAOS_STAGE_02,
+		eID_CHAOS_STAGE_03,
+		eID_CHAOS_STAGE_04,
+		eID_CHAOS_STAGE_05,
+		eID_CHAOS_STAGE_06,
+		eID_CHAOS_STAGE_07,
+		eID_CHAOS_STAGE_08,
+
+		eID_TGS_STAGE_00,
+		eID_TGS_STAGE_01,
+		eID_TGS_STAGE_02,
+
+		eID_TUTORIAL_MOVE,
+		eID_TUTORIAL_PUSH,
+		eID_TUTORIAL_RESPONSE,
+		eID_TUTORIAL_CREATE_BLOCK,
+		eID_TUTORIAL_LEVELUP,
+
+		/// <summary> ゴミ盗みゲーム専用ステージ </summary>
+		/// <summary> 通常ステージ </summary>
+		eID_JS_NORMAL_STAGE_00,
+		eID_JS_NORMAL_STAGE_01,
+		eID_JS_NORMAL_STAGE_02,
+		eID_JS_NORMAL_STAGE_03,
+
+		/// <summary> 矢印パネル </summary>
+		eID_JS_ARROW_STAGE_00,
+		eID_JS_ARROW_STAGE_01,
+		eID_JS_ARROW_STAGE_02,
+
+		/// <summary> 爆弾パネル </summary>
+		eID_JS_BOMB_STAGE_00,
+		eID_JS_BOMB_STAGE_01,
+		eID_JS_BOMB_STAGE_02,
+
+		/// <summary> 減速パネル </summary>
+		eID_JS_DECELERATION_STAGE_00,
+		eID_JS_DECELERATION_STAGE_01,
+		eID_JS_DECELERATION_STAGE_02,
+
+		/// <summary> 紛失パネル </summary>
+		eID_JS_LOST_STAGE_00,
+		eID_JS_LOST_STAGE_01,
+		eID_JS_LOST_STAGE_02,
+
+		/// <summary> 転送パネル </summary>
+		eID_JS_TELEPORT_STAGE_00,
+		eID_JS_TELEPORT_STAGE_01,
+		eID_JS_TELEPORT_STAGE_02,
+
+		/// <summary> 福袋パネル </summary>
+		eID_JS_SHOP_STAGE_00,
+		eID_JS_SHOP_STAGE_01,
+		eID_JS_SHOP_STAGE_02,
+
+		/// <summary> キケンパネル </summary>
+		eID_JS_CHAOS_STAGE_00,
+		eID_JS_CHAOS_STAGE_01,
+		eID_JS_CHAOS_STAGE_02,
+		eID_JS_CHAOS_STAGE_03,
+		eID_JS_CHAOS_STAGE_04,
+		eID_JS_CHAOS_STAGE_05,
+		eID_JS_CHAOS_STAGE_06,
+		eID_JS_CHAOS_STAGE_07,
+		eID_JS_CHAOS_STAGE_08,
+
+		/// <summary> ミッションステージ </summary>
+		/// <summary> 通常 </summary>
+		eID_CHA_NORMAL_STAGE_A01,
+		eID_CHA_NORMAL_STAGE_A02,
+		eID_CHA_NORMAL_STAGE_A03,
+		eID_CHA_NORMAL_STAGE_A04,
+		eID_CHA_NORMAL_STAGE_A05,
+		eID_CHA_NORMAL_STAGE_A06,
+		eID_CHA_NORMAL_STAGE_A07,
+		eID_CHA_NORMAL_STAGE_A08,
+		eID_CHA_NORMAL_STAGE_A09,
+		eID_CHA_NORMAL_STAGE_A10,
+		eID_CHA_NORMAL_STAGE_B01,
+		eID_CHA_NORMAL_STAGE_B02,
+		eID_CHA_NORMAL_STAGE_B03,
+		eID_CHA_NORMAL_STAGE_B04,
+		eID_CHA_NORMAL_STAGE_B05,
+		eID_CHA_NORMAL_STAGE_B06,
+		eID_CHA_NORMAL_STAGE_B07,
+		eID_CHA_NORMAL_STAGE_B08,
+		eID_CHA_NORMAL_STAGE_B09,
+		eID_CHA_NORMAL_STAGE_B10,
+		/// <summary> ハード </summary>
+		eID_CHA_HARD_STAGE_A01,
+		eID_CHA_HARD_STAGE_A02,
+		eID_CHA_HARD_STAGE_A03,
+		eID_CHA_HARD_STAGE_A04,
+		eID_CHA_HARD_STAGE_A05,
+		eID_CHA_HARD_STAGE_A06,
+		eID_CHA_HARD_STAGE_A07,
+		eID_CHA_HARD_STAGE_A08,
+		eID_CHA_HARD_STAGE_A09,
+		eID_CHA_HARD_STAGE_A10,
+		eID_CHA_HARD_STAGE_B01,
+		eID_CHA_HARD_STAGE_B02,
+		eID_CHA_HARD_STAGE_B03,
+		eID_CHA_HARD_STAGE_B04,
+		eID_CHA_HARD_STAGE_B05,
+		eID_CHA_HARD_STAGE_B06,
+		eID_CHA_HARD_STAGE_B07,
+		eID_CHA_HARD_STAGE_B08,
+		eID_CHA_HARD_STAGE_B09,
+		eID_CHA_HARD_STAGE_B10,
+
+		/// <summary> 専用必殺ステージ </summary>
+		eID_RUSH_STAGE_01,
+		eID_RUSH_STAGE_02,
+		eID_RUSH_STAGE_03,
+		eID_RUSH_STAGE_04,
+		eID_RUSH_STAGE_05,
+		eID_RUSH_STAGE_06,
+		eID_RUSH_STAGE_07,
+		eID_RUSH_STAGE_08,
+		eID_RUSH_STAGE_09,
+		eID_RUSH_STAGE_10,
+		eID_RUSH_STAGE_11,
+
+		eID_MAX,
+	}
+
+	public enum ESTAGE_PACK_ID
+	{
+		eID_NULL = 0,
+		eID_SIMPLE,
+		eID_ARROW,
+		eID_BOMB,
+		eID_DECELERATION,
+		eID_JUNK_LOST,
+		eID_TELEPORT,
+		eID_SHOP,
+		eID_DANGER,
+
+		eID_MAX,
+	}
+}

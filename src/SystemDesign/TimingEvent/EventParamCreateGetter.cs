@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TimingEvent
+{
+	public struct EventParamCreateGetter
+	{
+		public EventParam created_event_param;
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace UI
+{
+	public enum EBUTTON_NOTIFY_TYPE
+	{
+		eNONE,
+		eACTION,
+		eATTACK,
+		eATTACK_STRONG_CHAGE,
+		eATTACK_STRONG_RELEASE,
+		eATTACK_STRONG_CANCEL,
+		eJUMP,
+		eSKILL,
+		eCAMERA_RESET,
+		eCAMERA_FPS,
+		ePLAYER_CHANGE,
+		eOUGI,
+		eMAPEDIT_LAYOUTTAP_ROTATION,
+		eMAPEDIT_LAYOUTTAP_DECIDE,
+	}
+
+	public enum EDRAG_STATE
+	{
+		eNONE,
+		eBEGIN,
+		eDRAG,
+		eEND,
+	}
+}
