@@ -494,7 +494,7 @@ public class SceneBattle : SceneObject
             {
                 EnemyManager.CreateTimelineEventCharacter(
                     (int)EnemyManager.ECHARA_ID.eID_ENEMY_BOSS + i, 
-                    Chara.ECHARACTER_SKIN_ID.eID_SKIN_DOLL_READY_44_2 + i, 
+                    Chara.ECHARACTER_SKIN_ID.eID_SKIN_DOLL_01_01 + i, 
                     (EnemyManager.EEMENY_TYPE)i);
             }
 
@@ -509,7 +509,7 @@ public class SceneBattle : SceneObject
 
             for (int i = 0; i < 3; i++)
             {
-                EnemyManager.EEMENY_TYPE eType = EnemyManager.EEMENY_TYPE.eNORMAL + i;
+                EnemyManager.EEMENY_TYPE eType = EnemyManager.EEMENY_TYPE.eENEMY_1 + i;
 
                 EnemyManager.CreateTimelineEventCharacter(
                     (int)EnemyManager.ECHARA_ID.eID_ENEMY_NORMAL + i,
@@ -686,7 +686,7 @@ public class SceneBattle : SceneObject
             if (TutorialManager.GetCurrentSequence() == TutorialManager.ESEQ_STATE.eUPDATE_BATTLE && BattleManager.IsEndBattle())
             {
                 GameDefine.ETEAM_TYPE eWinTeamID = BattleUtility.GetAliveTeamID();
-                if (eWinTeamID == GameDefine.ETEAM_TYPE.ePLAYER && !GameParam.GetSaveData().m_bCompleteTutorial)
+                if (eWinTeamID == GameDefine.ETEAM_TYPE.eTEAM_A && !GameParam.GetSaveData().m_bCompleteTutorial)
                 {
                     GameParam.GetSaveData().m_bCompleteTutorial = true;
                     GameParam.GetGlobalGameParam().m_nBonusJunkPoint = ValueDefineManager.GetParamValue_Int(ValueDefine.EVALUE_DEFINE_ID.TUTORIAL_CLEAR_REWARD);
@@ -774,11 +774,11 @@ public class SceneBattle : SceneObject
                 else if (GameParam.GetGameMode() == GameDefine.EGAME_MODE.eMISSION)
                 {
                     bool isWin = false;
-                    if (GameParam.GetBattleMode() == EBATTLE_MODE.eSCRAP_DAMAGE)
+                    if (GameParam.GetBattleMode() == EBATTLE_MODE.ePOINT)
                     {
                         List<GameDefine.ETEAM_TYPE> loWinner = new List<GameDefine.ETEAM_TYPE>();
                         BattleUtility.GetMostPointTeamID(ref loWinner, true);
-                        if(loWinner.Count == 1 && loWinner[0] == GameDefine.ETEAM_TYPE.ePLAYER)
+                        if(loWinner.Count == 1 && loWinner[0] == GameDefine.ETEAM_TYPE.eTEAM_A)
                         {
                             isWin = true;
                         }
@@ -787,7 +787,7 @@ public class SceneBattle : SceneObject
                     {
                         List<GameDefine.ETEAM_TYPE> loWinner = new List<GameDefine.ETEAM_TYPE>();
                         BattleUtility.GetMostTerritoryPointTeamID(ref loWinner);
-                        if (loWinner.Count == 1 && loWinner[0] == GameDefine.ETEAM_TYPE.ePLAYER)
+                        if (loWinner.Count == 1 && loWinner[0] == GameDefine.ETEAM_TYPE.eTEAM_A)
                         {
                             isWin = true;
                         }
@@ -795,7 +795,7 @@ public class SceneBattle : SceneObject
                     else
                     {
                         GameDefine.ETEAM_TYPE eTeamType = BattleUtility.GetAliveTeamID();
-                        isWin = (eTeamType == GameDefine.ETEAM_TYPE.ePLAYER);
+                        isWin = (eTeamType == GameDefine.ETEAM_TYPE.eTEAM_A);
                     }
 
                     if (isWin)

@@ -1,4 +1,3 @@
-using CaptainsMessManager;
 using GamepadInput;
 using System;
 using UnityEngine;

@@ -279,7 +279,7 @@ public class EffectManager : ManagerBase<EffectManager>
 					}
 				}
 			}
-			else if ( m_lstLoadHandle[ nNum ].m_cHandle.GetLoadState() == EASSET_LOAD_STATE.eNOT_STARTED )
+			else if ( m_lstLoadHandle[ nNum ].m_cHandle.GetLoadState() == EASSET_LOAD_STATE.eNONE )
 			{
 				bStructureEnd = false;	// ロード処理自体をはじめの1フレームかけてやるので.
 			}

@@ -30,7 +30,7 @@ public class BattleResultCharacter : MonoBehaviour
 
         if( m_cDynamicBone != null )
         {
-            if( BattleManager.GetBattleMode() == EBATTLE_MODE.eFREEMODE
+            if( BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT
             || BattleManager.GetBattleMode() == EBATTLE_MODE.eJUNK_STEAL )
             {
                 m_cDynamicBone.enabled = false;
@@ -59,7 +59,7 @@ public class BattleResultCharacter : MonoBehaviour
 
         if( m_cDynamicBone != null )
         {
-            if( BattleManager.GetBattleMode() == EBATTLE_MODE.eFREEMODE
+            if( BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT
             || BattleManager.GetBattleMode() == EBATTLE_MODE.eJUNK_STEAL )
             {
                 m_cDynamicBone.enabled = false;

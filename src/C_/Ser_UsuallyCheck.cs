@@ -43,7 +43,7 @@ public class Ser_UsuallyCheck : RootSearch
     /// <returns></returns>
     public override bool IsNextState()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eSTATE_CHANGE].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eNEXT_STATE].m_bCheckFlag == false)
         {
             return false;
         }
@@ -57,12 +57,12 @@ public class Ser_UsuallyCheck : RootSearch
     /// <returns></returns>
     public override bool IsAnyAttack()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eATTACK_CHARA].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eATTACK_ANYONE_DODGE_AROUND].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eATTACK_CHARA].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eATTACK_ANYONE_DODGE_AROUND].m_bCheckFlag = false;
 
         int nSelfX = m_cSelf.m_cAddress.x;
         int nSelfY = m_cSelf.m_cAddress.y;
@@ -89,12 +89,12 @@ public class Ser_UsuallyCheck : RootSearch
     /// <returns></returns>
     public override bool IsMeteorCube()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eMETEOR_CUBE].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eMETEORJUNK].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eMETEOR_CUBE].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eMETEORJUNK].m_bCheckFlag = false;
 
         int nSelfX = m_cSelf.m_cAddress.x;
         int nSelfY = m_cSelf.m_cAddress.y;
@@ -116,12 +116,12 @@ public class Ser_UsuallyCheck : RootSearch
     /// <returns></returns>
     public override bool IsMeteorClashed(ref int nX, ref int nZ)
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eMETEOR_CLASHED].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eMETEORJUNK_CLASHED].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eMETEOR_CLASHED].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eMETEORJUNK_CLASHED].m_bCheckFlag = false;
 
         //フィールドの縦中心
         int nXCenter = BattleUtility.RoundToInt(TileManager.s_TileNum_X / 2.0f);
@@ -155,12 +155,12 @@ public class Ser_UsuallyCheck : RootSearch
     /// <returns></returns>
     public override bool IsEventChara()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eAROUND_CHECK].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eEVENT_CHARA].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eAROUND_CHECK].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eEVENT_CHARA].m_bCheckFlag = false;
 
         return true;
     }
@@ -171,36 +171,36 @@ public class Ser_UsuallyCheck : RootSearch
     /// <returns></returns>
     public override bool IsWhale()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eWHALE_CHECK].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eWHALE].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eWHALE_CHECK].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eWHALE].m_bCheckFlag = false;
 
         return true;
     }
 
     public override bool IsRank_Change()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eRANK_CHANGE].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eRANK_CHANGE].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eRANK_CHANGE].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eRANK_CHANGE].m_bCheckFlag = false;
 
         return true;
     }
 
     public override bool IsEvolution()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eEVOLUTION].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eEVOLUTION].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eEVOLUTION].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eEVOLUTION].m_bCheckFlag = false;
 
         return true;
     }
@@ -211,12 +211,12 @@ public class Ser_UsuallyCheck : RootSearch
     /// <returns></returns>
     public override bool IsHitChara()
     {
-        if (m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eHIT_CHARA].m_bCheckFlag == false)
+        if (m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eCOL_CHARA].m_bCheckFlag == false)
         {
             return false;
         }
 
-        m_cParam.m_listUsually_Params[(int)Usually_Param.EPARAM.eHIT_CHARA].m_bCheckFlag = false;
+        m_cParam.m_listUsually_Params[(int)AI_Search.EPRIORITY.eCOL_CHARA].m_bCheckFlag = false;
 
         Character cTarget = m_cParam.m_cTargetChara;
 

@@ -59,7 +59,7 @@ public class Task_Attack : Task_Base
 
         if(m_bAttackFlag == false)
         {
-            m_cSelf.m_cInputActions[(int)ECHARA_INPUT.eBUTTON_LEFT].Start(m_cSelf);
+            m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Start(m_cSelf);
             m_fFinishTime = m_cParam.m_fFinishPushTime;
             m_bAttackFlag = true;
         }
@@ -78,7 +78,7 @@ public class Task_Attack : Task_Base
     /// </summary>
     public override void Finish()
     {
-        m_cSelf.m_cInputActions[(int)ECHARA_INPUT.eBUTTON_LEFT].Stop(m_cSelf);
+        m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Stop(m_cSelf);
         m_cSelf.m_vAxis = GlobalParam.vZero2;
         m_bAttackFlag = false;
         m_cParentCom.CheckNextIndex();
@@ -91,7 +91,7 @@ public class Task_Attack : Task_Base
     {
         if(m_bAttackFlag == true)
         {
-            m_cSelf.m_cInputActions[(int)ECHARA_INPUT.eBUTTON_LEFT].Finish(m_cSelf);
+            m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish(m_cSelf);
         }
 
         m_bAttackFlag = false;

@@ -27,12 +27,12 @@ public class Task_Attack_NotMove : Task_Base
     {
         if (m_bAttackFlag == false)
         {
-            m_cSelf.m_cInputActions[(int)ECHARA_INPUT.eBUTTON_LEFT].Start(m_cSelf);
+            m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Start(m_cSelf);
             m_bAttackFlag = true;
         }
         else
         {
-            m_cSelf.m_cInputActions[(int)ECHARA_INPUT.eBUTTON_LEFT].Stop(m_cSelf);
+            m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Stop(m_cSelf);
             Finish();
         }
     }

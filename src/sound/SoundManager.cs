@@ -77,9 +77,9 @@ public class SoundManager : ManagerBase<SoundManager>
 	/************************************************************
 	 * Setup.
 	 ***********************************************************/
-	public override ManagerBase.EMANAGER_TYPE ManagerType()
+	public override EMANAGER_TYPE ManagerType()
 	{
-		return ManagerBase.EMANAGER_TYPE.eSOUND;
+		return EMANAGER_TYPE.eSOUND;
 	}
 
 	/************************************************************

@@ -82,7 +82,7 @@ public class DecelerationBlock : SpecialBlock
 						{
 							continue;
 						}
-						if (ScrapRushManager.IsRushMode() && characters[k].m_ePlayerNo == ECHARACTER_NO.ePLAYER && ScrapRushManager.IsPlayerHissatsuPlaying())
+						if (ScrapRushManager.IsRushMode() && characters[k].m_ePlayerNo == ECHARACTER_NO.eNO_1 && ScrapRushManager.IsPlayerHissatsuPlaying())
 						{
 							continue;
 						}

@@ -46,7 +46,7 @@ public class Task_CreateCube : Task_Base {
 			}
 		} else {
 			// キューブを生成する
-			m_cSelf.m_cInputActions[(int)EBASEBODY_ACTION_TYPE.eCREATE_GLORE].Start( m_cSelf );
+			m_cSelf.m_cInputActions[(int)EINPUT_ACTION.eCREATE_JUNKBALL].Start( m_cSelf );
 			Finish();
 		}
 	}

@@ -45,11 +45,11 @@ public class Task_CubePush : Task_Base {
 			m_bInitFlag = true;
 		} else if ( m_nCount == 0 ) {
 			// 物を押すをスタートさせる
-			m_cSelf.m_cInputActions[(int)EBASEBODY_ACTION_TYPE.ePUSH_GIMMICK].Start( m_cSelf );
+			m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Start( m_cSelf );
 			m_nCount++;
 		} else if ( m_nCount == 1 ) {
 			// 物押す終了
-			m_cSelf.m_cInputActions[(int)EBASEBODY_ACTION_TYPE.ePUSH_GIMMICK].Stop( m_cSelf );
+			m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Stop( m_cSelf );
 			m_nCount++;
 		} else if ( m_nCount == 2 ) {
 			// 経過時間を取得する

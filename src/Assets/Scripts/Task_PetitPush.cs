@@ -48,8 +48,8 @@ public class Task_PetitPush : Task_Base {
 			// 初期処理を終える
 			m_bInitFlag = true;
 		} else {
-			m_cSelf.m_cInputActions[(int)EBASEBODY_ACTION_TYPE.ePUSH_GIMMICK].Finish( m_cSelf );
-			m_cSelf.m_cInputActions[(int)EBASEBODY_ACTION_TYPE.ePUSHING_GIMMICK].Start( m_cSelf );
+			m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish( m_cSelf );
+			m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePETIT_PUSH].Start( m_cSelf );
 			Finish();
 		}
 	}

@@ -108,7 +108,7 @@ public class NPC_Character : Character {
 				if( m_cAnimator != null )
 				{
 					m_cAnimator.SetBool( "IsAttack", false );
-					m_cInputActions[(int)EINPUT_ACTION.eJUNK_MOVE].Finish( this );
+					m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish( this );
 				}
 
 				// ダメージ中.
@@ -121,7 +121,7 @@ public class NPC_Character : Character {
 
 			case ECHARA_ANIM_TYPE.eDEATH:			// 死亡中.
 				// チャージ拡張アクションなどを追加した場合のために、念のため入れておく.
-				m_cInputActions[(int)EINPUT_ACTION.eJUNK_MOVE].Finish( this );
+				m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish( this );
 
 				m_cInputBehabior.SetState( EINPUT_BEHABIOR.eDEATH );
 				break;
@@ -132,7 +132,7 @@ public class NPC_Character : Character {
 				break;
 
 			case ECHARA_ANIM_TYPE.eCRUSH:			// 潰され.
-				m_cInputActions[(int)EINPUT_ACTION.eJUNK_MOVE].Finish( this );
+				m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish( this );
 				// 死亡中の入力状態へ.
 				m_cInputBehabior.SetState( EINPUT_BEHABIOR.eDEATH );
 				break;
@@ -198,7 +198,7 @@ public class NPC_Character : Character {
 			}
 
 			// 突撃アクションの終了.
-			m_cActions[(int)EINPUT_ACTION.eATTACK].Stop( this );
+			m_cInputActions[(int)EINPUT_ACTION.ePUSH].Stop( this );
 		}
 	}
 
@@ -228,7 +228,7 @@ public class NPC_Character : Character {
 			SetDirectionRotation( eDir );
 
 			// 突撃アクションの終了.
-			m_cActions[(int)EINPUT_ACTION.eATTACK].Stop( this );
+			m_cInputActions[(int)EINPUT_ACTION.ePUSH].Stop( this );
 		}
 	}
 		

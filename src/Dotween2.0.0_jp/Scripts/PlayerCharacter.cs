@@ -1,4 +1,3 @@
-using Cute;
 using Effect;
 using System.Collections.Generic;
 using UnityEngine;
@@ -184,7 +183,7 @@ public class PlayerCharacter : Character
                     if( null != m_cAnimator )
                     {
                         m_cAnimator.SetBool( "IsAttack", false );
-                        m_cInputActions[(int)EINPUT_BEHABIOR.ePUSH].Finish( this );
+                        m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish( this );
                     }
                     m_cInputBehabior.SetState( EINPUT_BEHABIOR.eNOCK_UP );
                 }
@@ -195,7 +194,7 @@ public class PlayerCharacter : Character
                 break;
 
             case ECHARA_ANIM_TYPE.eDEATH:
-                m_cInputActions[(int)EINPUT_BEHABIOR.ePUSH].Finish( this );
+                m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish( this );
                 m_cInputBehabior.SetState( EINPUT_BEHABIOR.eDEATH );
                 break;
             case ECHARA_ANIM_TYPE.eSUCTION:
@@ -203,7 +202,7 @@ public class PlayerCharacter : Character
                 break;
 
 			case ECHARA_ANIM_TYPE.eCRUSH:
-				m_cInputActions[(int)EINPUT_BEHABIOR.ePUSH].Finish( this );
+				m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish( this );
 				m_cInputBehabior.SetState( EINPUT_BEHABIOR.eDEATH );
 				break;
 		}
@@ -278,8 +277,8 @@ public class PlayerCharacter : Character
             CheckState();
         }
         m_nCollisionID = -1;
-        m_cObjectMoveAction.ResetID( Object_Move_Action.EPUSH_OBJECT_TYPE.eCHARA );
-        m_cObjectMoveAction.ResetID( Object_Move_Action.EPUSH_OBJECT_TYPE.eCUBE );
+        m_cObjectMoveAction.ResetID( EPUSH_OBJECT_TYPE.eCHARA );
+        m_cObjectMoveAction.ResetID( EPUSH_OBJECT_TYPE.eCUBE );
         ResetConstraints();
     }
 

@@ -39,7 +39,7 @@ public class SceneHome : SceneObject
 	public override void OnLoadedScene()
 	{
 		this.m_eSeqState.ChangeSequence(SceneHome.ESEQ_STATE.eINIT);
-		ScrapDollSceneManager.AdditiveLoad(SceneDefine.ESCENE.eBATTLE_UI, false);
+		ScrapDollSceneManager.AdditiveLoad(SceneDefine.ESCENE.eBATTLE_PREPARE, false);
 		UIManager.RequestLoadCategory(EICON_CATEGORY.eHOME);
 		ScrapDollInputManager.ChangeInputType(EINPUT_TYPE.eNONE);
 		ScrapDollInputManager.SetGamePadOperatorIndex(GamepadInput.GamePad.Index.Min);
@@ -256,27 +256,27 @@ public class SceneHome : SceneObject
 					{
 						case SceneHome.ESEQ_STATE.eHOME_TOP:
 							UIUtility.Open(UI.EUI_PARTS_ID.eHOME_TOP);
-							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eHOME_UI);
+							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eHOME);
 							GameParam.SetGameMode(GameDefine.EGAME_MODE.eHOME);
 							break;
 						case SceneHome.ESEQ_STATE.eBATTLE_PREPARE:
 							UIUtility.Open(UI.EUI_PARTS_ID.eHOME_BATTLE_PREPARE);
-							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eBATTLE_UI);
+							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eBATTLE_PREPARE);
 							break;
 						case SceneHome.ESEQ_STATE.eMISSION:
 							UIUtility.Open(UI.EUI_PARTS_ID.eHOME_MISSION_TOP);
-							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eHOME_UI);
+							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eHOME);
 							break;
 						case SceneHome.ESEQ_STATE.eSHOP:
 							UIUtility.Open(UI.EUI_PARTS_ID.eHOME_SHOP);
 							break;
 						case SceneHome.ESEQ_STATE.eSTAGE_SELECT:
 							UIUtility.Open(UI.EUI_PARTS_ID.eHOME_STAGE_SELECT);
-							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eHOME_UI);
+							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eHOME);
 							break;
 						case SceneHome.ESEQ_STATE.eBATTLE_MODE:
 							UIUtility.Open(UI.EUI_PARTS_ID.eHOME_BATTLE_MODE_MENU);
-							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eBATTLE_UI);
+							ScrapDollSceneManager.SetActiveScene(SceneDefine.ESCENE.eBATTLE_PREPARE);
 							break;
 						case SceneHome.ESEQ_STATE.eTUTORIAL_MENU:
 							UIUtility.Open(UI.EUI_PARTS_ID.eHOME_TUTORIAL_MENU);

@@ -535,7 +535,7 @@ public static class AI_Utility
             if( eType == Astar.ESAERCH_OBJECT.eNORMALCUBE )
             {
                 NormalCube cTempCube = TileManager.GetNormalCube( nX + nDirX , nZ + nDirZ );
-                if( cTempCube.GetState() == NormalCube.eCUBE_STATE.eALIVE )
+                if( cTempCube.GetState() == NormalCube.ESTATE.eDEFAULT )
                 {
                     cTargetCube = cTempCube;
                     return true;

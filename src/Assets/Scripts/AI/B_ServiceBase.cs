@@ -366,7 +366,7 @@ public class B_SerSetBehaviorType : B_ServiceBase
 				{
 					// 足を取得.
 					if (m_cBoss.GetLegData(eTemp).IsBreak() ||
-						m_cBoss.GetLegData(eTemp).GetState() != BossEnum.ELEG_STATE.eSTAND_BY ||
+						m_cBoss.GetLegData(eTemp).GetState() != LegData.ESTATE.eIDLE ||
 						this.m_cParam.m_lstShotParam.Contains(eTemp))
 					{
 						continue;
@@ -418,7 +418,7 @@ public class B_SerSetBehaviorType : B_ServiceBase
 				continue;
 			}
 
-			if (cLeg.GetState() != BossEnum.ELEG_STATE.eSTAND_BY)
+			if (cLeg.GetState() != LegData.ESTATE.eIDLE)
 			{
 				continue;
 			}
@@ -513,7 +513,7 @@ public class B_SerSetBehaviorType : B_ServiceBase
 				{
 					// 足を取得.
 					if (!m_cBoss.GetLegData((BossEnum.ELEG_TYPE)i).IsBreak() &&
-						m_cBoss.GetLegData((BossEnum.ELEG_TYPE)i).GetState() == BossEnum.ELEG_STATE.eSTAND_BY)
+						m_cBoss.GetLegData((BossEnum.ELEG_TYPE)i).GetState() == LegData.ESTATE.eIDLE)
 					{
 						m_cParam.m_lstShotParam.Add((BossEnum.ELEG_TYPE)i);
 						bShot = true;
@@ -535,7 +535,7 @@ public class B_SerSetBehaviorType : B_ServiceBase
 					BossEnum.ELEG_TYPE eLeg = (BossEnum.ELEG_TYPE)nTempIndex;
 
 					if (!m_cBoss.GetLegData(eLeg).IsBreak() && 
-						m_cBoss.GetLegData(eLeg).GetState() == BossEnum.ELEG_STATE.eSTAND_BY)
+						m_cBoss.GetLegData(eLeg).GetState() == LegData.ESTATE.eIDLE)
 					{
 						m_cParam.m_lstShotParam.Add((BossEnum.ELEG_TYPE)eLeg);
 						bShot = true;

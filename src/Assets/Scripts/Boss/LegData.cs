@@ -425,7 +425,7 @@ public class LegData
                         if(cCube != null)
                         {
                             // キューブが発射状態だった場合
-                            if (cCube.GetState() == TileObject.ESTATE.eSHOT)
+                            if (cCube.GetState() == NormalCube.ESTATE.eDEFAULT)
                             {
                                 // 頑強キューブの場合
                                 if (cCube.GetCreateCubeID() == Stage.ECUBE_ID.eID_SPECIAL_ENDURANCE)
@@ -487,7 +487,7 @@ public class LegData
         if (cCube != null)
         {
             // キューブが発射状態だった場合
-            if (cCube.GetState() == TileObject.ESTATE.eSHOT)
+            if (cCube.GetState() == NormalCube.ESTATE.eDEFAULT)
             {
                 // 頑強キューブの場合
                 if (cCube.GetCreateCubeID() == Stage.ECUBE_ID.eID_SPECIAL_ENDURANCE)
@@ -549,7 +549,7 @@ public class LegData
             if (cCube != null)
             {
                 // キューブが発射状態だった場合
-                if (cCube.GetState() == TileObject.ESTATE.eSHOT)
+                if (cCube.GetState() == NormalCube.ESTATE.eDEFAULT)
                 {
                     // 頑強キューブの場合
                     if (cCube.GetCreateCubeID() == Stage.ECUBE_ID.eID_SPECIAL_ENDURANCE)

@@ -95,7 +95,7 @@ public class AudienceManager : ManagerBase <AudienceManager>
 
         if( BattleManager.IsBattleFight() == true )
         {
-            if( BattleManager.GetBattleMode() == BATTLE_MODE.ePOINT )
+            if( BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT )
             {
                 if( m_bUpdateFlag == true )
                 {

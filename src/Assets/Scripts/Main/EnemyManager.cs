@@ -1,6 +1,6 @@
 using SelroZa;
 using Chara;
-using GameDefine;
+using static GameDefine;
 using GamepadInput;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,6 +31,17 @@ public class EnemyManager : ManagerBase<EnemyManager>
 
 		eMAX,
 		eALL,
+	};
+
+	/// <summary>
+	/// タイムラインイベントで動かすキャラのトラックID
+	/// </summary>
+	public enum ECHARA_ID
+	{
+		eID_ENEMY_BOSS = 0,			// コックピットのキャラ(4人分)
+		eID_ENEMY_BOSS_ROBO = 4,	// ボスロボ
+		eID_ENEMY_SMALL_BOSS,		// 小ボス
+		eID_ENEMY_NORMAL,			// 通常の敵(3人分)
 	};
 
 	private enum ESEQ_STATE
@@ -245,7 +256,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
 		SelroZa.PlayerCharacterInfo cPlayerInfo = EnemyManager.GetPlayerCharacterInfo (ePlayerID);
 		for (int i = 0; i < cPlayerInfo.characters.Length; ++i)
 		{
-			SelroZa.CharacterInfo cInfo = SelroZa.DatabaseFile.GetDatabaseInfoForHash<SelroZa.CharacterInfo>(DatabaseManager.s_cCharacter.data, cPlayerInfo.characters[i]);
+			SelroZa.CharacterInfo cInfo = DatabaseFile.GetDatabaseInfoForHash<SelroZa.CharacterInfo>(DatabaseManager.s_cCharacter.data, cPlayerInfo.characters[i]);
             if (EnemyManager.Instance.m_dicCharaLoadedTable.ContainsKey(cInfo.id))
             {
                 continue;
@@ -383,7 +394,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
 		cEnemyCharacter.SetParam( eCharaNo, ECHARACTER_ID.eID_CHARA_SWEEPPROTO_LV1, nNo, cGameParam );
         cEnemyCharacter.m_cAddress.Set(nPosX, nPosZ);
 
-		if (BattleManager.GetBattleMode() == GameDefine.EBATTLE_MODE.eSURVIVAL || BattleManager.GetBattleMode() == GameDefine.EBATTLE_MODE.eBOSS)
+		if (BattleManager.GetBattleMode() == EBATTLE_MODE.eSURVIVAL || BattleManager.GetBattleMode() == EBATTLE_MODE.eBOSS)
 		{
 			// スクラップラッシュだったら常に１
 			if (ScrapRushManager.IsRushMode())
@@ -393,7 +404,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
 			// 体力は取得したが体力ストックだけ取得できていないので取得する。メンバーは毎回使うのでここで取得する
 			else if ( nNo <= 4 ) // enemyは4人までしかいない。
 			{
-				SelroZa.EnemyInfo info = SelroZa.DatabaseFile.GetDatabaseInfoForHash<SelroZa.EnemyInfo>( (SelroZa.DatabaseManager.s_Enemy.data), MissionManager.GetCurrentMissionInfo().enemy_type[nNo] );
+				SelroZa.EnemyInfo info = DatabaseFile.GetDatabaseInfoForHash<SelroZa.EnemyInfo>( (DatabaseManager.s_Enemy.data), MissionManager.GetCurrentMissionInfo().enemy_type[nNo] );
 				if (info != null) {
 					cEnemyCharacter.SetPlayerHpStock(info.init_hpstock);
 				}
@@ -586,7 +597,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
         if (cPlayerInfo != null)
         {
             long nHash = cPlayerInfo.characters[(int)eLevel];
-            SelroZa.CharacterInfo cCharInfo = DatabaseFile.GetDatabaseInfoForHash<CharacterInfo>(DatabaseManager.s_cCharacter.data, nHash);
+            SelroZa.CharacterInfo cCharInfo = DatabaseFile.GetDatabaseInfoForHash<SelroZa.CharacterInfo>(DatabaseManager.s_cCharacter.data, nHash);
             if (cCharInfo != null)
             {
                 return EnemyManager.Instance.m_dicCharaLoadedTable[cCharInfo.id];
@@ -614,7 +625,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
         if (cPlayerInfo != null)
         {
             long nHash = cPlayerInfo.characters[(int)eLevel];
-            SelroZa.CharacterInfo cCharInfo = DatabaseFile.GetDatabaseInfoForHash<CharacterInfo>(DatabaseManager.s_cCharacter.data, nHash);
+            SelroZa.CharacterInfo cCharInfo = DatabaseFile.GetDatabaseInfoForHash<SelroZa.CharacterInfo>(DatabaseManager.s_cCharacter.data, nHash);
             if (cCharInfo != null)
             {
                 eCharaID = (ECHARACTER_ID)cCharInfo.id;
@@ -635,7 +646,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
         return null;
 	}
     // キャラ情報の取得
-    public static CharacterInfo GetCharacterInfo( ECHARACTER_ID eID )
+    public static SelroZa.CharacterInfo GetCharacterInfo( ECHARACTER_ID eID )
     {
         for (int i = 0; i < DatabaseManager.s_cCharacter.data.Length; ++i)
         {

@@ -1232,7 +1232,7 @@ public class JunkObject : BaseObject
      */
     public void DestroyResultJunk()
     {
-        GameObjectUtil.SetLayer( base.gameObject, ( int )ELAYER.eCHARACTER, true );
+        GameObjectUtil.SetLayer( base.gameObject, ( int )ELAYER.eCHARA, true );
         m_cSelfTransform.SetParent( JunkManager.GetRootTrans() );
         if ( m_cRigidBody != null )
         {

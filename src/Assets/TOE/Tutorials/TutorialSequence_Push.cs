@@ -138,7 +138,7 @@ public class TutorialSequencePush : TutorialSequenceBase
 					this.m_cNormalCube = TileManager.StartFallCube((int)this.m_cCubeFieldAddress.x, (int)this.m_cCubeFieldAddress.y);
 					this.m_eState.NextStep();
 				}
-				else if (this.m_eState.GetStep() == 1 && this.m_cNormalCube.GetState() == NormalCube.ESTATE.eDEAD)
+				else if (this.m_eState.GetStep() == 1 && this.m_cNormalCube.GetState() == NormalCube.ESTATE.eDEFAULT)
 				{
 					this.m_eState.ChangeSequence(this.m_eNextState);
 					this.m_eNextState = TutorialSequencePush.ESTATE.eNONE;

@@ -46,7 +46,7 @@ public class JunkMeteorObject : BaseObject
 		Quaternion qRotation = GlobalParam.qIdentity;
 		m_nEffectHandle = EffectManager.PlayEffect (Effect.EEFFECTID.eID_APPEAL_JUNK_METEOR, ref cAttachTransform, ref vOffset, ref qRotation ,Effect.EEFFECTATTACH.eID_FULL, true, true);
 		// 親が回ってても正しい大きさにするように
-		Effect.Effect_Param cEffParam = EffectManager.GetEffectData (ref m_nEffectHandle);
+		EffectManager.EffectData cEffParam = EffectManager.GetEffectData (ref m_nEffectHandle);
 		cEffParam.m_cTransform.localScale = GlobalParam.vOne;
 
 		Vector3 vPlayPos = new Vector3(nPosX
@@ -125,7 +125,7 @@ public class JunkMeteorObject : BaseObject
 				{
 					// レアが出る可能性がないなら何もしない
 					Stage.EJUMK_ID rareJunkID = JunkManager.GetLotteryRareJunkID (m_cSelfCubeInfo);
-					if (rareJunkID != Stage.EJUMK_ID.eID_NONE) {
+					if (rareJunkID != Stage.EJUMK_ID.eID_NULL) {
 						JunkManager.CreateRareJunk (rareJunkID, ref vSpawnPos);
 					}
 				}

@@ -1,5 +1,15 @@
 public class ItemManager : ManagerBase<ItemManager>
 {
+    /// <summary>
+    /// アイテムパラメータ(ItemInfo.item_params)の添字
+    /// </summary>
+    public enum EITEMPARAM
+    {
+        eID_OIL_POWER_UP_DEC_SPEED = 0,         // 油：押す力の上昇値
+        eID_HAND_CLEANER_POWER_UP_VALUE = 0,    // 掃除機：吸い込み半径の上昇値
+        eID_MOVE_UP_VALUE = 0,                  // 移動速度の上昇値
+    }
+
     private class DecelerationStackData
     {
         public Object_Move_Action m_cTargetObjectMove = null;

@@ -126,7 +126,7 @@ public class Item_Powerup : ItemObject
             return;
         }
 
-        BaseObject.FieldAddress cFieldAddress = new BaseObject.FieldAddress(cObject.transform.localPosition.x, cObject.transform.localPosition.z);
+        FieldAddress cFieldAddress = new FieldAddress(cObject.transform.localPosition.x, cObject.transform.localPosition.z);
 
         if (BattleUtility.IsFieldOutPosition(ref cFieldAddress))
         {

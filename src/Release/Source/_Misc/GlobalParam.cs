@@ -91,6 +91,9 @@ public class GlobalParam : MonoBehaviour
 	public static FieldAddress	s_cRightBottomAddress	= new FieldAddress();	//	右下.
 	public static FieldAddress	s_cRightTopAddress		= new FieldAddress();	//	右上.
 
+	//	オブジェクト(キューブ1マス)の大きさ.
+	public static float	s_fOBJECT_SIZE			= 1.0f;
+
 
 	//	@brief	初期化.
 	private void	Awake()

@@ -82,7 +82,7 @@ public class B_TaskResurrect : B_TaskBase
 			else
 			{
 				// 小ボスがコックピット上に乗っている状態
-				if( cSmallBoss.GetSpecialActionState() == SmallBossCharacter.SPECIAL_ACTION_STATE.NONE &&
+				if( cSmallBoss.GetSpecialActionState() == SmallBossCharacter.EACTION_UPDATE_STATE.eNONE &&
 					cSmallBoss.IsCockpit() )
 				{
 					m_eSeqState.ChangeSequence( ESEQ_STATE.eSHOUT );

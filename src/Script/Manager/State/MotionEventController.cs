@@ -209,7 +209,7 @@ public class MotionEventController : MonoBehaviour
 	private void ExecMotionEvent_Effect(MotionEventEffect cEffect)
 	{
 		Effect.EEFFECTID eEFFECTID = EffectManager.ConvertFileNameHashValueToEffectID(cEffect.effect_hash);
-		if (eEFFECTID == Effect.EEFFECTID.eNONE)
+		if (eEFFECTID == Effect.EEFFECTID.eID_NULL)
 		{
 			return;
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using SaveGameData		= SaveData.SaveGameData;
 
 
 //!	@brief	ゲームパラメータユーティリティ.
@@ -231,7 +230,7 @@ public static class GameParamUtil
 	public static void AddCharacterDestroyCount( Character cPushChara, ref List<Character> lstCharas )
 	{		
 		//Character型のリストなので味方かどうかはTeamIDで判断する。(味方の場合はTeamIDが同じ → true)
-		GameDefine.ETEAM_ID Team = cPushChara.GetTeamID();
+		GameDefine.ETEAM_TYPE Team = cPushChara.GetTeamID();
 		
 		for(int i=0; i<lstCharas.Count; i++)
 		{

@@ -194,7 +194,7 @@ public class UI_PlayerInfo : MonoBehaviour
             m_cJunkPoint.text = nLerpP.ToString();
         }
 
-        if ( BattleManager.IsFerverTime() && BattleManager.GetBattleMode() == EBATTLE_MODE.eSCORE &&
+        if ( BattleManager.IsFerverTime() && BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT &&
             GameParam.GetGameMode() == GameDefine.EGAME_MODE.eLOCAL_BATTLE)
         {
             // フィーバータイムに突入したのでマスクを表示

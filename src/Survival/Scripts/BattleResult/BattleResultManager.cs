@@ -1,4 +1,3 @@
-using AlteTix;
 using DG.Tweening;
 using GamepadInput;
 using System.Collections;
@@ -640,7 +639,7 @@ public class BattleResultManager : ManagerBase<BattleResultManager>
 				GameObjectUtil.SetLayer( cTileTrans.gameObject, 18 );
 				cTileTrans.localPosition = RESULT_MAP_POS;	// 見えないところに持っていく
 
-				for ( GameDefine.ETEAM_TYPE eTeam = GameDefine.ETEAM_TYPE.eMIN; eTeam <= GameDefine.ETEAM_TYPE.e1P_2P; ++eTeam )
+				for ( GameDefine.ETEAM_TYPE eTeam = GameDefine.ETEAM_TYPE.eMIN; eTeam <= GameDefine.ETEAM_TYPE.eTEAM_B; ++eTeam )
 				{
 					int nIndex = ( int ) eTeam;
 					List<Character> cCharaList = BattleUtility.GetTeamCharacters( eTeam );
@@ -927,7 +926,7 @@ public class BattleResultManager : ManagerBase<BattleResultManager>
 		for ( int i = 0; i < aRankList.Length; ++i )
 		{
 			int nCounter = 0;
-			for ( GameDefine.ETEAM_TYPE j = GameDefine.ETEAM_TYPE.eMIN; j <= GameDefine.ETEAM_TYPE.e1P_2P; ++j )
+			for ( GameDefine.ETEAM_TYPE j = GameDefine.ETEAM_TYPE.eMIN; j <= GameDefine.ETEAM_TYPE.eTEAM_B; ++j )
 			{
 				if ( aTempPoint[ ( int ) j ] > aTempPoint[ i ] )
 				{
@@ -2944,7 +2943,7 @@ public class BattleResultManager : ManagerBase<BattleResultManager>
 			m_eSeqState.SetSequenceInit( true );
 		}
 
-		if ( UIUtility.GetPushDialogType() != EDIALOGPUSHTYPE.NONE )
+		if ( UIUtility.GetPushDialogType() != EDIALOGPUSHTYPE.ePUSH_ERROR )
 		{
 			// OKでリトライ
 			if ( m_eSeqState.GetStep() == 0 )

@@ -3,7 +3,6 @@
 //==============================================================.
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 [Serializable]

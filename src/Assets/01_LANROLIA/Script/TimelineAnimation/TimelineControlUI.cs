@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using OT;
 
 namespace LANROLIA
 {

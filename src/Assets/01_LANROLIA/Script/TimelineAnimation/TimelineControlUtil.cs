@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using OT;
-using LANROLIA.CharaAnim;
 namespace LANROLIA
 {
 	public static class TimelineControlUtil

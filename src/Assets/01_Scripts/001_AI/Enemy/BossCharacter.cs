@@ -1,14 +1,9 @@
 using UnityEngine;
-using GameDefine;
-using FieldAddressUtil;
-using BattleStatus;
+using static GameDefine;
 using XInputDotNetPure;
-using MapData;
-using AI;
 using System;
 using System.Collections.Generic;
 using SelroZa;
-using Player;
 using DG.Tweening;
 using Stage;
 

@@ -179,7 +179,7 @@ public class UIDialog : UIPartsBase
 
     override protected void OnButtonClickSelect(ref UIButtonEventData cEventData, UI.EUI_BUTTON_TYPE eType, int nIndex)
     {
-        if (m_ePushType != EDIALOGPUSHTYPE.ePUSH_NONE)
+        if (m_ePushType != EDIALOGPUSHTYPE.ePUSH_ERROR)
         {
             return;
         }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDefine;
+using static GameDefine;
 using Stage;
-using Chara_Status;
+using static Chara_Status;
 
 public class JunkManager : ManagerBase<JunkManager>
 {

@@ -481,7 +481,7 @@ public class TileManager : ManagerBase<TileManager>
 						vVec.y = -0.47f;
 
 						oTra = m_cItemRoot.transform;
-						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -500,7 +500,7 @@ public class TileManager : ManagerBase<TileManager>
 						vVec.y = -0.47f;
 
 						oTra = m_cItemRoot.transform;
-						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -519,7 +519,7 @@ public class TileManager : ManagerBase<TileManager>
 						vVec.y = -0.47f;
 
 						oTra = m_cItemRoot.transform;
-						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -536,7 +536,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y = -0.47f;
 						oTra = m_cItemRoot.transform;
-						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -555,7 +555,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y = -0.47f;
 						oTra = m_cItemRoot.transform;
-						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eBOMB_PANEL, oTra);
+						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_BOMB, oTra);
 
 						Item_Bomb oRigidObj = oObj.GetComponent<Item_Bomb>();
 						if (true == oRigidObj)
@@ -572,7 +572,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y = -0.47f;
 						oTra = m_cItemRoot.transform;
-						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eDECELERATION_PANEL, oTra);
+						oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_DECELERATION, oTra);
 
 						Item_Deceleration oRigidObj = oObj.GetComponent<Item_Deceleration>();
 						if (true == oRigidObj)
@@ -782,7 +782,7 @@ public class TileManager : ManagerBase<TileManager>
 						vVec.y			= -0.47f;
 
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -800,7 +800,7 @@ public class TileManager : ManagerBase<TileManager>
 						vVec.y			= -0.47f;
 
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -817,7 +817,7 @@ public class TileManager : ManagerBase<TileManager>
 						vVec.y			= -0.47f;
 
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -834,7 +834,7 @@ public class TileManager : ManagerBase<TileManager>
 						vVec.y			= -0.47f;
 
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eUP_ARROW, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_ARROW, oTra);
 
 						Item_Arrow oRigidObj = oObj.GetComponent<Item_Arrow>();
 						if (null != oRigidObj)
@@ -871,7 +871,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y			= -0.47f;
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eBOMB_PANEL, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_BOMB, oTra);
 
 						Item_Bomb oRigidObj = oObj.GetComponent<Item_Bomb>();
 						if (null != oRigidObj)
@@ -886,7 +886,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y			= -0.47f;
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eDECELERATION_PANEL, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_DECELERATION, oTra);
 
 						Item_Deceleration oRigidObj = oObj.GetComponent<Item_Deceleration>();
 						if (null != oRigidObj)
@@ -933,7 +933,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y			= -0.47f;
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eLOST_PANEL, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_LOST, oTra);
 
 						Item_Lost oRigidObj = oObj.GetComponent<Item_Lost>();
 						if (null != oRigidObj)
@@ -948,7 +948,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y			= -0.47f;
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eTELEPORT_PANEL_A, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_TELEPORT_A, oTra);
 
 						Item_Teleport oRigidObj = oObj.GetComponent<Item_Teleport>();
 						if (oRigidObj)
@@ -964,7 +964,7 @@ public class TileManager : ManagerBase<TileManager>
 					{
 						vVec.y			= -0.47f;
 						oTra			= m_cItemRoot.transform;
-						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eTELEPORT_PANEL_B, oTra);
+						oObj			= ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_TELEPORT_B, oTra);
 
 						Item_Teleport oRigidObj = oObj.GetComponent<Item_Teleport>();
 						if (oRigidObj)
@@ -1508,7 +1508,7 @@ public class TileManager : ManagerBase<TileManager>
 					lstCharacter[i].m_cCharacter.GetSelfTrans().localPosition = GlobalParam.s_vDisablePos3;
 
 					lstCharacter[i].m_cCharacter.m_cAddress = new FieldAddress(99999, 99999);
-					lstCharacter[i].m_cCharacter.m_cActions[(int)ECharacter.EACTION.eFALL].Start(lstCharacter[i].m_cCharacter);
+					lstCharacter[i].m_cCharacter.m_cActions[(int)EPLAYER_ACTION.eDEATH].Start(lstCharacter[i].m_cCharacter);
 
 					s_lstTempCharacters.Add(lstCharacter[i].m_cCharacter);
 
@@ -2452,7 +2452,7 @@ public class TileManager : ManagerBase<TileManager>
 	// ショップアイテム作成 それぞれ個別なので1つ事
 	public static		ItemShop CreateItemShop(ref Vector3 vPos)
 	{
-		var oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eSHOP_PANEL, ManagerBase<TileManager>.Instance.m_cItemRoot.transform);
+		var oObj = ObjectPoolManager.Instatiate_FromObjectPool((int)EOBJECT_TYPE.eITEM_SHOP, ManagerBase<TileManager>.Instance.m_cItemRoot.transform);
 
 		var oShop = oObj.GetComponent<ItemShop>();
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDefine;
+using static GameDefine;
 using ValueDefine;
 
 /// <summary>

@@ -77,7 +77,7 @@ public class UITextLocalize : Text
         m_eDefaultTextAnchor = alignment;
         m_fDefaultLineSpacing = lineSpacing;
 
-        if(m_eGameTextID != GameText.EGAMEID.eNULL)
+        if(m_eGameTextID != GameText.EGAMEID.eID_NULL)
         {
             text = GameTextManager.GetText(m_eGameTextID);
         }
@@ -87,7 +87,7 @@ public class UITextLocalize : Text
 
     public void Refresh()
     {
-        if(m_eGameTextID != GameText.EGAMEID.eNULL)
+        if(m_eGameTextID != GameText.EGAMEID.eID_NULL)
         {
             text = GameTextManager.GetText(m_eGameTextID);
         }

@@ -1547,7 +1547,7 @@ public static class UIUtility
 	/// <summary>
 	/// ボタンセレクトデータ取得
 	/// </summary>
-	public static UISelectButtonData GetSelectButtonData(Transform cParent, string strButtonName, bool bShowArrow, params string[] aDisplayNames)
+	public static UISelectButtonData GetSelectButtonData(Transform cParent, string strButtonName, bool bShowArrow = true, params string[] aDisplayNames)
 	{
 		UISelectButtonData cData		= new UISelectButtonData();
 		cData.m_cButton					= UIUtility.GetComponent<Button>(cParent, strButtonName);	

@@ -297,7 +297,7 @@ public class Item_Arrow : ItemObject {
                         cCharacter.GetSelfTrans().localPosition = vPos;
 
                         cCharacter.SetDirection(m_eDirection, EINPUT_BEHABIOR.eNOCK_UP);
-                        cCharacter.m_cActions[(int)EINPUT_BEHABIOR.eDAMAGE].Start(cCharacter, ValueDefineManager.GetParamValue_Float(ValueDefine.EVALUE_DEFINE_ID.CHARA_DAMAGE_TIME));
+                        cCharacter.m_cActions[(int)EPLAYER_ACTION.eDAMAGE].Start(cCharacter, ValueDefineManager.GetParamValue_Float(ValueDefine.EVALUE_DEFINE_ID.CHARA_DAMAGE_TIME));
                         m_nArrowSEHundle = SoundManager.PlaySE(SoundLabel.ESEID.eID_SE_PANEL_ARROW, 0.0f);
                     }
                     return false;
@@ -362,7 +362,7 @@ public class Item_Arrow : ItemObject {
                 cCharacter.GetSelfTrans().localPosition = vPos;
 
                 cCharacter.SetDirection(m_eDirection, EINPUT_BEHABIOR.eNOCK_UP);
-                cCharacter.m_cActions[(int)EINPUT_BEHABIOR.eDAMAGE].Start(cCharacter, ValueDefineManager.GetParamValue_Float(ValueDefine.EVALUE_DEFINE_ID.CHARA_DAMAGE_TIME));
+                cCharacter.m_cActions[(int)EPLAYER_ACTION.eDAMAGE].Start(cCharacter, ValueDefineManager.GetParamValue_Float(ValueDefine.EVALUE_DEFINE_ID.CHARA_DAMAGE_TIME));
                 m_nArrowSEHundle = SoundManager.PlaySE(SoundLabel.ESEID.eID_SE_PANEL_ARROW, 0.0f);
                 cCharacter.m_cObjectMoveAction.ResetSequence();
                 

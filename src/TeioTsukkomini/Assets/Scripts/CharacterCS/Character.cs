@@ -278,7 +278,7 @@ public abstract class Character : BaseObject
              m_eTeamID = GameDefine.ETEAM_TYPE.eMIN;
         }
 
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
         {
             Transform cTrans = GetTransform(ECHARA_TRANSFORM.eHEAD);
             m_cCrownTrans = ObjectPoolManager.Instatiate_FromObjectPool(EOBJECT_TYPE.eCROWN, cTrans).transform;
@@ -574,14 +574,14 @@ public abstract class Character : BaseObject
 
         if (m_bIsAliveFlag == false)
         {
-            if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC)
+            if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
             {
                 m_cCrownTrans.localPosition = GlobalParam.s_vDisablePos3;
             }
             return;
         }
 
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
         {
             List<Character> cMostPointCharacter = BattleManager.GetMostPointCharacter();
             bool bMostPoint = false;
@@ -784,7 +784,7 @@ public abstract class Character : BaseObject
     {
         int nX = BattleUtility.RoundToInt(transform.localPosition.x);
         int nZ = BattleUtility.RoundToInt(transform.localPosition.z);
-        for (ECHARACTER_NO eCharacterNo = ECHARACTER_NO.eNO_1; eCharacterNo < ECHARACTER_NO.eCPU; eCharacterNo++)
+        for (ECHARACTER_NO eCharacterNo = ECHARACTER_NO.eNO_1; eCharacterNo < ECHARACTER_NO.eENEMY_01; eCharacterNo++)
         {
             if (eCharacterNo == m_ePlayerNo)
             {
@@ -908,7 +908,7 @@ public abstract class Character : BaseObject
         {
             bIsCreateAvatar = false;
         }
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC || BattleManager.GetBattleMode() == EBATTLE_MODE.eJUNK_STEAL)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT || BattleManager.GetBattleMode() == EBATTLE_MODE.eJUNK_STEAL)
         {
             bIsCreateAvatar = false;
         }
@@ -2786,7 +2786,7 @@ public abstract class Character : BaseObject
 
     public bool IsBottomJunkPointRank()
     {
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
         {
             return m_nJunkPointRank == 3;
         }
@@ -3109,7 +3109,7 @@ public abstract class Character : BaseObject
 
     public void UpdateCrownParent()
     {
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
         {
             if (m_cCrownTrans == null)
             {
@@ -3124,7 +3124,7 @@ public abstract class Character : BaseObject
 
     public void HiddenCrown()
     {
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
         {
             m_cCrownTrans.localPosition = GlobalParam.s_vDisablePos3;
         }
@@ -3419,7 +3419,7 @@ public abstract class Character : BaseObject
 
     private void SetChangeParam(ref Character cChara, PlayerGameParam.EMODE_TYPE eType )
     {
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.eCLASSIC)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
         {
             cChara.m_cCrownTrans = m_cCrownTrans;
         }

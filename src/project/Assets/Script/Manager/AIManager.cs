@@ -352,8 +352,8 @@ public class AIManager : ManagerBase<AIManager>
             {
                 for (int i = 0; i < cInfo.priority_list.Length; i++)
                 {
-                    if (cInfo.priority_list[i] == (int)AI_Search.EPRIORITY.eWARRIOR)
-                        cInfo.priority_list[i] = (int)AI_Search.EPRIORITY.eCUBE;
+                    if (cInfo.priority_list[i] == (int)AI_Search.EPRIORITY.ePLAYER_ATTACK)
+                        cInfo.priority_list[i] = (int)AI_Search.EPRIORITY.eCUBE_PUSH;
                 }
             }
 
@@ -517,7 +517,7 @@ public class AIManager : ManagerBase<AIManager>
 	
 								EMOVE_DIRECTION eDirection = EMOVE_DIRECTION.eNONE;
 								BattleUtility.CheckDistance_ToDirection( ref eDirection , ref vBase , ref vTarget );
-								if( eDirection == EMOVE_DIRECTION.eTOP_LEFT )
+								if( eDirection == EMOVE_DIRECTION.eMIN )
 								{
 									cParent = cList[i].m_cCharacter as RushCharacter;
 									nDicKey = j;

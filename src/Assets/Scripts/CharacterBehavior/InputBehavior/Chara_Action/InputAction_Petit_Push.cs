@@ -75,7 +75,7 @@ public class InputAction_Petit_Push : Chara_InputAction
             for(int nNum = 0; nNum < lstNormalCubes.Count; nNum++)
             {
                 if (lstNormalCubes[nNum].m_cMoveAction.IsMove()) continue; //移動中は抜ける
-                if (lstNormalCubes[nNum].m_eState != NormalCube.EState.eINIT) continue; //初期化状態じゃなければ抜ける
+                if (lstNormalCubes[nNum].m_eState != NormalCube.ESTATE.eDEFAULT) continue; //初期化状態じゃなければ抜ける
                 if (!lstNormalCubes[nNum].IsPushCube(cChara, InputAction_Push.ECHARGE_MODE.eNONE)) continue; //押せない状態の時
 
                 if (lstNormalCubes[nNum].IsHitStop()) continue;
@@ -215,7 +215,7 @@ public class InputAction_Petit_Push : Chara_InputAction
                 //キャラにダメージを与える
                 for (int nCnt = 0; nCnt < m_lstFrontCharas.Count; nCnt++)
             {
-                m_lstFrontCharas[nCnt].m_cActions[(int)Chara_InputAction.EACTION_ID.eDAMAGE].Start(m_lstFrontCharas[nCnt], DAMAGE_TIME);
+                m_lstFrontCharas[nCnt].m_cActions[(int)EPLAYER_ACTION.eDAMAGE].Start(m_lstFrontCharas[nCnt], DAMAGE_TIME);
             } 
 
             SoundManager.PlaySE(SoundLabel.ESEID.eID_SE_ATTACK_DOLL, 0);

@@ -130,7 +130,7 @@ public class InputAction_Push : Chara_InputAction
     {
         //押すアクションが使えないときは処理をしない
         if(TutorialManager.IsPlaying()
-            && cChara.m_ePlayerNo == EPLAYER_NO.eNO_1
+            && cChara.m_ePlayerNo == ECHARACTER_NO.eNO_1
             && !TutorialManager.IsPlayerPlayableAction(TutorialManager.EPLAYABLE_ACTION_FLAG.eMAX_PUSH))
         {
             return;
@@ -287,7 +287,7 @@ public class InputAction_Push : Chara_InputAction
             for (int nNum = 0; nNum < lstNormalCubes.Count; nNum++)
             {
                 if (lstNormalCubes[nNum].m_cMoveAction.IsMove()) continue; //移動中は抜ける
-                if (lstNormalCubes[nNum].m_eState != NormalCube.EState.eINIT) continue; //初期化状態じゃなければ抜ける
+                if (lstNormalCubes[nNum].m_eState != NormalCube.ESTATE.eDEFAULT) continue; //初期化状態じゃなければ抜ける
                 if (!lstNormalCubes[nNum].IsPushCube(cChara, m_eState)) continue; //押せない状態の時
 
                 if (lstNormalCubes[nNum].IsHitStop()) continue;
@@ -444,7 +444,7 @@ public class InputAction_Push : Chara_InputAction
             //キャラにダメージを与える
             for (int nCnt = 0; nCnt < m_lstFrontCharas.Count; nCnt++)
             {
-                m_lstFrontCharas[nCnt].m_cActions[(int)Chara_InputAction.EACTION_ID.eDAMAGE].Start(m_lstFrontCharas[nCnt],DAMAGE_TIME);
+                m_lstFrontCharas[nCnt].m_cActions[(int)EPLAYER_ACTION.eDAMAGE].Start(m_lstFrontCharas[nCnt],DAMAGE_TIME);
             }
 
             SoundManager.PlaySE(SoundLabel.ESEID.eID_SE_ATTACK_DOLL, 0);

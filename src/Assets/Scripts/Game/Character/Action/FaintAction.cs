@@ -32,7 +32,7 @@ public class FaintAction : Character_Action
 		Transform parent = cChara.transform;
 		if (m_nStunEffectID == -1)
 		{
-			m_nStunEffectID = EffectManager.PlayEffect(Effect.EEFFECTID.eID_STURN, ref parent, ref m_vOffset, isAutoDestroy: true, isDestroyOfParent: true);
+			m_nStunEffectID = EffectManager.PlayEffect(Effect.EEFFECTID.eID_STURN, ref parent, ref m_vOffset, true, true);
 		}
 		if (!m_bIsFaintFlag && cChara.m_cAnimator != null)
 		{

@@ -43,7 +43,7 @@ public class InputAction_Suction : Chara_InputAction
 		{
 			EffectManager.StopEffect(ref m_nEffectID);
 		}
-		m_nEffectID = EffectManager.PlayEffect(Effect.EEFFECTID.eID_SUCTION, ref m_vCharaPos, ref m_qCharaRot, isAutoDestroy: true);
+		m_nEffectID = EffectManager.PlayEffect(Effect.EEFFECTID.eID_SUCTION, ref m_vCharaPos, ref m_qCharaRot, true);
 		cChara.m_eState = ECHARA_ANIM_TYPE.eSUCTION;
 		cChara.CheckState();
 		m_bStartFlag = true;

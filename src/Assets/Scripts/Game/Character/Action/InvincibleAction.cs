@@ -97,14 +97,14 @@ public class InvincibleAction : Character_Action
 			result = true;
 			if (normalCube.GetCreateCubeID() != Stage.ECUBE_ID.eID_SPECIAL_ENDURANCE)
 			{
-				normalCube.DestroyCube(isEffectEmission: true);
+				normalCube.DestroyCube(true);
 				return result;
 			}
 			MyBlock myBlock = normalCube as MyBlock;
 			if ((bool)myBlock)
 			{
 				myBlock.SetForceDestroy();
-				myBlock.DestroyCube(isEffectEmission: false);
+				myBlock.DestroyCube(false);
 			}
 		}
 		return result;

@@ -95,7 +95,7 @@ public class Level_Checker : Character_Action
 		case Chara_Status.ELEVEL.eLEVEL_1:
 			break;
 		case Chara_Status.ELEVEL.eLEVEL_3:
-			EffectManager.PlayEffect(Effect.EEFFECTID.eID_LVUP_3, ref transform, ref zero, isAutoDestroy: true, isDestroyOfParent: true);
+			EffectManager.PlayEffect(Effect.EEFFECTID.eID_LVUP_3, ref transform, ref zero, true, true);
 			break;
 		}
 	}

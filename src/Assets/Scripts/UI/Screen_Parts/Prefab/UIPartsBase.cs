@@ -55,7 +55,7 @@ public class UIPartsBase : MonoBehaviour
     ESEQ_STATE m_ePreSeqBaseState   = ESEQ_STATE.eNONE;
 
     // 選択状態のとき鳴らすSEのID
-    private SoundLabel.ESEID m_eSelectedSoundID = SoundLabel.ESEID.eID_NONE;
+    private SoundLabel.ESEID m_eSelectedSoundID = SoundLabel.ESEID.eID_NULL;
 
     protected void RegisterUI(UI.EUI_PARTS_ID eParts, bool bTimeScaleDepend = true)
     {
@@ -282,7 +282,7 @@ public class UIPartsBase : MonoBehaviour
                                             cSelectable.navigation.selectOnLeft.Select();
 
                                             // SE未定義ならならさない
-                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NONE)
+                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NULL)
                                             {
                                                 SoundManager.PlaySE(m_eSelectedSoundID, 0.0f);
                                             }
@@ -300,7 +300,7 @@ public class UIPartsBase : MonoBehaviour
                                             cSelectable.navigation.selectOnRight.Select();
 
                                             // SE未定義ならならさない
-                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NONE)
+                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NULL)
                                             {
                                                 SoundManager.PlaySE(m_eSelectedSoundID, 0.0f);
                                             }
@@ -318,7 +318,7 @@ public class UIPartsBase : MonoBehaviour
                                             cSelectable.navigation.selectOnUp.Select();
 
                                             // SE未定義ならならさない
-                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NONE)
+                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NULL)
                                             {
                                                 SoundManager.PlaySE(m_eSelectedSoundID, 0.0f);
                                             }
@@ -336,7 +336,7 @@ public class UIPartsBase : MonoBehaviour
                                             cSelectable.navigation.selectOnDown.Select();
 
                                             // SE未定義ならならさない
-                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NONE)
+                                            if (m_eSelectedSoundID != SoundLabel.ESEID.eID_NULL)
                                             {
                                                 SoundManager.PlaySE(m_eSelectedSoundID, 0.0f);
                                             }

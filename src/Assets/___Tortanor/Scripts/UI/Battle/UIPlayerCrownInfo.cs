@@ -24,7 +24,7 @@ public class UIPlayerCrownInfo : PlayerUIBehabior
 
     public override void ApplyFunc()
     {
-        if (BattleManager.GetBattleMode() != BattleUtility.EBattleMode.eBM_SCORE) {
+        if (BattleManager.GetBattleMode() != EBATTLE_MODE.ePOINT) {
             return;
         }
 

@@ -272,13 +272,13 @@ public class UIHomeBattlePrepareScreen_CharacterInfo : MonoBehaviour
 				UpdateSelectArrow(false);
 			}
 			//プレイヤー1固定.
-			if(m_ePlayerNo == ECHARACTER_NO.eFIRST)
+			if(m_ePlayerNo == ECHARACTER_NO.eNO_1)
 			{
 				int nNotConnectCount = 0;
 				UIHomeBattlePrepareScreen_CharacterInfo[] aInfoList = m_cParentScreen.GetPlayerInfoList();
 				for(int i=0; i<aInfoList.Length; ++i)
 				{
-					if(aInfoList[i].m_ePlayerNo == ECHARACTER_NO.eFIRST){ continue; }
+					if(aInfoList[i].m_ePlayerNo == ECHARACTER_NO.eNO_1){ continue; }
 					if(ScrapDollInputManager.EasyGetPadEnable(aInfoList[i].m_eGamePadIndex) == false)
 					{
 						//ready-oか判定.

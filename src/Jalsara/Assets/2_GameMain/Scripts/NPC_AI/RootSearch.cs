@@ -1082,7 +1082,7 @@ public abstract class RootSearch : Service_Base
 	{
 		AI_Search.EPRIORITY ePriority = AI_Search.EPRIORITY.eNONE;
 
-		for( ePriority = AI_Search.EPRIORITY.eNONE; ePriority < AI_Search.EPRIORITY.eNUM; ePriority++ )
+		for( ePriority = AI_Search.EPRIORITY.eNONE; ePriority < AI_Search.EPRIORITY.eMAX; ePriority++ )
 		{
 			int nEnd = (int)(ePriority);
 			if( nEnd == nHash )

@@ -100,7 +100,7 @@ public class Com_AllyAreaMove : Com_Loop
 
                     if(m_nCurrentIndex == (int)EORDER_LIST.eATTACK)
                     {
-                        m_cSelf.m_cInputActions[(int)ECHARACTER_INPUT.eATTACK].Finish(m_cSelf);
+                        m_cSelf.m_cInputActions[(int)EINPUT_ACTION.ePUSH].Finish(m_cSelf);
                     }
 
 

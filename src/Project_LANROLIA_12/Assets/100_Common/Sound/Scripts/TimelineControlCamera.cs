@@ -1,6 +1,4 @@
 using System;
-using Cs;
-using ELEMENT;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LANROLIA;
-using Cs;
 using UnityEngine;
 
 namespace LANROLIA {

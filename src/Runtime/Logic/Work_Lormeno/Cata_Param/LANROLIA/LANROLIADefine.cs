@@ -24,6 +24,8 @@ namespace LANROLIA
         eEVENT,                 //!< イベント
         eEVENT_FUNC,            //!< イベント関数
         eOBJECT,                //!< オブジェクト
+        eMOVE_ON_SPLINE,        //!< スプライン移動
+        eOTHER,                 //!< その他
     };
 
     //! UIコマンドの動作

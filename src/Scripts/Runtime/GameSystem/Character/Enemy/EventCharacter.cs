@@ -60,7 +60,7 @@ public class EventCharacter : Character
         m_cActions[0]   = new FaintAction();
         m_cActions[1]   = new DeathAction( this );
 
-        if ( BattleManager.GetBattleMode() == BattleModeData.EBATTLE_MODE.eEVENT )
+        if ( BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT )
         {
             m_cHaveJunkObject = JunkManager.GetEventCharacterRareJunk( this );
             m_cHaveJunkObject.GetSelfTrans().localPosition  = GlobalParam.vUp * 1.3f;

@@ -1464,10 +1464,10 @@ public class NormalCube : BaseObject
         CreateJunk();
 
         // レアジャンク生成抽選
-        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ST_BATTLE)
+        if (BattleManager.GetBattleMode() == EBATTLE_MODE.ePOINT)
         {
             Stage.EJUMK_ID eRareJunkID = JunkManager.GetLotteryRareJunkID(m_cSelfCubeData, m_cPushCharacter);
-            if (eRareJunkID != Stage.EJUMK_ID.eID_NONE)
+            if (eRareJunkID != Stage.EJUMK_ID.eID_NULL)
             {
                 Vector3 vPos = transform.localPosition;
                 JunkManager.CreateRareJunk(eRareJunkID, ref vPos);

@@ -4,12 +4,8 @@ using UnityEngine.UI;
 using SelroZa;
 using GamepadInput;
 using Microsoft.Win32;
-using Meteo;
-using Network;
 using System;
 using DG.Tweening;
-using BattleDataTable;
-using Title;
 using Stage;
 using Chara;
 

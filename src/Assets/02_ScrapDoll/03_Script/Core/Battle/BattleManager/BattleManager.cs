@@ -503,7 +503,7 @@ public class BattleManager : ManagerBase<BattleManager>
     /// サバイバルでラストヒットストップに入れるかチェック
     /// </summary>
     public static bool CheckSurvivalLastHitStop( Character cDeadChara ) {
-        if (ScrapRushManager.IsRushMode() && cDeadChara.m_ePlayerNo != ECHARACTER_NO.eNo_1_PLAYER1) {
+        if (ScrapRushManager.IsRushMode() && cDeadChara.m_ePlayerNo != ECHARACTER_NO.eNO_1) {
             return false;
         }
 
@@ -529,7 +529,7 @@ public class BattleManager : ManagerBase<BattleManager>
         if (ScrapRushManager.IsRushMode()) {
             bool destroyOwn = true;
             for (int i=0; i<lstDeadCharas.Count; i++) {
-                if (lstDeadCharas[i].m_ePlayerNo == ECHARACTER_NO.eNo_1_PLAYER1) {
+                if (lstDeadCharas[i].m_ePlayerNo == ECHARACTER_NO.eNO_1) {
                     destroyOwn = false;
                 }
             }
@@ -1346,7 +1346,7 @@ public class BattleManager : ManagerBase<BattleManager>
     /// </summary>
     public static void SetConnenctType(ECHARACTER_NO eNo, bool bNPC )
     {
-        if (eNo > ECHARACTER_NO.eNo_3_PLAYER4) return;
+        if (eNo > ECHARACTER_NO.eNO_4) return;
         if( Instance.m_aConnectDatas[ (int)eNo ] == null ) {
             Instance.m_aConnectDatas[ (int)eNo ] = new ConnectData();
         }

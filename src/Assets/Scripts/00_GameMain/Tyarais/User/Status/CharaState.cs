@@ -1,5 +1,4 @@
 using UnityEngine;
-using ParamTable;
 
 [System.Serializable]
 public class Chara_State{

@@ -122,7 +122,7 @@ public class SearchGround : RootSearch
                 {
                     // 箱がnullじゃないか、生きているか
                     // 箱が押されたフラグをOFFか
-                    if (cNmlCube.m_bIsAliveFlag && cNmlCube.GetState() == BaseCube.ESTATE.eWAIT && !cNmlCube.m_cMoveAction.IsMove())
+                    if (cNmlCube.m_bIsAliveFlag && cNmlCube.GetState() == NormalCube.ESTATE.eDEFAULT && !cNmlCube.m_cMoveAction.IsMove())
                     {
                         // ターゲットの座標がNULLじゃ無い場合
                         var tileObj = TileManager.GetTileObject(nTilePosX, nTilePosZ);
@@ -271,7 +271,7 @@ public class SearchGround : RootSearch
                 NormalCube cNmlCube = TileManager.GetNormalCube(t_nX, t_nZ);
 
                 // 生きていて待機中の箱だった場合
-                if (cNmlCube && cNmlCube.IsAlive() && cNmlCube.GetState() == BaseCube.ESTATE.eWAIT)
+                if (cNmlCube && cNmlCube.IsAlive() && cNmlCube.GetState() == NormalCube.ESTATE.eDEFAULT)
                 {
                     for (int j = 0; j < 4; j++)
                     {
@@ -485,7 +485,7 @@ public class SearchGround : RootSearch
         // 攻撃方向の絞り込み
         switch (GetHow_Way(nIndex))
         {
-            case (int)EAttack_Way.TWO_WAY:
+            case (int)EHOW_WAY.eTHREE_WAY:
                 // 左右対称の方向を削る(攻撃しない)
                 for (int i = 0; i < m_aTempDirections.Length; i++)
                 {
@@ -495,7 +495,7 @@ public class SearchGround : RootSearch
                     }
                 }
                 break;
-            case (int)EAttack_Way.ALL_WAY:
+            case (int)EHOW_WAY.eFOUR_WAY:
                 // 方向を削らない
                 break;
         }
@@ -2671,7 +2671,7 @@ public class SearchGround : RootSearch
 
             ESEARCH_OBJECT_ID eID = TileManager.GetSearchObjectID(nCheckX, nCheckZ);
             if (eID == ESEARCH_OBJECT_ID.ePLAYER
-                || eID == ESEARCH_OBJECT_ID.eNORMAL
+                || eID == ESEARCH_OBJECT_ID.eTILE
                 || eID == ESEARCH_OBJECT_ID.eSHOP
                 || eID == ESEARCH_OBJECT_ID.eTILE_WARNING)
             {

@@ -145,7 +145,7 @@ public class Audience : MonoBehaviour {
 				cJunk.Initialize(ref m_vTargetPos, m_fThrowSpeed, ref vPos);
 				break;
 			case ETHROW_OBJECT.eBOMB:
-				GameObject gBomb = ObjectPoolManager.Instatiate_FromObjectPool((int)(EOBJECT_TYPE.eBOMB));
+				GameObject gBomb = ObjectPoolManager.Instatiate_FromObjectPool((int)(EOBJECT_TYPE.eAUDIENCE_BOMB), null);
 				gBomb.transform.position = transform.position;
 				BombObject cBomb = gBomb.GetComponent<BombObject>();
 				cBomb.Initialize(ref m_vTargetPos, m_fThrowSpeed);

@@ -528,7 +528,7 @@ public class TimelineEventManager : ManagerBase<TimelineEventManager>
         int trackNum = trackList.Count;
         for (int nTrackIndex = 0; nTrackIndex < trackNum; nTrackIndex++)
         {
-            if (trackList[nTrackIndex].m_nCommandType != (int)LANROLIA.ECOMMAND_TYPE.eTIMESCALE)
+            if (trackList[nTrackIndex].m_nCommandType != (int)LANROLIA.ECOMMAND_TYPE.eTIME)
             {
                 continue;
             }
@@ -536,7 +536,7 @@ public class TimelineEventManager : ManagerBase<TimelineEventManager>
             int behaviourNum = trackList[nTrackIndex].m_lstBehaviourList.Count;
             for (int nBehaviourIndex = 0; nBehaviourIndex < behaviourNum; nBehaviourIndex++)
             {
-                if (trackList[nTrackIndex].m_lstBehaviourList[nBehaviourIndex].m_nCommandType != (int)LANROLIA.ECOMMAND_TYPE.eTIMESCALE_TIMESCALE)
+                if (trackList[nTrackIndex].m_lstBehaviourList[nBehaviourIndex].m_nCommandType != (int)LANROLIA.ECOMMAND_TYPE.eTIME_SCALE)
                 {
                     continue;
                 }
@@ -943,7 +943,7 @@ public class TimelineEventManager : ManagerBase<TimelineEventManager>
     {
         foreach (var pair in s_dicEventActorTable)
         {
-            if (pair.Key == (int)LANROLIA.ECOMMAND_TYPE.eTIMESCALE) { continue; }
+            if (pair.Key == (int)LANROLIA.ECOMMAND_TYPE.eTIME) { continue; }
             if (pair.Key == (int)LANROLIA.ECOMMAND_TYPE.eMOVE_ON_SPLINE) { continue; }
             if (pair.Key == (int)LANROLIA.ECOMMAND_TYPE.eOTHER) { continue; }
 

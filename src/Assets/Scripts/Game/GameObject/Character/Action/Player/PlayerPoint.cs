@@ -50,7 +50,7 @@ public class PlayerPoint : MonoBehaviour
         m_cCnavasTransform = rTarget.GetComponent<RectTransform>();
 
         Color cColor = Color.clear;
-        GameDefine.GetPlayerColor(ref cColor, index, Chara_Status.ELEVEL.eNONE);
+        GameDefine.GetCharacterSkinColor(m_cChara.GetSkinID(), ref cColor);
 
         m_cText.color = cColor;
     }

@@ -1,0 +1,40 @@
+// Stand-in for Unity (UnityEngine): Vector4 with Unity's maths.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector4 : IEquatable<Vector4>
+	{
+		public const float kEpsilon = 1E-05f;
+
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
+
+		public float sqrMagnitude => x * x + y * y + z * z + w * w;
+		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
+
+		public void Normalize()
+		{
+			float fMag = magnitude;
+			this = fMag > kEpsilon ? new Vector4(x / fMag, y / fMag, z / fMag, w / fMag) : zero;
+		}
+
+		public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
+		public static bool operator ==(Vector4 lhs, Vector4 rhs) => (lhs - rhs).sqrMagnitude < kEpsilon * kEpsilon;
+		public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
+
+		public bool Equals(Vector4 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
+		public override bool Equals(object other) => other is Vector4 v && Equals(v);
+		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+		public override string ToString()
+			=> string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+	}
+}
