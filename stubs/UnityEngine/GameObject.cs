@@ -11,6 +11,11 @@ namespace UnityEngine
 		internal bool m_bActiveSelf = true;
 		/// <summary>所属シーン(0 はアセット=シーン外)</summary>
 		internal int m_nScene;
+		/// <summary>
+		/// プレハブ等の代わりの空オブジェクトか。
+		/// 元のプレハブが持つはずの子やコンポーネントは、探されたときにその場で作る
+		/// </summary>
+		internal bool m_bPlaceholder;
 		Transform m_cTransform;
 		string m_strTag = "Untagged";
 
@@ -35,7 +40,7 @@ namespace UnityEngine
 		{
 			int nSave = PlayerLoop.CurrentSceneHandle;
 			PlayerLoop.CurrentSceneHandle = 0;
-			try { return new GameObject(name); }
+			try { return new GameObject(name) { m_bPlaceholder = true }; }
 			finally { PlayerLoop.CurrentSceneHandle = nSave; }
 		}
 
@@ -108,7 +113,18 @@ namespace UnityEngine
 			{
 				if (!c.m_bDestroyed && type.IsInstanceOfType(c)) return c;
 			}
-			return null;
+			return m_bPlaceholder ? FillComponent(type) : null;
+		}
+		/// <summary>空オブジェクトに、探されたコンポーネントを足す</summary>
+		Component FillComponent(Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || m_bDestroyed) return null;
+			if (type == typeof(RectTransform))
+			{
+				ConvertToRectTransform();
+				return m_cTransform;
+			}
+			return AddComponent(type);
 		}
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 		public Component[] GetComponents(Type type)
@@ -121,7 +137,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
-			return ComponentsInChildren(type, includeInactive).FirstOrDefault();
+			return ComponentsInChildren(type, includeInactive).FirstOrDefault() ?? (m_bPlaceholder ? FillComponent(type) : null);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -147,7 +163,7 @@ namespace UnityEngine
 			for (var t = m_cTransform; t != null; t = t.parent)
 			{
 				if (!t.gameObject.activeInHierarchy) continue;
-				var c = t.gameObject.GetComponent(type);
+				var c = t.gameObject.GetComponents(type).FirstOrDefault();
 				if (c != null) return c;
 			}
 			return null;

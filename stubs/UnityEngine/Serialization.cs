@@ -94,6 +94,7 @@ namespace UnityEngine
 				if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) continue;
 				var go = ft == typeof(RectTransform) ? new GameObject(f.Name, typeof(RectTransform)) : new GameObject(f.Name);
 				go.m_nScene = owner.m_nScene;
+				go.m_bPlaceholder = true;
 				s_dicDepth[go] = nDepth + 1;
 				go.transform.SetParent(owner.transform, false);
 				if (ft == typeof(GameObject)) f.SetValue(obj, go);
@@ -135,6 +136,7 @@ namespace UnityEngine
 		{
 			var go = src.transform is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
 			go.m_bActiveSelf = src.m_bActiveSelf;
+			go.m_bPlaceholder = src.m_bPlaceholder;
 			go.tag = src.tag;
 			go.layer = src.layer;
 			dicMap[src] = go;

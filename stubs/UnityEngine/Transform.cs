@@ -107,7 +107,15 @@ namespace UnityEngine
 				if (part.Length == 0) continue;
 				Transform found = null;
 				foreach (var c in t.m_lstChildren) { if (c.name == part) { found = c; break; } }
-				if (found == null) return null;
+				if (found == null)
+				{
+					if (!t.gameObject.m_bPlaceholder) return null;
+					var go = t is RectTransform ? new GameObject(part, typeof(RectTransform)) : new GameObject(part);
+					go.m_nScene = t.gameObject.m_nScene;
+					go.m_bPlaceholder = true;
+					go.transform.SetParent(t, false);
+					found = go.transform;
+				}
 				t = found;
 			}
 			return t;
