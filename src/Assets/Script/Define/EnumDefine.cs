@@ -132,18 +132,6 @@ public enum ECHARA_TYPE
 }
 
 /// <summary>
-/// 当たり判定の衝突方向 
-/// </summary>
-public enum ECOLLISION_DIRECTION
-{
-	eNONE = -1,
-	eRIGHT = 0,
-	eLEFT,
-	eTOP,
-	eBOTTOM,
-}
-
-/// <summary>
 /// 衝突時のタイプ
 /// </summary>
 public enum ECOLLISION_HIT_TYPE
