@@ -86,6 +86,7 @@ public static class Program
 		Create<AchievementManager>(cSystem, "AchievementManager");
 		Create<AutoPlayManager>(cSystem, "AutoPlayManager");
 		Create<CameraManager>(cSystem, "CameraManager");
+		Create<StageManager>(cSystem, "StageManager");
 
 		GameObject cCamera = new GameObject("Main Camera");
 		cCamera.tag = "MainCamera";
@@ -144,7 +145,6 @@ public static class Program
 	static void BuildBattleScene()
 	{
 		GameObject cBattle = new GameObject("Battle");
-		Create<StageManager>(cBattle, "StageManager");
 		Create<TileManager>(cBattle, "TileManager");
 		Create<JunkManager>(cBattle, "JunkManager");
 		Create<ItemManager>(cBattle, "ItemManager");

@@ -116,9 +116,22 @@ namespace UnityEngine
 			return m_bPlaceholder ? FillComponent(type) : null;
 		}
 		/// <summary>空オブジェクトに、探されたコンポーネントを足す</summary>
+		/// エンジン側の型はいつでも足す。ゲーム側の型は、まだゲーム側のコンポーネントを持たないときだけ
+		/// (それがこのオブジェクトの正体になる)、かつデータを持つだけの型(メソッドが無い)でないときだけ足す。
 		Component FillComponent(Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || m_bDestroyed) return null;
+			var cEngine = typeof(GameObject).Assembly;
+			if (type.Assembly != cEngine)
+			{
+				if (m_lstComponents.Any(c => c.GetType().Assembly != cEngine)) return null;
+				bool bBehaviour = false;
+				for (var t = type; t != null && t.Assembly != cEngine; t = t.BaseType)
+				{
+					bBehaviour |= t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly).Any(m => !m.IsSpecialName);
+				}
+				if (!bBehaviour) return null;
+			}
 			if (type == typeof(RectTransform))
 			{
 				ConvertToRectTransform();

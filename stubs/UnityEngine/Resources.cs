@@ -39,12 +39,44 @@ namespace UnityEngine
 				return aBytes == null ? null : new TextAsset(aBytes) { name = strName };
 			}
 			Object o;
-			if (type == typeof(GameObject) || type == typeof(Object)) o = GameObject.CreateAsset(strName);
-			else if (typeof(Component).IsAssignableFrom(type)) return GameObject.CreateAsset(strName).AddComponent(type);
-			else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+			if (type == typeof(GameObject) || type == typeof(Object)) o = CreatePrefab(strName, aBytes);
+			else if (typeof(Component).IsAssignableFrom(type)) return CreatePrefab(strName, aBytes).GetComponent(type) ?? GameObject.CreateAsset(strName).AddComponent(type);
+			else if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				// ScriptableObject のアセットは JSON(公開フィールド)で持つ
+				o = aBytes != null && aBytes.Length > 0
+					? (Object)System.Text.Json.JsonSerializer.Deserialize(aBytes, type, new System.Text.Json.JsonSerializerOptions { IncludeFields = true })
+					: ScriptableObject.CreateInstance(type);
+			}
 			else o = (Object)Activator.CreateInstance(type, true);
 			o.name = strName;
 			return o;
+		}
+
+		/// <summary>
+		/// プレハブの代わり。中身があれば JSON で {"コンポーネント型名": {公開フィールド}, ...}
+		/// (データだけを持つコンポーネント用)。無ければ空のプレースホルダー
+		/// </summary>
+		static GameObject CreatePrefab(string strName, byte[] aBytes)
+		{
+			var go = GameObject.CreateAsset(strName);
+			if (aBytes == null || aBytes.Length == 0 || aBytes[0] != (byte)'{') return go;
+			var cOptions = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
+			var cAssemblies = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Assets).Assembly).Assemblies.ToArray();
+			using (var doc = System.Text.Json.JsonDocument.Parse(aBytes))
+			{
+				foreach (var p in doc.RootElement.EnumerateObject())
+				{
+					Type t = cAssemblies.Select(a => a.GetType(p.Name)).First(x => x != null);
+					var c = go.AddComponent(t);
+					var cData = System.Text.Json.JsonSerializer.Deserialize(p.Value, t, cOptions);
+					foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+					{
+						if (p.Value.TryGetProperty(f.Name, out _)) f.SetValue(c, f.GetValue(cData));
+					}
+				}
+			}
+			return go;
 		}
 	}
 

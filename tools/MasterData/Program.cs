@@ -18,6 +18,7 @@ public static class MasterDataBuilder
 		string strSrc = Path.Combine(strRoot, "Resources", "master");
 		string strDst = Path.Combine(strRoot, "Resources", "StreamingAssets", "assetbundle");
 		var cOptions = new JsonSerializerOptions { IncludeFields = true };
+		cOptions.Converters.Add(new ByteArrayConverter());
 		foreach (string strFile in Directory.GetFiles(strSrc, "*.json", SearchOption.AllDirectories).OrderBy(f => f))
 		{
 			JsonObject cJson = JsonNode.Parse(File.ReadAllText(strFile)).AsObject();
@@ -38,6 +39,19 @@ public static class MasterDataBuilder
 			Console.WriteLine(strOut);
 		}
 		return 0;
+	}
+
+	/// <summary>byte[] は数値の配列で書く</summary>
+	sealed class ByteArrayConverter : System.Text.Json.Serialization.JsonConverter<byte[]>
+	{
+		public override byte[] Read(ref Utf8JsonReader cReader, Type cType, JsonSerializerOptions cOptions)
+		{
+			return JsonSerializer.Deserialize<int[]>(ref cReader).Select(n => (byte)n).ToArray();
+		}
+		public override void Write(Utf8JsonWriter cWriter, byte[] aValue, JsonSerializerOptions cOptions)
+		{
+			JsonSerializer.Serialize(cWriter, aValue.Select(n => (int)n).ToArray());
+		}
 	}
 
 	/// <summary>ラベルのハッシュ(FNV-1a 32bit)</summary>
