@@ -1231,7 +1231,7 @@ public class EffectManager : ManagerBase<EffectManager>
 		SelroZa.EffectInfo[] aInfoList = DatabaseManager.s_cEffect.data;
 		for ( int i = 0; i < aInfoList.Length; i ++ )
 		{
-			aInfoList[i].hash = aInfoList[i].str_file_name.GetHashCode();
+			aInfoList[i].hash = UtilHash.GetStringHash( aInfoList[i].str_file_name );
 		}
 	}
 

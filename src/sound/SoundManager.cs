@@ -748,7 +748,7 @@ public class SoundManager : ManagerBase<SoundManager>
 				m_dicSeIdTable.Add( cInfoSoundSE.data[ nLoop ].label_hash , cInfoSoundSE.data[ nLoop ].id );
 				m_dicSeIndexTable.Add( cInfoSoundSE.data[ nLoop ].id , nLoop );
 
-				int	nHash = cInfoSoundSE.data[ nLoop ].filename.GetHashCode();
+				int	nHash = UtilHash.GetStringHash( cInfoSoundSE.data[ nLoop ].filename );
 				if( m_dicSeIdKunaiTable.ContainsKey( nHash ) == false )
 				{
 					m_dicSeIdKunaiTable.Add( nHash , cInfoSoundSE.data[ nLoop ].id );

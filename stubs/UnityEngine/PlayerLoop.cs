@@ -67,8 +67,10 @@ namespace UnityEngine
 			}
 			var aList = s_lstBehaviours.ToArray();
 			foreach (var b in aList) { if (b.m_bStarted && Live(b)) Call(b, "FixedUpdate"); }
+			Physics.Simulate();
 			foreach (var b in aList) { if (b.m_bStarted && Live(b)) Call(b, "Update"); }
 			StepCoroutines(aList, EPhase.eUPDATE);
+			Animator.EvaluateAll(Time.deltaTime);
 			foreach (var b in aList) { if (b.m_bStarted && Live(b)) Call(b, "LateUpdate"); }
 			StepCoroutines(s_lstBehaviours.ToArray(), EPhase.eEND_OF_FRAME);
 			ProcessDestroy();

@@ -48,35 +48,65 @@ namespace UnityEngine
 					? (Object)System.Text.Json.JsonSerializer.Deserialize(aBytes, type, new System.Text.Json.JsonSerializerOptions { IncludeFields = true })
 					: ScriptableObject.CreateInstance(type);
 			}
+			else if (type == typeof(RuntimeAnimatorController) && aBytes != null && aBytes.Length > 0)
+			{
+				// アニメーターコントローラーのデータ(JSON)
+				o = new RuntimeAnimatorController { m_cData = AnimatorControllerData.Parse(aBytes, strName) };
+			}
 			else o = (Object)Activator.CreateInstance(type, true);
 			o.name = strName;
 			return o;
 		}
 
 		/// <summary>
-		/// プレハブの代わり。中身があれば JSON で {"コンポーネント型名": {公開フィールド}, ...}
-		/// (データだけを持つコンポーネント用)。無ければ空のプレースホルダー
+		/// プレハブの代わり。中身があれば JSON で {"コンポーネント型名": {公開フィールド}, ..., "$children": {"子の名前": {同じ形}}}
+		/// (データだけを持つコンポーネント用。エンジン側のコンポーネントは公開プロパティも、アセットの参照は Resources のパスで)。
+		/// 無ければ空のプレースホルダー
 		/// </summary>
 		static GameObject CreatePrefab(string strName, byte[] aBytes)
 		{
 			var go = GameObject.CreateAsset(strName);
 			if (aBytes == null || aBytes.Length == 0 || aBytes[0] != (byte)'{') return go;
-			var cOptions = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
-			var cAssemblies = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Assets).Assembly).Assemblies.ToArray();
 			using (var doc = System.Text.Json.JsonDocument.Parse(aBytes))
 			{
-				foreach (var p in doc.RootElement.EnumerateObject())
-				{
-					Type t = cAssemblies.Select(a => a.GetType(p.Name)).First(x => x != null);
-					var c = go.AddComponent(t);
-					var cData = System.Text.Json.JsonSerializer.Deserialize(p.Value, t, cOptions);
-					foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
-					{
-						if (p.Value.TryGetProperty(f.Name, out _)) f.SetValue(c, f.GetValue(cData));
-					}
-				}
+				FillPrefab(go, doc.RootElement);
 			}
 			return go;
+		}
+
+		static void FillPrefab(GameObject go, System.Text.Json.JsonElement cRoot)
+		{
+			var cOptions = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
+			var cAssemblies = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Assets).Assembly).Assemblies.ToArray();
+			foreach (var p in cRoot.EnumerateObject())
+			{
+				if (p.Name == "$children")
+				{
+					foreach (var cChild in p.Value.EnumerateObject())
+					{
+						var goChild = GameObject.CreateAsset(cChild.Name);
+						goChild.transform.SetParent(go.transform, false);
+						FillPrefab(goChild, cChild.Value);
+					}
+					continue;
+				}
+				Type t = cAssemblies.Select(a => a.GetType(p.Name)).First(x => x != null);
+				var c = go.AddComponent(t);
+				foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+				{
+					System.Text.Json.JsonElement v;
+					if (p.Value.TryGetProperty(f.Name, out v)) f.SetValue(c, System.Text.Json.JsonSerializer.Deserialize(v, f.FieldType, cOptions));
+				}
+				if (t.Assembly != typeof(Assets).Assembly) continue;
+				foreach (var pi in t.GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+				{
+					System.Text.Json.JsonElement v;
+					if (!pi.CanWrite || pi.GetIndexParameters().Length > 0 || !p.Value.TryGetProperty(pi.Name, out v)) continue;
+					pi.SetValue(c, typeof(Object).IsAssignableFrom(pi.PropertyType)
+						? Resources.Load(v.GetString(), pi.PropertyType)
+						: System.Text.Json.JsonSerializer.Deserialize(v, pi.PropertyType, cOptions));
+				}
+			}
 		}
 	}
 
@@ -167,7 +197,8 @@ namespace UnityEngine
 				return aName.Select(n => Assets.Create(type, n.Trim(), null)).ToArray();
 			});
 		}
-		public void Unload(bool unloadAllLoadedObjects) { }
+		/// <summary>バンドルを破棄する(Unity と同じく、以後このバンドルは null と等しい)</summary>
+		public void Unload(bool unloadAllLoadedObjects) { m_bDestroyed = true; }
 	}
 
 	public class AssetBundleCreateRequest : AsyncOperation

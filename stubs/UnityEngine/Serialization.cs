@@ -28,6 +28,8 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					// 多次元配列は Unity がシリアライズしない
+					if (f.FieldType.IsArray && f.FieldType.GetArrayRank() > 1) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					lst.Add(f);
 				}
@@ -40,8 +42,14 @@ namespace UnityEngine
 		static bool IsSerializableClass(Type t)
 		{
 			return t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t != typeof(string)
-				&& t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericTypeDefinition
-				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+				&& t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericTypeDefinition;
+		}
+
+		/// <summary>[Serializable] クラスを作る(引数なしのコンストラクタが無ければ、Unity と同じくコンストラクタを呼ばずに作る)</summary>
+		internal static object CreateSerializable(Type t)
+		{
+			return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
@@ -52,14 +60,28 @@ namespace UnityEngine
 			foreach (var f in SerializedFields(obj.GetType()))
 			{
 				var ft = f.FieldType;
-				if (f.GetValue(obj) != null) continue;
+				var cValue = f.GetValue(obj);
+				// 要素数の決まった [Serializable] クラスの配列: Unity は null の要素を持たず、既定値の要素を作る
+				if (cValue is Array && IsSerializableClass(ft.GetElementType()))
+				{
+					var a = (Array)cValue;
+					for (int i = 0; i < a.Length; i++)
+					{
+						if (a.GetValue(i) != null) continue;
+						var e = CreateSerializable(ft.GetElementType());
+						ApplyValueDefaults(e, nDepth + 1);
+						a.SetValue(e, i);
+					}
+					continue;
+				}
+				if (cValue != null) continue;
 				object v = null;
 				if (ft == typeof(string)) v = "";
 				else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
 				else if (IsList(ft)) v = Activator.CreateInstance(ft);
 				else if (IsSerializableClass(ft))
 				{
-					v = Activator.CreateInstance(ft, true);
+					v = CreateSerializable(ft);
 					ApplyValueDefaults(v, nDepth + 1);
 				}
 				if (v != null) f.SetValue(obj, v);
@@ -90,17 +112,52 @@ namespace UnityEngine
 					if (v != null) FillPlaceholders(v, owner, nDepth, nNest + 1);
 					continue;
 				}
+				if (ft.IsArray && v != null && IsSerializableClass(ft.GetElementType()))
+				{
+					foreach (var e in (Array)v) { if (e != null) FillPlaceholders(e, owner, nDepth, nNest + 1); }
+					continue;
+				}
+				// 要素数の決まった配列の空き要素(プレハブなら参照が入っている)も埋める
+				if (ft.IsArray && ft.GetArrayRank() == 1 && v != null && IsPlaceholderType(ft.GetElementType()))
+				{
+					var a = (Array)v;
+					for (int i = 0; i < a.Length; i++)
+					{
+						var e = a.GetValue(i);
+						if (e == null || !(Object)e) a.SetValue(CreatePlaceholder(ft.GetElementType(), f.Name + "_" + i, owner, nDepth), i);
+					}
+					continue;
+				}
 				if (v != null && !(v is Object && !(Object)v)) continue;
-				if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) continue;
-				var go = ft == typeof(RectTransform) ? new GameObject(f.Name, typeof(RectTransform)) : new GameObject(f.Name);
-				go.m_nScene = owner.m_nScene;
-				go.m_bPlaceholder = true;
-				s_dicDepth[go] = nDepth + 1;
-				go.transform.SetParent(owner.transform, false);
-				if (ft == typeof(GameObject)) f.SetValue(obj, go);
-				else if (typeof(Transform).IsAssignableFrom(ft)) f.SetValue(obj, go.transform);
-				else f.SetValue(obj, go.AddComponent(ft));
+				if (!IsPlaceholderType(ft)) continue;
+				// 自分と同じ系統の型への参照(対になる相手など)は実行中につなぐもので、プレハブの中身ではない
+				if (obj is Component && (ft.IsInstanceOfType(obj) || obj.GetType().IsAssignableFrom(ft))) continue;
+				// プレハブ(の代わり)では、同じ GameObject にある型のコンポーネントはそれを指していたものとする(Transform は除く)
+				if (owner.m_bPlaceholder && typeof(Component).IsAssignableFrom(ft) && !typeof(Transform).IsAssignableFrom(ft))
+				{
+					var cSibling = owner.m_lstComponents.FirstOrDefault(x => !x.m_bDestroyed && x != obj && ft.IsInstanceOfType(x));
+					if (cSibling != null) { f.SetValue(obj, cSibling); continue; }
+				}
+				f.SetValue(obj, CreatePlaceholder(ft, f.Name, owner, nDepth));
 			}
+		}
+
+		static bool IsPlaceholderType(Type ft)
+		{
+			return ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract);
+		}
+
+		static object CreatePlaceholder(Type ft, string strName, GameObject owner, int nDepth)
+		{
+			// UI の子(持ち主が RectTransform)は UI オブジェクト
+			var go = ft == typeof(RectTransform) || owner.transform is RectTransform ? new GameObject(strName, typeof(RectTransform)) : new GameObject(strName);
+			go.m_nScene = owner.m_nScene;
+			go.m_bPlaceholder = true;
+			s_dicDepth[go] = nDepth + 1;
+			go.transform.SetParent(owner.transform, false);
+			if (ft == typeof(GameObject)) return go;
+			if (typeof(Transform).IsAssignableFrom(ft)) return go.transform;
+			return go.AddComponent(ft);
 		}
 
 		internal static void ApplyDefaults(Component c) { ApplyValueDefaults(c, 0); }
@@ -203,7 +260,7 @@ namespace UnityEngine
 			}
 			if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable))
 			{
-				var n = Activator.CreateInstance(t, true);
+				var n = Serialization.CreateSerializable(t);
 				CopyFields(v, n, dicMap, true);
 				return n;
 			}

@@ -48,7 +48,10 @@ namespace ScrapDoll.Tests
 		public int Frame { get { return (int)GetStatic("UnityEngine.Time", "frameCount"); } }
 		public int ExceptionCount { get { return (int)GetStatic("UnityEngine.PlayerLoop", "ExceptionCount"); } }
 
-		public void Run(int nFrames) { Call("UnityEngine.PlayerLoop", "Run", nFrames); }
+		public void Run(int nFrames)
+		{
+			for (int i = 0; i < nFrames; i++) Call("UnityEngine.PlayerLoop", "RunFrame");
+		}
 
 		/// <summary>条件が成り立つまで回す(最大 nMaxFrames)。成り立てば true</summary>
 		public bool RunUntil(Func<bool> cCondition, int nMaxFrames)

@@ -8,9 +8,9 @@ namespace ScrapDoll.Tests
 		[Fact]
 		public void NewGameGoesFromMainThroughTitleToGameStart()
 		{
-			using (var game = new GameRun("150 Pad1.A down\n152 Pad1.A up\n"))
+			using (var game = new GameRun("400 Pad1.A down\n402 Pad1.A up\n"))
 			{
-				Assert.True(game.RunUntil(() => game.CurrentScene == "eGAMESTART", 600), game.Log);
+				Assert.True(game.RunUntil(() => game.CurrentScene == "eGAMESTART", 900), game.Log);
 				string strLog = game.Log;
 				int nEntry = strLog.IndexOf("[Scene] load EntryScene");
 				int nSplash = strLog.IndexOf("[Scene] load SplashScene");

@@ -38,8 +38,18 @@ public static class MasterDataBuilder
 			File.WriteAllBytes(strOut, new MsgPack.ObjectPacker().Pack(cData));
 			Console.WriteLine(strOut);
 		}
+		foreach (string strName in EDITOR_RESOURCES)
+		{
+			string strCopy = Path.Combine(strRoot, "Resources", strName + ".bytes");
+			Directory.CreateDirectory(Path.GetDirectoryName(strCopy));
+			File.Copy(Path.Combine(strDst, strName), strCopy, true);
+			Console.WriteLine(strCopy);
+		}
 		return 0;
 	}
+
+	/// <summary>タイムラインエディターが Resources から読むマスター(写しを Resources/&lt;バンドル&gt;/&lt;名前&gt;.bytes に置く)</summary>
+	static readonly string[] EDITOR_RESOURCES = { "effect/effect_db", "sounddata/sound_bgm", "sounddata/sound_se" };
 
 	/// <summary>byte[] は数値の配列で書く</summary>
 	sealed class ByteArrayConverter : System.Text.Json.Serialization.JsonConverter<byte[]>

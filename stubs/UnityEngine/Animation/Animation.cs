@@ -8,10 +8,11 @@ namespace UnityEngine
 	public enum PlayMode { StopAll = 4 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
-	/// <summary>アニメーションクリップ(カーブのデータはないので、長さ 1 秒のクリップとして振る舞う)</summary>
+	/// <summary>アニメーションクリップ(カーブのデータはない。長さはコントローラーのデータにあればその値、無ければ 1 秒)</summary>
 	public class AnimationClip : Object
 	{
-		public float length { get { return 1f; } }
+		internal float m_fLength = 1f;
+		public float length { get { return m_fLength; } }
 	}
 
 	/// <summary>エンジン側の実体への参照。実体が消えると null と等しくなる</summary>

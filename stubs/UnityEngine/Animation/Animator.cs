@@ -1,6 +1,7 @@
 // Stand-in for Unity (UnityEngine): Animator keeping its parameters and current state, timed from Time.time; no pose is computed.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,13 +21,15 @@ namespace UnityEngine
 	{
 		int m_nFullPathHash, m_nShortNameHash;
 		float m_fNormalizedTime, m_fLength;
+		bool m_bLoop;
 
-		internal AnimatorStateInfo(int nFullPathHash, int nShortNameHash, float fNormalizedTime, float fLength)
+		internal AnimatorStateInfo(int nFullPathHash, int nShortNameHash, float fNormalizedTime, float fLength, bool bLoop = false)
 		{
 			m_nFullPathHash = nFullPathHash;
 			m_nShortNameHash = nShortNameHash;
 			m_fNormalizedTime = fNormalizedTime;
 			m_fLength = fLength;
+			m_bLoop = bLoop;
 		}
 
 		public int fullPathHash { get { return m_nFullPathHash; } }
@@ -35,13 +38,14 @@ namespace UnityEngine
 		public int tagHash { get { return 0; } }
 		public float normalizedTime { get { return m_fNormalizedTime; } }
 		public float length { get { return m_fLength; } }
-		/// <summary>ループ設定もクリップのデータなので常に false</summary>
-		public bool loop { get { return false; } }
+		/// <summary>ループ設定はクリップのデータ(データの無いコントローラーでは false)</summary>
+		public bool loop { get { return m_bLoop; } }
 	}
 
 	public struct AnimatorClipInfo
 	{
 		AnimationClip m_cClip;
+		internal AnimatorClipInfo(AnimationClip cClip) { m_cClip = cClip; }
 		public AnimationClip clip { get { return m_cClip; } }
 	}
 
@@ -57,7 +61,7 @@ namespace UnityEngine
 	/// 即座に切り替わる(遷移中の次ステートはない)。ステートの長さはクリップがないので 1 秒。
 	/// normalizedTime = ステートに入ってからの時間 × speed / 長さ(Time.time と Update(float) で進む)。
 	/// </summary>
-	public class Animator : Behaviour
+	public partial class Animator : Behaviour
 	{
 		/// <summary>クリップのないステートの長さ(秒)。Unity の空ステートと同じ 1 秒</summary>
 		const float STATE_LENGTH = 1f;
@@ -86,8 +90,8 @@ namespace UnityEngine
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public bool applyRootMotion { get; set; }
-		/// <summary>ルートモーションは計算しない</summary>
-		public Vector3 deltaPosition { get { return Vector3.zero; } }
+		/// <summary>直前の評価のルートモーション(データの無いコントローラーでは 0)</summary>
+		public Vector3 deltaPosition { get { return m_vDeltaPosition; } }
 		public float speed
 		{
 			get { return m_fSpeed; }
@@ -112,6 +116,7 @@ namespace UnityEngine
 		// ---- パラメーター ----
 		int FindParam(string strName)
 		{
+			EnsureData();
 			for (int i = 0; i < m_lstParams.Count; i++) { if (m_lstParams[i].name == strName) return i; }
 			return -1;
 		}
@@ -137,7 +142,7 @@ namespace UnityEngine
 			return n < 0 ? 0f : m_lstValues[n];
 		}
 		/// <summary>これまでに設定された名前の数</summary>
-		public int parameterCount { get { return m_lstParams.Count; } }
+		public int parameterCount { get { EnsureData(); return m_lstParams.Count; } }
 		public AnimatorControllerParameter GetParameter(int index)
 		{
 			var p = m_lstParams[index];
@@ -184,20 +189,27 @@ namespace UnityEngine
 			}
 			m_strFullPath = strFull;
 			m_strShortName = strFull.Substring(strFull.LastIndexOf('.') + 1);
-			m_fStateTime = fNormalizedTime * STATE_LENGTH;
+			m_fStateTime = fNormalizedTime * StateLength();
 			m_fMark = Clock();
+			m_fEvaluatedTime = m_fStateTime;
 			m_nStateSerial++;
 			if (m_lstBehaviours.Count > 0) QueueNotify();
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(StringToHash(m_strFullPath), StringToHash(m_strShortName), StateTime() / STATE_LENGTH, STATE_LENGTH);
+			var cState = CurrentStateData();
+			float fLength = StateLength();
+			return new AnimatorStateInfo(StringToHash(m_strFullPath), StringToHash(m_strShortName), StateTime() / fLength, fLength, cState != null && cState.loop);
 		}
 		/// <summary>遷移はないので次のステートは常に空</summary>
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
-		/// <summary>ステートにクリップの割り当てはない</summary>
-		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
+		/// <summary>データのあるコントローラーならステートのクリップ</summary>
+		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+		{
+			var cState = CurrentStateData();
+			return cState != null ? new[] { new AnimatorClipInfo(cState.m_cClip) } : new AnimatorClipInfo[0];
+		}
 		public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
 
 		// ---- ビヘイビア ----
@@ -265,10 +277,14 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>アニメーターコントローラー(アセットのデータはないのでクリップもない)</summary>
+	/// <summary>アニメーターコントローラー(データ(JSON)のあるアセットならステートとクリップを持つ)</summary>
 	public class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips { get { return new AnimationClip[0]; } }
+		internal AnimatorControllerData m_cData;
+		public AnimationClip[] animationClips
+		{
+			get { return m_cData != null ? m_cData.states.Select(s => s.m_cClip).ToArray() : new AnimationClip[0]; }
+		}
 	}
 
 	/// <summary>元のコントローラーとクリップの差し替え(名前 → クリップ)を持つ</summary>

@@ -32,8 +32,10 @@ namespace UnityEngine
 		AudioClip m_cClip;
 		bool m_bPlaying;
 		float m_fStartTime, m_fStartPos;
+		float m_fVolume = 1f;
 
-		public float volume { get; set; } = 1f;
+		/// <summary>Unity と同じく 0～1 に収める</summary>
+		public float volume { get { return m_fVolume; } set { m_fVolume = Mathf.Clamp01(value); } }
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;

@@ -19,7 +19,16 @@ namespace UnityEngine
 				AddKey(key);
 		}
 
-		public Keyframe[] keys => m_lstKey.ToArray();
+		public Keyframe[] keys
+		{
+			get { return m_lstKey.ToArray(); }
+			set
+			{
+				m_lstKey.Clear();
+				foreach (Keyframe key in value)
+					AddKey(key);
+			}
+		}
 		public int length => m_lstKey.Count;
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)

@@ -6,6 +6,8 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
+		/// <summary>トリガー(重なりを知らせるだけで押し出さない)</summary>
+		public bool isTrigger { get; set; }
 		/// <summary>自分か親にある Rigidbody</summary>
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): Physics queries (ray against the live colliders' world boxes) and the ignored collision pairs.
+// Stand-in for Unity (UnityEngine): Physics queries (ray against the live colliders' world boxes), ignored collision pairs, and pushing overlapping rigidbodies apart.
 using System;
 using System.Collections.Generic;
 
@@ -57,6 +57,70 @@ namespace UnityEngine
 			int n = Math.Min(lst.Count, results.Length);
 			for (int i = 0; i < n; i++) results[i] = lst[i];
 			return n;
+		}
+
+		/// <summary>重なりとみなす深さ(接しているだけなら押し出さない)</summary>
+		const float CONTACT_OFFSET = 0.001f;
+
+		/// <summary>
+		/// 物理の 1 ステップ(毎フレーム FixedUpdate の後にプレイヤーループが呼ぶ)。
+		/// 動く剛体(キネマティックでない)のコライダーが他のコライダーに重なっていたら、一番浅い軸の向きに押し出す
+		/// (固定された軸には押さない。相手も動く剛体なら半分ずつ)。速度による移動はしない
+		/// </summary>
+		internal static void Simulate()
+		{
+			var lst = new List<KeyValuePair<Collider, Vector3[]>>();
+			foreach (var go in PlayerLoop.SceneObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (var c in go.m_lstComponents)
+				{
+					var col = c as Collider;
+					Vector3 vMin, vMax;
+					if (col != null && !col.m_bDestroyed && col.enabled && !col.isTrigger && col.GetWorldBounds(out vMin, out vMax)) lst.Add(new KeyValuePair<Collider, Vector3[]>(col, new[] { vMin, vMax }));
+				}
+			}
+			foreach (var e in lst)
+			{
+				var rb = e.Key.attachedRigidbody;
+				if (rb == null || rb.isKinematic || rb.gameObject != e.Key.gameObject) continue;
+				foreach (var o in lst)
+				{
+					var rbOther = o.Key.attachedRigidbody;
+					if (rbOther == rb || IsIgnored(e.Key, o.Key)) continue;
+					Vector3 vMin, vMax;
+					e.Key.GetWorldBounds(out vMin, out vMax);
+					Vector3 vPush = Depenetration(vMin, vMax, o.Value[0], o.Value[1], rb.constraints);
+					if (vPush == Vector3.zero) continue;
+					if (rbOther != null && !rbOther.isKinematic) vPush *= 0.5f;
+					rb.transform.position += vPush;
+				}
+			}
+		}
+
+		static bool IsIgnored(Collider a, Collider b)
+		{
+			int na = a.GetInstanceID(), nb = b.GetInstanceID();
+			return s_setIgnored.Contains(new KeyValuePair<int, int>(Math.Min(na, nb), Math.Max(na, nb)));
+		}
+
+		/// <summary>箱 a を箱 b から出す移動(重なっていなければ 0)</summary>
+		static Vector3 Depenetration(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax, RigidbodyConstraints eConstraints)
+		{
+			float[] aLo = { aMin.x, aMin.y, aMin.z }, aHi = { aMax.x, aMax.y, aMax.z }, bLo = { bMin.x, bMin.y, bMin.z }, bHi = { bMax.x, bMax.y, bMax.z };
+			int nAxis = -1;
+			float fBest = float.MaxValue, fSign = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				float fOverlap = Math.Min(aHi[i], bHi[i]) - Math.Max(aLo[i], bLo[i]);
+				if (fOverlap <= CONTACT_OFFSET) return Vector3.zero;
+				if ((eConstraints & (RigidbodyConstraints)(2 << i)) != 0) continue;
+				// 中心が相手の中心より小さい側なら負の向きに出す
+				float fPush = aLo[i] + aHi[i] < bLo[i] + bHi[i] ? -(aHi[i] - bLo[i]) : bHi[i] - aLo[i];
+				if (Math.Abs(fPush) < fBest) { fBest = Math.Abs(fPush); fSign = fPush; nAxis = i; }
+			}
+			if (nAxis < 0) return Vector3.zero;
+			return new Vector3(nAxis == 0 ? fSign : 0f, nAxis == 1 ? fSign : 0f, nAxis == 2 ? fSign : 0f);
 		}
 
 		/// <summary>レイと軸平行の箱(スラブ法)。入る面までの距離と面の法線</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): Rigidbody, Joint and PhysicMaterial holding what is set; there is no simulation step.
+// Stand-in for Unity (UnityEngine): Rigidbody, Joint and PhysicMaterial holding what is set; the only simulation is pushing overlapping bodies apart (Physics.Simulate).
 using System;
 
 namespace UnityEngine
@@ -7,7 +7,9 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
+		FreezePositionX = 2,
 		FreezePositionY = 4,
+		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64,
@@ -16,7 +18,7 @@ namespace UnityEngine
 
 	public enum ForceMode { VelocityChange = 2 }
 
-	/// <summary>剛体。値を持つだけで動かさない(ゲームは transform で動かす)</summary>
+	/// <summary>剛体。速度では動かさない(ゲームは transform で動かす)。重なりの押し出しだけ Physics.Simulate がする</summary>
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; } = Vector3.zero;

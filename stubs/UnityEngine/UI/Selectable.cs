@@ -25,10 +25,10 @@ namespace UnityEngine.UI
 		public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
 		public Image image { get { return m_cTargetGraphic as Image; } }
 
-		/// <summary>Unity と同じく同じオブジェクトの Graphic を対象にする</summary>
+		/// <summary>Unity と同じく同じオブジェクトの Graphic を対象にする(プレハブの代わりのボタンは Image を持つ)</summary>
 		protected override void Awake()
 		{
-			if (m_cTargetGraphic == null) m_cTargetGraphic = GetComponent<Graphic>();
+			if (m_cTargetGraphic == null) m_cTargetGraphic = GetComponent<Graphic>() ?? GetComponent<Image>();
 		}
 
 		/// <summary>現在の EventSystem で自分を選ぶ</summary>

@@ -67,4 +67,12 @@ public class VibrationLoader
 	{
 		return m_eVibrationID;
 	}
+
+	/// <summary>
+	/// 読み込んだ振動ﾌｧｲﾙ
+	/// </summary>
+	public byte[] GetFileBuffer()
+	{
+		return m_nFileBuffer;
+	}
 }

@@ -96,6 +96,17 @@ public class VibrationPlayer_Windows : VibrationPlayer
 		
 		m_nSamplePosition = 0;
 		m_cVibrationValue = nn.hid.VibrationValue.Make();
+
+		// ↓振動ﾌｧｲﾙを読んで再生開始
+		VibrationLoader cLoader = VibrationManager.EasyGetVibrationData(eVibID);
+		if( cLoader == null )
+		{
+			return;
+		}
+		byte[] aFile = cLoader.GetFileBuffer();
+		nn.hid.VibrationFile.Parse(ref m_cFileInfo, ref m_cFileContext, aFile, aFile.Length);
+		m_eVibrationID = eVibID;
+		m_bPlaying = true;
 	}
 	
 	public override void UpdateCheckConnect()

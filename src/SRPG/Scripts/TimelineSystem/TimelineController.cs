@@ -9,6 +9,6 @@ public static class TimelineController
     public enum ECONTROL_ACTOR
     {
         eCONTROL_NONE = 0,
-        eCONTROL_POSE_STANDBY = 1,      // 待機ポーズのプレイヤー（1P～4Pで連番）
+        eCONTROL_POSE_STANDBY = 11,     // 待機ポーズのプレイヤー（1P～4Pで連番。ボス戦開始のイベントの 0～8 は敵が使う）
     }
 }

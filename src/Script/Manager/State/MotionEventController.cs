@@ -104,7 +104,7 @@ public class MotionEventController : MonoBehaviour
 	{
 		if (aClipInfo != null && aClipInfo.Length != 0)
 		{
-			int hashCode = aClipInfo[0].clip.name.GetHashCode();
+			int hashCode = UtilHash.GetStringHash(aClipInfo[0].clip.name);
 			if (cData.m_nClipNameHash != hashCode)
 			{
 				if (cData.m_cMotionEventData != null)

@@ -149,7 +149,7 @@ namespace LANROLIA
 
 				// 現在進行中のクリップ情報を取得
 				m_cCurrentClipInfo = acNextAnimatorClipInfo[0];
-				hash = m_cCurrentClipInfo.clip.name.GetHashCode();
+				hash = UtilHash.GetStringHash( m_cCurrentClipInfo.clip.name );
 
 				// モーションイベントのデータ取得
 				m_cPlayMotionEventData = GetMotionEventData( hash );
@@ -202,7 +202,7 @@ namespace LANROLIA
 				// ノード名のハッシュ値が一致するモノを探す
 				foreach( UnityEngine.Transform cNode in aAllList ) 
 				{
-					long nNodeNameToHashVal = cNode.name.GetHashCode();
+					long nNodeNameToHashVal = UtilHash.GetStringHash( cNode.name );
 					if( nNodeNameToHashVal == nHashVal ) 
 					{
 						// ボーンが見つかった場合に登録して処理を抜ける
@@ -450,7 +450,7 @@ namespace LANROLIA
 			foreach( SelroZa.SoundSEInfo cData in cMstd.data ) 
 			{
 			 	// 対象のファイル名が見つかった時
-				if( cData.filename.GetHashCode() == cSE.se_hash ) 
+				if( UtilHash.GetStringHash( cData.filename ) == cSE.se_hash ) 
 				{
 					strFileName = cData.filename;
 					break;

@@ -469,7 +469,7 @@ namespace LANROLIA
 			// 指定IDに一致した情報を探して保持
 			foreach( SelroZa.EffectInfo cInfo in cMstd.data )
 			{
-				int nHash = cInfo.str_file_name.GetHashCode();
+				int nHash = UtilHash.GetStringHash( cInfo.str_file_name );
 				if( nHash == cEffect.effect_hash ) 
 				{
 					cEffectInfo = cInfo;

@@ -206,7 +206,7 @@ public class UIDialog : UIPartsBase
                 break;
 
             case EDIALOGTYPE.eDIALOG_YESNO:
-                m_ePushType = (nNum == 1) ? EDIALOGPUSHTYPE.ePUSH_YES : EDIALOGPUSHTYPE.ePUSH_NO;
+                m_ePushType = (nNum == 0) ? EDIALOGPUSHTYPE.ePUSH_YES : EDIALOGPUSHTYPE.ePUSH_NO;
                 if (m_ePushType == EDIALOGPUSHTYPE.ePUSH_NO)
                 {
                     SoundManager.PlaySE(m_eCancelID);

@@ -128,7 +128,7 @@ public class InputBehabior
 	private void UpdateButton(Character cChara)
 	{
 		if (ScrapDollInputManager.IsObjectPushButtonDown(m_eGamePadIndex)
-			&& IsPlayable(cChara, TutorialManager.EPLAYABLE_ACTION_FLAG.eNORMAL_PUSH))
+			&& (IsPlayable(cChara, TutorialManager.EPLAYABLE_ACTION_FLAG.eNORMAL_PUSH) || IsPlayable(cChara, TutorialManager.EPLAYABLE_ACTION_FLAG.eMAX_PUSH)))
 		{
 			StartAction(cChara, EINPUT_ACTION.ePUSH);
 			return;

@@ -206,8 +206,14 @@ namespace LANROLIA
         /// </summary>
         public void AddKey(TrackBehaviourData cTrack, float fTime)
         {
-            KeyFrameData cKeyData = CreateKeyData(cTrack, TimelineTimeAxis.CalcSpecifyTime(fTime));
+            AddKey(cTrack, CreateKeyData(cTrack, TimelineTimeAxis.CalcSpecifyTime(fTime)));
+        }
 
+        /// <summary>
+        /// キー追加（ロードしたキーデータから。同じ時間のキーは置き換える）
+        /// </summary>
+        public void AddKey(TrackBehaviourData cTrack, KeyFrameData cKeyData)
+        {
             // 時間順に並べる
             int nInsert = cTrack.m_lstKeyObjTable.Count;
             for (int i = 0; i < cTrack.m_lstKeyObjTable.Count; ++i)
@@ -239,6 +245,27 @@ namespace LANROLIA
             SetKeyPosition(cKey);
 
             cTrack.m_lstKeyObjTable.Insert(nInsert, cKey);
+        }
+
+        /// <summary>
+        /// 全トラック削除（ロード前に行う）
+        /// </summary>
+        public void AllDeleteTrack()
+        {
+            ReleaseFocus();
+
+            foreach (TrackActorData cActor in m_lstActorTrackList)
+            {
+                foreach (TrackBehaviourData cBehaviour in cActor.m_lstBehaviourTrackList)
+                {
+                    Destroy(cBehaviour.m_cTrackListTrans.gameObject);
+                    Destroy(cBehaviour.m_cTrackKeyTrans.gameObject);
+                }
+                Destroy(cActor.m_cTrackListTrans.gameObject);
+                Destroy(cActor.m_cTrackKeyTrans.gameObject);
+            }
+            m_lstActorTrackList.Clear();
+            m_nLastTrackId = 0;
         }
 
         //------------------------------------------------------------------------------

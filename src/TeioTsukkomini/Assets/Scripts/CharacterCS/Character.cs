@@ -511,7 +511,7 @@ public abstract class Character : BaseObject
     {
         for (int nCnt = 0; nCnt < lObjs.Count; nCnt++)
         {
-            int nTemp = (lObjs[nCnt].name).GetHashCode();
+            int nTemp = UtilHash.GetStringHash(lObjs[nCnt].name);
             if (nTemp == nHash)
             {
                 return lObjs[nCnt].transform;
@@ -3896,7 +3896,7 @@ public abstract class Character : BaseObject
             int nHash = -442590257;
             for (int nLoop = 0; nLoop < lstObjects.Count; nLoop++)
             {
-                int nTag = (lstObjects[nLoop].tag).GetHashCode(); 
+                int nTag = UtilHash.GetStringHash(lstObjects[nLoop].tag); 
                 if (nTag == nHash)
                 {
                     m_cMeshObject = lstObjects[nLoop];
