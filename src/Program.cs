@@ -375,7 +375,15 @@ public static class Program
 		UIBattlePlayerRushModeInfo cRushInfo = CreateUI<UIBattlePlayerRushModeInfo>(cCanvas, "UIBattlePlayerRushModeInfo");
 		SetSerialized(cRushInfo, "m_aWaveCount", new UINumberImageRenderer[] { Create<UINumberImageRenderer>(cRushInfo.gameObject, "WaveCount_0"), Create<UINumberImageRenderer>(cRushInfo.gameObject, "WaveCount_1") });
 		CreateUI<UIBattleRushModeWaveClear>(cCanvas, "UIBattleRushModeWaveClear");
-		CreateUI<UIBattleEnemyDestroyCombo>(cCanvas, "UIBattleEnemyDestroyCombo");
+		// 敵を続けて倒したときのコンボ表示(段階ごとの表示と、その段階になる数)
+		UIBattleEnemyDestroyCombo cCombo = CreateUI<UIBattleEnemyDestroyCombo>(cCanvas, "UIBattleEnemyDestroyCombo");
+		int[] aComboCounts = { 2, 5, 10 };
+		UIBattleEnemyDestroyCombo.ComboLevelData[] aComboLevels = new UIBattleEnemyDestroyCombo.ComboLevelData[aComboCounts.Length];
+		for (int i = 0; i < aComboLevels.Length; ++i)
+		{
+			aComboLevels[i] = new UIBattleEnemyDestroyCombo.ComboLevelData { m_nShowComboCount = aComboCounts[i] };
+		}
+		SetSerialized(cCombo, "m_aComboLevelDatas", aComboLevels);
 		CreateUI<UIBattleResultTransitionFade>(cCanvas, "UIBattleResultTransitionFade");
 		CreateUI<UIBattleResultVictoryCutIn>(cCanvas, "UIBattleResultVictoryCutIn");
 		Create<SceneBattle>(null, "SceneBattle");
@@ -618,6 +626,12 @@ public static class Program
 			SetSerialized(cJunk, "m_cJunk2dMeshRenderer", cJunk2d.AddComponent<MeshRenderer>());
 			SetSerialized(cJunk, "m_cJunk2dMeshFilter", cJunk2d.AddComponent<MeshFilter>());
 			SetSerialized(cJunk, "m_aJunk2dMeshs", new Mesh[] { Resources.Load<Mesh>("Battle/Mesh/" + eType + "_2d") });
+			// リザルトで落とすときに使う剛体と当たり(バトル中は使わない)
+			cJunk.m_cRigidBody = cPrefab.AddComponent<Rigidbody>();
+			cJunk.m_cRigidBody.isKinematic = true;
+			SphereCollider cJunkCollider = cPrefab.AddComponent<SphereCollider>();
+			cJunkCollider.enabled = false;
+			cJunk.m_cCollider = cJunkCollider;
 			foreach (string strCurve in new string[] { "m_cSpeedCurve", "m_cAcquireRareJunkAnimationCurve", "m_cAppearRareJunkAnimationCurve", "m_cAudienceThrowCurve", "m_cDestroyFlashAnimationCurve" })
 			{
 				SetSerialized(cJunk, strCurve, AnimationCurve.Linear(0.0f, 0.0f, 1.0f, 1.0f));

@@ -32,6 +32,7 @@ public class DatabaseHotReloadManager :
     {
         // 常に動き続けるので、まず初めにスタートフラグをオフにしておく
         this.enabled = false;
+        StartFileWacher();
     }
 
     public override EMANAGER_TYPE ManagerType()
@@ -70,7 +71,7 @@ public class DatabaseHotReloadManager :
 
         // フォルダの存在確認
 	    m_strHotReloadDir = Directory.GetCurrentDirectory();
-	    m_strHotReloadDir += DEFAULT_HOTRELOAD_RELATIVE_FOLDER_PATH;
+	    m_strHotReloadDir += DEFAULT_HOTRELOAD_RELATIVE_FOLDER_PATH.Replace( '\\', Path.DirectorySeparatorChar );
         bIsFolder = Directory.Exists( m_strHotReloadDir );
 
         //! フォルダが無ければ監視は無し
@@ -91,6 +92,7 @@ public class DatabaseHotReloadManager :
 		m_cFileWatcher.Filter = String.Empty;               // フォルダを丸ごと監視する為、指定を外す
         m_cFileWatcher.Changed += new FileSystemEventHandler(FileWatcherChanged);
         m_cFileWatcher.EnableRaisingEvents = true;
+        this.enabled = true;
     }
 
     //! ファイル更新の監視スレッド

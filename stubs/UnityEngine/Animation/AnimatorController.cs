@@ -87,17 +87,23 @@ namespace UnityEngine
 			if (m_strFullPath.Length == 0 && d.states.Length > 0) EnterState(d.states[0].name, 0f, false);
 		}
 
+		/// <summary>生きているアニメーター(全オブジェクトをたどらないため)</summary>
+		static readonly HashSet<Animator> s_setAlive = new HashSet<Animator>();
+		public Animator() { s_setAlive.Add(this); }
+		internal override void OnDestroyInternal()
+		{
+			s_setAlive.Remove(this);
+			base.OnDestroyInternal();
+		}
+
 		/// <summary>シーン中の有効なアニメーターを 1 フレーム分評価する</summary>
 		internal static void EvaluateAll(float fDeltaTime)
 		{
-			foreach (var go in PlayerLoop.SceneObjects())
+			foreach (var a in s_setAlive.ToArray())
 			{
-				if (!go.activeInHierarchy) continue;
-				foreach (var c in go.m_lstComponents.ToArray())
-				{
-					var a = c as Animator;
-					if (a != null && !a.m_bDestroyed && a.enabled && a.Data != null) a.Evaluate(fDeltaTime);
-				}
+				var go = a.gameObject;
+				if (a.m_bDestroyed || !a.enabled || a.Data == null || go == null || !go.IsInScene || !go.activeInHierarchy) continue;
+				a.Evaluate(fDeltaTime);
 			}
 		}
 

@@ -1,10 +1,20 @@
 // Stand-in for Unity (UnityEngine): colliders holding their shape; world bounds come from the transform (used by Physics raycasts).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Collider : Component
 	{
+		/// <summary>生きているコライダー(物理の押し出しで全オブジェクトをたどらないため)</summary>
+		internal static readonly HashSet<Collider> s_setAlive = new HashSet<Collider>();
+		public Collider() { s_setAlive.Add(this); }
+		internal override void OnDestroyInternal()
+		{
+			s_setAlive.Remove(this);
+			base.OnDestroyInternal();
+		}
+
 		public bool enabled { get; set; } = true;
 		/// <summary>トリガー(重なりを知らせるだけで押し出さない)</summary>
 		public bool isTrigger { get; set; }

@@ -69,33 +69,45 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Simulate()
 		{
-			var lst = new List<KeyValuePair<Collider, Vector3[]>>();
-			foreach (var go in PlayerLoop.SceneObjects())
+			var lst = new List<Body>();
+			bool bMoving = false;
+			foreach (var col in Collider.s_setAlive)
 			{
-				if (!go.activeInHierarchy) continue;
-				foreach (var c in go.m_lstComponents)
-				{
-					var col = c as Collider;
-					Vector3 vMin, vMax;
-					if (col != null && !col.m_bDestroyed && col.enabled && !col.isTrigger && col.GetWorldBounds(out vMin, out vMax)) lst.Add(new KeyValuePair<Collider, Vector3[]>(col, new[] { vMin, vMax }));
-				}
+				Vector3 vMin, vMax;
+				var go = col.gameObject;
+				if (col.m_bDestroyed || !col.enabled || col.isTrigger || go == null || !go.IsInScene || go.m_bDestroyed || !go.activeInHierarchy) continue;
+				if (!col.GetWorldBounds(out vMin, out vMax)) continue;
+				Rigidbody rb = null;
+				foreach (var c in go.m_lstComponents) { if (c is Rigidbody && !c.m_bDestroyed) { rb = (Rigidbody)c; break; } }
+				var cBody = new Body { m_cCollider = col, m_cRigidbody = rb, m_vMin = vMin, m_vMax = vMax };
+				cBody.m_bMoving = rb != null && !rb.isKinematic;
+				bMoving |= cBody.m_bMoving;
+				lst.Add(cBody);
 			}
+			if (!bMoving) return;
 			foreach (var e in lst)
 			{
-				var rb = e.Key.attachedRigidbody;
-				if (rb == null || rb.isKinematic || rb.gameObject != e.Key.gameObject) continue;
+				if (!e.m_bMoving) continue;
 				foreach (var o in lst)
 				{
-					var rbOther = o.Key.attachedRigidbody;
-					if (rbOther == rb || IsIgnored(e.Key, o.Key)) continue;
-					Vector3 vMin, vMax;
-					e.Key.GetWorldBounds(out vMin, out vMax);
-					Vector3 vPush = Depenetration(vMin, vMax, o.Value[0], o.Value[1], rb.constraints);
-					if (vPush == Vector3.zero) continue;
-					if (rbOther != null && !rbOther.isKinematic) vPush *= 0.5f;
-					rb.transform.position += vPush;
+					if (o == e) continue;
+					Vector3 vPush = Depenetration(e.m_vMin, e.m_vMax, o.m_vMin, o.m_vMax, e.m_cRigidbody.constraints);
+					// 同じ剛体に付いたコライダー同士と、無視する組は押し出さない
+					if (vPush == Vector3.zero || o.m_cCollider.attachedRigidbody == e.m_cRigidbody || IsIgnored(e.m_cCollider, o.m_cCollider)) continue;
+					if (o.m_bMoving) vPush *= 0.5f;
+					e.m_cRigidbody.transform.position += vPush;
+					e.m_cCollider.GetWorldBounds(out e.m_vMin, out e.m_vMax);
 				}
 			}
+		}
+
+		/// <summary>押し出しの計算に使うコライダーの写し</summary>
+		sealed class Body
+		{
+			public Collider m_cCollider;
+			public Rigidbody m_cRigidbody;
+			public Vector3 m_vMin, m_vMax;
+			public bool m_bMoving;
 		}
 
 		static bool IsIgnored(Collider a, Collider b)

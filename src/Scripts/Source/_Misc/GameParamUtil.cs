@@ -264,7 +264,7 @@ public static class GameParamUtil
   //!	@brief	バトル開始初期化に伴うプレイヤーパラメーターの初期化
   public static void InitBattlePlayerGameParam()
 	{
-		for( ECHARACTER_NO i = ECHARACTER_NO.eNO_1; i < ECHARACTER_NO.eMAX; ++i )
+		for( ECHARACTER_NO i = ECHARACTER_NO.eNO_1; i <= ECHARACTER_NO.ePLAYER_MAX; ++i )
 		{
 			GameParam.GetPlayerParam(i).m_nBlockFallDestroyCount	= 0; //障害物を巻き込んで破壊
 			GameParam.GetPlayerParam(i).m_nAllyDestroyCount			= 0;
@@ -535,7 +535,7 @@ public static class GameParamUtil
 			pSaveData.m_nJunkPoint = nMax;
 		}
 
-		for( ECHARACTER_NO i=ECHARACTER_NO.eNO_1; i<ECHARACTER_NO.eMAX; ++i )
+		for( ECHARACTER_NO i=ECHARACTER_NO.eNO_1; i<=ECHARACTER_NO.ePLAYER_MAX; ++i )
 		{
 			pSaveData.m_nBlockFallDestroyCount	+= GameParam.GetPlayerParam(i).m_nBlockFallDestroyCount; //障害物を巻き込んで破壊
 			pSaveData.m_nAllyDestroyCount		+= GameParam.GetPlayerParam(i).m_nAllyDestroyCount;

@@ -40,7 +40,7 @@ public class ManagerBehaviour : MonoBehaviour
 	{
 		for (EMANAGER_TYPE i = EMANAGER_TYPE.eNONE; i < EMANAGER_TYPE.eMAX; ++i)
 		{
-			GameSystemManager.GetManagerBehaviour( i ).NotifyHotReload( eID );
+			GameSystemManager.GetManagerBehaviour( i )?.NotifyHotReload( eID );
 		}
 	}
 

@@ -705,7 +705,7 @@ public class BossCharacter : MonoBehaviour {
     Transform GetTransform(ref List<GameObject> lObjs, int nHash)
 	{
 		for( var i = 0; i < lObjs.Count; i++ ){
-			var nRHash = lObjs[i].name.GetHashCode();
+			var nRHash = UtilHash.GetStringHash(lObjs[i].name);
 			if( nHash == nRHash ){
 				return lObjs[i].transform;
 			}

@@ -1,0 +1,228 @@
+using System;
+using System.Collections;
+using System.Linq;
+using Xunit;
+
+namespace ScrapDoll.Tests
+{
+	/// <summary>
+	/// バトル 1 回分の操作: パッド 1 の入力と、バトル・チュートリアル・キャラクター・キューブの状態の読み取り
+	/// </summary>
+	sealed class BattleGame : IDisposable
+	{
+		public GameRun Game { get; }
+
+		public BattleGame(GameRun game) { Game = game; }
+
+		/// <summary>
+		/// チュートリアルを終えたセーブでホームのトップメニューまで進め、ホームのバトル準備と同じ設定(ローカルバトル、1P と CPU、ステージ)で
+		/// バトルシーンへ移る
+		/// </summary>
+		public static BattleGame StartLocalBattle(string strBattleMode, int nPlayers, int nLimitTime)
+		{
+			var game = new HomeGame().Game;
+			game.Invoke("GameParam", "SetGameMode", game.Enum("GameDefine+EGAME_MODE", "eLOCAL_BATTLE"));
+			game.Invoke("GameParam", "SetBattleMode", game.Enum("EBATTLE_MODE", strBattleMode));
+			game.Invoke("GameParam", "GetBattleRuleParam", game.Enum("EBATTLE_MODE", strBattleMode)).Set("m_nLimiteTime", nLimitTime);
+			for (int i = 0; i < nPlayers; i++)
+			{
+				object eNo = Enum.ToObject(game.Type("ECHARACTER_NO"), i);
+				object cParam = game.Invoke("GameParam", "GetPlayerParam", eNo);
+				cParam.Set("m_nModeIndex", i == 0 ? 0 : 1);
+				cParam.Set("m_nCharacterID", i == 0 ? 1 : 2);
+				cParam.Set("m_nTeamIndex", i);
+				game.Invoke("PlayerManager", "JoinPlayer", eNo, Enum.ToObject(game.Type("GamepadInput.GamePad+Index"), i));
+				game.Invoke("PlayerManager", "SetPlayerCharacter", eNo, Enum.ToObject(game.Type("Chara.EPLAYER_CHARACTER_ID"), i == 0 ? 1 : 2));
+			}
+			game.Invoke("StageManager", "SetStage", game.Enum("Stage.ESTAGE_ID", "eID_NORMAL_STAGE_00"), game.Enum("CharaAI.ECHARA_AI_ID", "eID_AI_POINT"), 0);
+			game.Call("SceneHome", "ChangeBattleScene");
+			var cBattle = new BattleGame(game);
+			Assert.True(game.RunUntil(() => cBattle.BattleState == "eBATTLE_UPDATE", 900), game.Log);
+			return cBattle;
+		}
+
+		// ---- 入力 ----
+		/// <summary>ボタンを 1 フレーム押して離し、nWait フレーム回す</summary>
+		public void Press(string strButton, int nWait = 8)
+		{
+			int nFrame = Game.Frame + 1;
+			Game.Call("UnityEngine.Input", "LoadScriptText", nFrame + " Pad1." + strButton + " down\n" + (nFrame + 1) + " Pad1." + strButton + " up\n");
+			Run(nWait);
+		}
+
+		/// <summary>ボタンを nFrames 押し続けてから離す</summary>
+		public void Hold(string strButton, int nFrames)
+		{
+			int nFrame = Game.Frame + 1;
+			Game.Call("UnityEngine.Input", "LoadScriptText", nFrame + " Pad1." + strButton + " down\n" + (nFrame + nFrames) + " Pad1." + strButton + " up\n");
+			Run(nFrames + 1);
+		}
+
+		/// <summary>左スティックを倒したままにする(0, 0 で戻す)</summary>
+		public void Stick(float fX, float fY)
+		{
+			int nFrame = Game.Frame + 1;
+			Game.Call("UnityEngine.Input", "LoadScriptText", nFrame + " Pad1.LeftStickX " + fX + "\n" + nFrame + " Pad1.LeftStickY " + fY + "\n");
+			Run(1);
+		}
+
+		public void Run(int nFrames)
+		{
+			int nEnd = Game.Frame + nFrames;
+			Game.RunUntil(() => Game.Frame >= nEnd, nFrames);
+		}
+
+		public bool RunUntil(Func<bool> cCondition, int nMaxFrames) { return Game.RunUntil(cCondition, nMaxFrames); }
+
+		// ---- 状態 ----
+		static string Seq(object cUtilSequence) { return cUtilSequence.CallOn("GetSequence").ToString(); }
+
+		/// <summary>BattleManager のシーケンス(BattleManager.ESEQ_STATE の名前)</summary>
+		public string BattleState { get { return Instance("BattleManager") == null ? "" : Seq(Instance("BattleManager").Get("m_eState")); } }
+		/// <summary>SceneBattle のシーケンス</summary>
+		public string SceneState
+		{
+			get
+			{
+				object cScene = Game.Call("ScrapDollSceneManager", "GetCurrentSceneObject");
+				return cScene != null && cScene.GetType().Name == "SceneBattle" ? Seq(cScene.Get("m_eState")) : "";
+			}
+		}
+		public float RestTime { get { return (float)Game.Call("BattleManager", "GetCurrentRestTime"); } }
+		public float TimeScale { get { return (float)Game.GetStatic("UnityEngine.Time", "timeScale"); } }
+
+		/// <summary>チュートリアルの進行("全体のシーケンス/今のシーケンスの状態")</summary>
+		public string Tutorial
+		{
+			get
+			{
+				string str = Game.Call("TutorialManager", "GetCurrentSequence").ToString();
+				object cSequence = Instance("TutorialManager").Get("m_cCurrentSequence");
+				return cSequence == null ? str : str + "/" + Seq(cSequence.Get("m_eState"));
+			}
+		}
+
+		object Instance(string strManager)
+		{
+			return (bool)Game.GetStatic(strManager, "IsInstance") ? Game.GetStatic(strManager, "Instance") : null;
+		}
+
+		public object Character(int nNo) { return Game.Call("PlayerManager", "GetCharacter", Enum.ToObject(Game.Type("ECHARACTER_NO"), nNo)); }
+
+		/// <summary>キャラクターのマス(x, z)</summary>
+		public int[] Address(int nNo)
+		{
+			object cAddress = Character(nNo).Get("m_cAddress");
+			return new[] { (int)cAddress.Get("x"), (int)cAddress.Get("y") };
+		}
+
+		/// <summary>盤面の通常キューブのマス("x,z")と、動いているか・落下中か</summary>
+		public string[] Cubes
+		{
+			get
+			{
+				var lst = (IEnumerable)Game.Invoke("TileManager", "GetNormalCubes");
+				return lst.Cast<object>().Select(c =>
+				{
+					object cAddress = c.Get("m_cFieldAddress");
+					return cAddress.Get("x") + "," + cAddress.Get("y") + ((bool)c.Get("m_bFallFlag") ? "F" : "");
+				}).ToArray();
+			}
+		}
+
+		public int AliveJunkCount { get { return ((IList)Instance("JunkManager").Get("m_lstAliveJunkList")).Count; } }
+
+		public void Dispose() { Game.Dispose(); }
+	}
+
+	/// <summary>ジョブ 6: バトル(開始演出、操作、キューブとガラクタ、時間、ポーズ、終了、サドンデス)</summary>
+	public class BattleTests
+	{
+		[Fact]
+		public void LocalBattleRunsFromReadyGoThroughPlayToFinish()
+		{
+			using (var battle = BattleGame.StartLocalBattle("ePOINT", 4, 6))
+			{
+				// 開始演出が終わると 4 人がフィールドのスタート地点に立ち、時間が減り、空からキューブが降ってくる
+				Assert.Equal(new[] { 2, 2 }, battle.Address(0));
+				Assert.Equal(new[] { 9, 8 }, battle.Address(3));
+				Assert.Equal(6.0f, battle.RestTime);
+				Assert.True(battle.RunUntil(() => battle.Cubes.Any(c => c.EndsWith("F")), 300), string.Join(" ", battle.Cubes));
+				Assert.InRange(battle.RestTime, 0.1f, 5.9f);
+
+				// 時間切れでバトルが終わり、結果発表へ進む
+				Assert.True(battle.RunUntil(() => battle.BattleState == "eRESULT", 300), battle.Game.Log);
+				Assert.True(battle.RunUntil(() => battle.SceneState == "eUPDATE_RESULT", 30), battle.SceneState);
+				Assert.Equal(0, battle.Game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void PushesMoveTheCubeByTheirPowerAndTheFieldEdgeBreaksIt()
+		{
+			using (var battle = BattleGame.StartLocalBattle("eSURVIVAL", 2, 120))
+			{
+				// (2,2) から上へ歩くと、(2,5) のキューブにぶつかって (2,4) で止まる
+				battle.Stick(0f, 1f);
+				battle.Run(30);
+				battle.Stick(0f, 0f);
+				battle.Run(10);
+				Assert.Equal(new[] { 2, 4 }, battle.Address(0));
+				Assert.Contains("2,5", battle.Cubes);
+
+				// 押す(A)は 2 マス、小押し(B)は 1 マス動かす
+				battle.Press("A", 40);
+				Assert.Contains("2,7", battle.Cubes);
+				battle.Stick(0f, 1f);
+				battle.Run(20);
+				battle.Stick(0f, 0f);
+				battle.Run(10);
+				Assert.Equal(new[] { 2, 6 }, battle.Address(0));
+				battle.Press("B", 40);
+				Assert.Contains("2,8", battle.Cubes);
+				Assert.DoesNotContain("2,7", battle.Cubes);
+
+				// 溜めて押すとフィールドの端まで飛んで壊れ、ガラクタが散らばる
+				battle.Stick(0f, 1f);
+				battle.Run(15);
+				battle.Stick(0f, 0f);
+				battle.Hold("A", 60);
+				Assert.True(battle.RunUntil(() => !battle.Cubes.Any(c => c.StartsWith("2,")), 60), string.Join(" ", battle.Cubes));
+				Assert.True(battle.AliveJunkCount > 0);
+				Assert.Equal(0, battle.Game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void PauseStopsTheTimeAndTheTimeUpOfASurvivalStartsSuddenDeath()
+		{
+			using (var battle = BattleGame.StartLocalBattle("eSURVIVAL", 2, 10))
+			{
+				// 残り時間がフィーバーの時間(このステージは 45 秒)より短いので始まるとすぐフィーバー
+				battle.Run(30);
+				Assert.True((bool)battle.Game.Call("BattleManager", "IsFerverTime"));
+				Assert.InRange(battle.RestTime, 8.5f, 9.5f);
+
+				// スタートでポーズ: 時間が止まり、A で再開すると進む
+				battle.Press("Start", 4);
+				Assert.Equal("eBATTLE_PAUSE", battle.BattleState);
+				float fPaused = battle.RestTime;
+				battle.Run(60);
+				Assert.Equal(fPaused, battle.RestTime);
+				Assert.Equal(0f, battle.TimeScale);
+				battle.Press("A", 4);
+				Assert.Equal("eBATTLE_UPDATE", battle.BattleState);
+				battle.Run(30);
+				Assert.True(battle.RestTime < fPaused);
+
+				// 半分で折り返し、0 で終わる。2 人ともライフが残っているのでサドンデスとしてやり直す
+				Assert.True(battle.RunUntil(() => (bool)battle.Game.Call("BattleManager", "IsHalfTime"), 150));
+				Assert.True(battle.RunUntil(() => battle.BattleState == "eRESULT", 200), battle.Game.Log);
+				Assert.True(battle.RunUntil(() => (bool)battle.Game.Call("BattleManager", "IsSuddenDeath"), 30));
+				Assert.True(battle.RunUntil(() => battle.BattleState == "eBATTLE_UPDATE", 300), battle.SceneState);
+				Assert.Equal(1, (int)battle.Character(0).CallOn("GetPlayerHpStock"));
+				Assert.Equal(0, battle.Game.ExceptionCount);
+			}
+		}
+	}
+}
