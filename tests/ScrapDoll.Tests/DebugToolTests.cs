@@ -125,5 +125,38 @@ namespace ScrapDoll.Tests
 				Assert.Equal(nShown, ShownGizmos(game).Length);
 			}
 		}
+
+		/// <summary>ホットリロードのフォルダに値定義を書き直すと、マスターを読み直して各マネージャーに通知する</summary>
+		[Fact]
+		public void HotReloadRereadsValueDefineWhenItsFileIsWritten()
+		{
+			string strOldDir = Directory.GetCurrentDirectory();
+			string strWork = Path.Combine(Path.GetTempPath(), "scrapdoll-hot-" + Guid.NewGuid().ToString("N"));
+			string strHot = Path.Combine(strWork, "Database", "_hot_reload");
+			Directory.CreateDirectory(Path.Combine(strWork, "a", "b"));
+			Directory.CreateDirectory(strHot);
+			File.WriteAllBytes(Path.Combine(strHot, "value_define.bytes"), new byte[0]);
+			Directory.SetCurrentDirectory(Path.Combine(strWork, "a", "b"));
+			try
+			{
+				using (var game = StartAtTitle())
+				{
+					object eVolume = game.Enum("ValueDefine.EVALUE_DEFINE_ID", "VOLUME_BGM");
+					Assert.Equal(7, game.Call("ValueDefineManager", "GetInitValue_Int", eVolume));
+					object cMaster = game.GetStatic("DatabaseManager", "s_cValueDefine");
+					((Array)cMaster.Get("data")).GetValue((int)eVolume).Set("int_init", 3);
+					byte[] aBytes = (byte[])game.Type("UtilMsgPack").GetMethod("Serialize").MakeGenericMethod(cMaster.GetType()).Invoke(null, new[] { cMaster });
+					((Array)cMaster.Get("data")).GetValue((int)eVolume).Set("int_init", 7);
+					File.WriteAllBytes(Path.Combine(strHot, "value_define.bytes"), aBytes);
+					Assert.True(game.RunUntil(() => { System.Threading.Thread.Sleep(5); return (int)game.Call("ValueDefineManager", "GetInitValue_Int", eVolume) == 3; }, 200), game.Log);
+					Assert.Equal(0, game.ExceptionCount);
+				}
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(strOldDir);
+				Directory.Delete(strWork, true);
+			}
+		}
 	}
 }
