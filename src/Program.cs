@@ -322,7 +322,18 @@ public static class Program
 		Create<ItemManager>(cBattle, "ItemManager");
 		Create<AudienceManager>(cBattle, "AudienceManager");
 		Create<AIManager>(cBattle, "AIManager");
-		Create<EnemyManager>(cBattle, "EnemyManager");
+		EnemyManager cEnemyManager = Create<EnemyManager>(cBattle, "EnemyManager");
+		GameObject cEnemyPrefabs = new GameObject("Prefabs");
+		cEnemyPrefabs.SetActive(false);
+		cEnemyPrefabs.transform.SetParent(cEnemyManager.transform, false);
+		ReplaceSerialized(cEnemyManager, "m_cRushCharaBase", CreateEnemyBase<RushCharacter>(cEnemyPrefabs.transform, "RushCharaBase"));
+		ReplaceSerialized(cEnemyManager, "m_cEnemyBase", CreateEnemyBase<EnemyCharacter>(cEnemyPrefabs.transform, "EnemyCharaBase"));
+		ReplaceSerialized(cEnemyManager, "m_cSmallBossEnemy", CreateEnemyBase<SmallBossCharacter>(cEnemyPrefabs.transform, "SmallBossEnemy"));
+		// ボスロボ(プレハブの中身は Battle/Prefab/BossEnemy。登場演出ではタイムラインイベントで動かす)
+		GameObject cBossEnemy = Resources.Load<GameObject>("Battle/Prefab/BossEnemy");
+		SetSerialized(cBossEnemy.GetComponent<TimelineEventCharaActor>(), "m_cOverrideController", Resources.Load<AnimatorOverrideController>("Battle/Animator/chrmd_50_boss_timeline"));
+		SetSerialized(cBossEnemy.GetComponent<TimelineEventCharaActor>(), "m_bBossRobot", true);
+		ReplaceSerialized(cEnemyManager, "m_cBossEnemy", cBossEnemy);
 		Create<ScrapRushManager>(cBattle, "ScrapRushManager");
 		Create<HitStopController>(cBattle, "HitStopController");
 		BattleManager cBattleManager = Create<BattleManager>(cBattle, "BattleManager");
@@ -386,19 +397,29 @@ public static class Program
 		SetSerialized(cCombo, "m_aComboLevelDatas", aComboLevels);
 		CreateUI<UIBattleResultTransitionFade>(cCanvas, "UIBattleResultTransitionFade");
 		CreateUI<UIBattleResultVictoryCutIn>(cCanvas, "UIBattleResultVictoryCutIn");
+		// リザルトの UI(ポイントマッチとラッシュはリザルトシーンを読まない。勝利演出の UI は BattleResultManager が持つ)
+		CreateUI<UIBattleResult>(cCanvas, "UIBattleResult");
+		CreateUI<UIBattleResultRush>(cCanvas, "UIBattleResultRush");
+		ReplaceSerialized(cResult, "m_cResultSurvivalVictory", CreateUI<UIBattleResultSurvivalVictory>(cCanvas, "UIBattleResultSurvivalVictory"));
+		// ポイントマッチの勝者は 1 位の人数分(最大 4 人)の立ち位置に並ぶ
+		UIBattleResultPointVictory cPointVictory = CreateUI<UIBattleResultPointVictory>(cCanvas, "UIBattleResultPointVictory");
+		Transform[] aVictoryCharaTrans = new Transform[4];
+		for (int i = 0; i < aVictoryCharaTrans.Length; ++i)
+		{
+			aVictoryCharaTrans[i] = cPointVictory.transform.Find("Chara_" + i.ToString("00"));
+		}
+		SetSerialized(cPointVictory, "m_aCharaTransList", aVictoryCharaTrans);
+		ReplaceSerialized(cResult, "m_cResultPointVictory", cPointVictory);
 		Create<SceneBattle>(null, "SceneBattle");
 	}
 
 	/// <summary>
-	/// BattleSurvivalResultScene: リザルト画面(バトルに加算読み込み)
+	/// BattleSurvivalResultScene: サバイバルのリザルト演出の舞台(バトルに加算読み込み)。背景とライトはビクトリーカットインで消す
 	/// </summary>
 	static void BuildBattleResultScene()
 	{
-		GameObject cCanvas = CreateCanvas(null, "BattleResultCanvas");
-		CreateUI<UIBattleResult>(cCanvas, "UIBattleResult");
-		CreateUI<UIBattleResultSurvivalVictory>(cCanvas, "UIBattleResultSurvivalVictory");
-		CreateUI<UIBattleResultPointVictory>(cCanvas, "UIBattleResultPointVictory");
-		CreateUI<UIBattleResultRush>(cCanvas, "UIBattleResultRush");
+		new GameObject("result_background");
+		Create<Light>(null, "result_light");
 	}
 
 	/// <summary>
@@ -487,6 +508,8 @@ public static class Program
 	{
 		GameObject cChara = new GameObject(strName);
 		cChara.transform.SetParent(cParent, false);
+		// アイテムはレイヤーでキャラクターかキューブかを見分ける
+		cChara.layer = (int)ELAYER.eCHARA;
 		Character cFirst = bNpc ? (Character)cChara.AddComponent<NPC_Character>() : cChara.AddComponent<PlayerCharacter>();
 		Character cSecond = bNpc ? (Character)cChara.AddComponent<PlayerCharacter>() : cChara.AddComponent<NPC_Character>();
 		cSecond.enabled = false;
@@ -494,6 +517,8 @@ public static class Program
 		cBT.enabled = bNpc;
 		SetSerialized(cBT, "m_cNPC_Character", cChara.GetComponent<NPC_Character>());
 		cChara.GetComponent<NPC_Character>().m_cBT = cBT;
+		// タイムラインイベントで動かすアクター(再生中はモーションを上書きするコントローラーに差し替える)
+		SetSerialized(cChara.AddComponent<TimelineEventCharaActor>(), "m_cOverrideController", Resources.Load<AnimatorOverrideController>("Battle/Animator/chrmt_doll_timeline"));
 		// 足元から高さ 1 の当たり(床のタイルとは接するだけ)と、ガラクタを吸い寄せる範囲(トリガー)
 		CapsuleCollider cCapsule = cChara.GetComponent<CapsuleCollider>();
 		cCapsule.center = new Vector3(0.0f, 0.5f, 0.0f);
@@ -508,7 +533,50 @@ public static class Program
 			cCharacter.m_cRigidBody = cChara.GetComponent<Rigidbody>();
 			cCharacter.m_cObjectMoveAction = cChara.GetComponent<Object_Move_Action>();
 			SetSerialized(cCharacter, "m_cJunk_Around", cJunkAroundCollider);
+			cCharacter.m_cChargeParam = CreateChargeParams();
 		}
+		return cChara;
+	}
+
+	/// <summary>
+	/// キャラクターのプレハブが持つチャージの段階(4 つ。アルティメットディスクの効果中に退避する数と同じ)
+	/// </summary>
+	static Character.ChargePushParam[] CreateChargeParams()
+	{
+		Character.ChargePushParam[] aParams = new Character.ChargePushParam[4];
+		for (int i = 0; i < aParams.Length; ++i)
+		{
+			aParams[i] = new Character.ChargePushParam();
+		}
+		return aParams;
+	}
+
+	/// <summary>
+	/// EnemyManager が複製する敵のひな形(敵の Character と NPC_BT。当たりはプレイヤーのひな形と同じ)
+	/// </summary>
+	static GameObject CreateEnemyBase<T>(Transform cParent, string strName) where T : EnemyCharacter
+	{
+		GameObject cChara = new GameObject(strName);
+		cChara.transform.SetParent(cParent, false);
+		cChara.layer = (int)ELAYER.eCHARA;
+		T cEnemy = cChara.AddComponent<T>();
+		NPC_BT cBT = cChara.AddComponent<NPC_BT>();
+		SetSerialized(cBT, "m_cNPC_Character", cEnemy);
+		cEnemy.m_cBT = cBT;
+		// ボス戦の登場演出ではタイムラインイベントで動かす
+		SetSerialized(cChara.AddComponent<TimelineEventCharaActor>(), "m_cOverrideController", Resources.Load<AnimatorOverrideController>("Battle/Animator/chrmt_doll_timeline"));
+		CapsuleCollider cCapsule = cChara.GetComponent<CapsuleCollider>();
+		cCapsule.center = new Vector3(0.0f, 0.5f, 0.0f);
+		cCapsule.height = 1.0f;
+		cCapsule.radius = 0.4f;
+		GameObject cJunkAround = new GameObject("JunkAround");
+		cJunkAround.transform.SetParent(cChara.transform, false);
+		SphereCollider cJunkAroundCollider = cJunkAround.AddComponent<SphereCollider>();
+		cJunkAroundCollider.isTrigger = true;
+		cEnemy.m_cRigidBody = cChara.GetComponent<Rigidbody>();
+		cEnemy.m_cObjectMoveAction = cChara.GetComponent<Object_Move_Action>();
+		SetSerialized(cEnemy, "m_cJunk_Around", cJunkAroundCollider);
+		cEnemy.m_cChargeParam = CreateChargeParams();
 		return cChara;
 	}
 
@@ -551,16 +619,20 @@ public static class Program
 		lst.Add(Pool<Item_Teleport>(p, EOBJECT_TYPE.eITEM_TELEPORT_A, 2));
 		lst.Add(Pool<Item_Teleport>(p, EOBJECT_TYPE.eITEM_TELEPORT_B, 2));
 		lst.Add(Pool<ItemShop>(p, EOBJECT_TYPE.eITEM_SHOP, 4));
+		// パワーアップとブロック変化のアイテムはプレハブがアイテム ID を持つ(下の並びは EITEM_ID と同じ)
+		Item.EITEM_ID eItemID = Item.EITEM_ID.eID_OIL_POWER_UP;
 		foreach (EOBJECT_TYPE eItem in new EOBJECT_TYPE[] {
 			EOBJECT_TYPE.eITEM_OIL, EOBJECT_TYPE.eITEM_HAND_CLEANER, EOBJECT_TYPE.eITEM_EVOLUTION, EOBJECT_TYPE.eITEM_MOVE_SPEED,
 			EOBJECT_TYPE.eITEM_ULTIMATE, EOBJECT_TYPE.eITEM_LIFEUP })
 		{
 			lst.Add(Pool<Item_Powerup>(p, eItem, 4));
+			SetSerialized(lst[lst.Count - 1].m_Self.GetComponent<ItemObject>(), "m_eItemID", eItemID++);
 		}
 		foreach (EOBJECT_TYPE eItem in new EOBJECT_TYPE[] {
 			EOBJECT_TYPE.eITEM_CHANGEBLOCK_BOMB, EOBJECT_TYPE.eITEM_CHANGEBLOCK_SLOW, EOBJECT_TYPE.eITEM_CHANGEBLOCK_COUNT, EOBJECT_TYPE.eITEM_CHANGEBLOCK_MY })
 		{
 			lst.Add(Pool<Item_ChangeBlock>(p, eItem, 4));
+			SetSerialized(lst[lst.Count - 1].m_Self.GetComponent<ItemObject>(), "m_eItemID", eItemID++);
 		}
 		lst.Add(Pool<Territory>(p, EOBJECT_TYPE.eTERRITORY_GEAR, 1));
 		lst.Add(Pool<Territory>(p, EOBJECT_TYPE.eTERRITORY_SPANNER, 1));
@@ -592,7 +664,8 @@ public static class Program
 		{
 			cRigidbody = cPrefab.AddComponent<Rigidbody>();
 			cRigidbody.isKinematic = true;
-			cPrefab.AddComponent<BoxCollider>();
+			// アイテム(パネル・ショップ)は上を通れる。乗ったかどうかはアイテム自身がマスと距離で見る
+			cPrefab.AddComponent<BoxCollider>().isTrigger = typeof(ItemObject).IsAssignableFrom(typeof(T));
 		}
 		cPrefab.AddComponent<Animation>();
 		cPrefab.AddComponent<MeshRenderer>();
@@ -602,6 +675,7 @@ public static class Program
 		if (typeof(NormalCube).IsAssignableFrom(typeof(T)))
 		{
 			cPrefab.AddComponent<Object_Move_Action>();
+			cPrefab.layer = (int)ELAYER.eNORMALCUBE;
 		}
 		T cSelf = cPrefab.AddComponent<T>();
 		BaseObject cObject = cSelf as BaseObject;
@@ -636,6 +710,14 @@ public static class Program
 			{
 				SetSerialized(cJunk, strCurve, AnimationCurve.Linear(0.0f, 0.0f, 1.0f, 1.0f));
 			}
+		}
+		// 倒されたキャラの頭(スイーププロトの頭は本体と目の 2 マテリアル)
+		CharaHeadJunkObject cHead = cSelf as CharaHeadJunkObject;
+		if (cHead != null)
+		{
+			MeshRenderer cSweepproto = Create<MeshRenderer>(cModel, "p_sweepproto");
+			cSweepproto.sharedMaterials = new Material[2];
+			SetSerialized(cHead, "m_cSweetprot", cSweepproto);
 		}
 		return new ObjectPoolManager.Pool { m_eType = eType, m_Self = cPrefab, m_Max = nMax };
 	}

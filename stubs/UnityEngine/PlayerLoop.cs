@@ -109,10 +109,14 @@ namespace UnityEngine
 			foreach (var c in lst) { if (!c.m_bDestroyed && c.gameObject.activeInHierarchy) Awaken(c); }
 		}
 
+		/// <summary>JSON のプレハブを組み立てている間の、アセット側のコンポーネント(組み立て終わってから空の参照を埋める)</summary>
+		internal static List<Component> s_lstPrefabComponents;
+
 		internal static void OnComponentAdded(Component c)
 		{
 			if (!c.gameObject.IsInScene)
 			{
+				if (s_lstPrefabComponents != null) { s_lstPrefabComponents.Add(c); return; }
 				Serialization.ApplyPlaceholders(c);
 				return;
 			}
@@ -243,10 +247,23 @@ namespace UnityEngine
 			if (!(c is MonoBehaviour)) return null;
 			var m = FindMethod(c.GetType(), strName);
 			if (m == null) return null;
-			try { return m.Invoke(c, null); }
-			catch (TargetInvocationException ex) { ReportException(ex.InnerException ?? ex); }
+			Func<object, object> f;
+			if (!s_dicInvokers.TryGetValue(m, out f))
+			{
+				// 毎フレーム呼ぶので、リフレクションではなくコンパイルした呼び出しにする
+				var p = System.Linq.Expressions.Expression.Parameter(typeof(object));
+				System.Linq.Expressions.Expression e = System.Linq.Expressions.Expression.Call(System.Linq.Expressions.Expression.Convert(p, m.DeclaringType), m);
+				e = m.ReturnType == typeof(void)
+					? (System.Linq.Expressions.Expression)System.Linq.Expressions.Expression.Block(e, System.Linq.Expressions.Expression.Constant(null))
+					: System.Linq.Expressions.Expression.Convert(e, typeof(object));
+				f = System.Linq.Expressions.Expression.Lambda<Func<object, object>>(e, p).Compile();
+				s_dicInvokers[m] = f;
+			}
+			try { return f(c); }
+			catch (Exception ex) { ReportException(ex); }
 			return null;
 		}
+		static readonly Dictionary<MethodInfo, Func<object, object>> s_dicInvokers = new Dictionary<MethodInfo, Func<object, object>>();
 
 		static void CallAll(string strName)
 		{

@@ -67,10 +67,16 @@ namespace UnityEngine
 		{
 			var go = GameObject.CreateAsset(strName);
 			if (aBytes == null || aBytes.Length == 0 || aBytes[0] != (byte)'{') return go;
+			// 兄弟や子のコンポーネントへの参照は全部そろってから埋める(先に付けたものが後のものを指せるように)
+			var lstOuter = PlayerLoop.s_lstPrefabComponents;
+			PlayerLoop.s_lstPrefabComponents = new List<Component>();
 			using (var doc = System.Text.Json.JsonDocument.Parse(aBytes))
 			{
 				FillPrefab(go, doc.RootElement);
 			}
+			var lst = PlayerLoop.s_lstPrefabComponents;
+			PlayerLoop.s_lstPrefabComponents = lstOuter;
+			foreach (var c in lst) Serialization.ApplyPlaceholders(c);
 			return go;
 		}
 

@@ -226,10 +226,20 @@ namespace UnityEngine
 				foreach (var f in aField)
 				{
 					if (t == typeof(Component) || t == typeof(MonoBehaviour) || f.IsInitOnly) continue;
+					// Unity がシリアライズしない型(ゲーム側の [Serializable] でないクラスとその配列・List)は複製せず、複製先のコンストラクタの値のまま
+					if (!bAll && !IsSerializedType(f.FieldType)) continue;
 					if (t == typeof(Transform) && f.FieldType == typeof(Transform)) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), dicMap));
 				}
 			}
+		}
+
+		/// <summary>Unity がシリアライズする型か(値型・文字列・Object・[Serializable] クラスと、その配列・List。エンジン側の型はそのまま)</summary>
+		static bool IsSerializedType(Type t)
+		{
+			if (t.IsArray) t = t.GetElementType();
+			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) t = t.GetGenericArguments()[0];
+			return !t.IsClass || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(Cloner).Assembly || t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static object CopyValue(object v, Dictionary<object, object> dicMap)
@@ -261,7 +271,7 @@ namespace UnityEngine
 			if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable))
 			{
 				var n = Serialization.CreateSerializable(t);
-				CopyFields(v, n, dicMap, true);
+				CopyFields(v, n, dicMap, t.Assembly == typeof(Cloner).Assembly);
 				return n;
 			}
 			return v;

@@ -18,7 +18,7 @@ namespace ScrapDoll.Tests
 		/// チュートリアルを終えたセーブでホームのトップメニューまで進め、ホームのバトル準備と同じ設定(ローカルバトル、1P と CPU、ステージ)で
 		/// バトルシーンへ移る
 		/// </summary>
-		public static BattleGame StartLocalBattle(string strBattleMode, int nPlayers, int nLimitTime)
+		public static BattleGame StartLocalBattle(string strBattleMode, int nPlayers, int nLimitTime, string strStage = "eID_NORMAL_STAGE_00")
 		{
 			var game = new HomeGame().Game;
 			game.Invoke("GameParam", "SetGameMode", game.Enum("GameDefine+EGAME_MODE", "eLOCAL_BATTLE"));
@@ -34,7 +34,7 @@ namespace ScrapDoll.Tests
 				game.Invoke("PlayerManager", "JoinPlayer", eNo, Enum.ToObject(game.Type("GamepadInput.GamePad+Index"), i));
 				game.Invoke("PlayerManager", "SetPlayerCharacter", eNo, Enum.ToObject(game.Type("Chara.EPLAYER_CHARACTER_ID"), i == 0 ? 1 : 2));
 			}
-			game.Invoke("StageManager", "SetStage", game.Enum("Stage.ESTAGE_ID", "eID_NORMAL_STAGE_00"), game.Enum("CharaAI.ECHARA_AI_ID", "eID_AI_POINT"), 0);
+			game.Invoke("StageManager", "SetStage", game.Enum("Stage.ESTAGE_ID", strStage), game.Enum("CharaAI.ECHARA_AI_ID", "eID_AI_POINT"), 0);
 			game.Call("SceneHome", "ChangeBattleScene");
 			var cBattle = new BattleGame(game);
 			Assert.True(game.RunUntil(() => cBattle.BattleState == "eBATTLE_UPDATE", 900), game.Log);

@@ -1,55 +1,111 @@
 using System;
-using System.Collections;
 using System.Linq;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace ScrapDoll.Tests
 {
-	class HomeGameSel
-	{
-		GameRun Game;
-		public HomeGameSel(GameRun g) { Game = g; }
-		public string Selected
-		{
-			get
-			{
-				object cSelected = Game.Call("UIUtility", "GetSelectedGameObject");
-				return cSelected == null ? null : (string)cSelected.GetType().GetProperty("name").GetValue(cSelected);
-			}
-		}
-	}
+	/// <summary>ジョブ 9: バトルの結果(サバイバルの終わり、リザルトシーン、リザルト画面、終わったあとの行き先)</summary>
 	public class ResultTests
 	{
-		readonly ITestOutputHelper m_cOut;
-		public ResultTests(ITestOutputHelper cOut) { m_cOut = cOut; }
+		/// <summary>BattleResultManager のシーケンス("状態/ステップ")。無ければ ""</summary>
+		static string ResultState(GameRun game)
+		{
+			if (!(bool)game.GetStatic("BattleResultManager", "IsInstance")) return "";
+			object cSeq = game.GetStatic("BattleResultManager", "Instance").Get("m_eSeqState");
+			return cSeq.CallOn("GetSequence") + "/" + cSeq.CallOn("GetStep");
+		}
+
+		/// <summary>SceneHome の画面の状態</summary>
+		static string HomeState(GameRun game)
+		{
+			var aHomes = (Array)game.Call("UnityEngine.Object", "FindObjectsOfType", game.Type("SceneHome"));
+			return aHomes.Length == 0 ? "" : aHomes.GetValue(0).Get("m_eSeqState").CallOn("GetSequence").ToString();
+		}
+
+		/// <summary>リザルト画面の 1 人分(順位と、サバイバル・ポイントの 3 つの値)</summary>
+		static string ResultView(GameRun game, int nPlayer)
+		{
+			object cUI = game.Call("UIScreenManager", "GetPartsUI", game.Enum("UI.EUI_PARTS_ID", "eBATTLE_RESULT"));
+			object cData = ((Array)cUI.Get("m_aResultData")).GetValue(nPlayer);
+			string strMode = game.Call("GameParam", "GetBattleMode").ToString() == "eSURVIVAL" ? "m_aSurvivalValue" : "m_aPointValue";
+			bool bCrown = (bool)((Array)cData.Get("m_aRank")).GetValue(0).Get("enabled");
+			return cData.Get("m_nRank") + (bCrown ? "*" : "") + ":" + string.Join(",", ((Array)cData.Get(strMode)).Cast<object>().Select(t => t.Get("text")));
+		}
+
+		/// <summary>サバイバルで 2P(CPU、ライフ 1)を 1P が倒したことにして、リザルトの決定待ちまで回す</summary>
+		static BattleGame FinishSurvivalByDefeating2P()
+		{
+			var battle = BattleGame.StartLocalBattle("eSURVIVAL", 2, 60);
+			object cCpu = battle.Character(1);
+			cCpu.Set("m_nHpStockCount", 1);
+			cCpu.Set("m_ePushCharacterIndex", battle.Game.Enum("ECHARACTER_NO", "eNO_1"));
+			cCpu.CallOn("DeathFunc");
+			Assert.True(battle.RunUntil(() => ResultState(battle.Game) == "eRESULT_LAST/3", 600), ResultState(battle.Game));
+			return battle;
+		}
+
+		/// <summary>リザルトの決定で出る行き先ダイアログで、上から nButton 番目を選ぶ</summary>
+		static void ChooseAfterResult(BattleGame battle, int nButton)
+		{
+			battle.Press("A", 20);
+			Assert.Equal("eSELECT_UI/0", ResultState(battle.Game));
+			Assert.True((bool)battle.Game.Call("UIUtility", "IsOpend", battle.Game.Enum("UI.EUI_PARTS_ID", "eID_DIALOG")));
+			for (int i = 0; i < nButton; i++) battle.Press("DPadDown", 10);
+			battle.Press("A", 10);
+		}
 
 		[Fact]
-		public void Probe()
+		public void SurvivalEndsInTheResultScreensAndRestartsFromThem()
 		{
-			using (var battle = BattleGame.StartLocalBattle("eSURVIVAL", 2, 60))
+			using (var battle = FinishSurvivalByDefeating2P())
 			{
-				battle.Game.Invoke("GameParam", "GetBattleRuleParam", battle.Game.Enum("EBATTLE_MODE", "eSURVIVAL"));
-				battle.Run(30);
-				m_cOut.WriteLine("hp " + battle.Character(1).CallOn("GetPlayerHpStock"));
-				battle.Character(1).Set("m_nHpStockCount", 1);
-				battle.Character(1).CallOn("DeathFunc");
-				Func<string> st = () => { object r = (bool)battle.Game.GetStatic("BattleResultManager", "IsInstance") ? battle.Game.GetStatic("BattleResultManager", "Instance") : null; if (r == null) return battle.Game.Frame + " scene " + battle.Game.CurrentScene + " exc " + battle.Game.ExceptionCount; return battle.Game.Frame + " " + battle.BattleState + " " + battle.SceneState + " " + r.Get("m_eSeqState").CallOn("GetSequence") + "/" + r.Get("m_eSeqState").CallOn("GetStep") + " scene " + battle.Game.CurrentScene + " sel " + new HomeGameSel(battle.Game).Selected; };
-				battle.RunUntil(() => st().Contains("eRESULT_LAST/3"), 600);
-				m_cOut.WriteLine(st());
-				battle.Press("A", 20);
-				m_cOut.WriteLine(st());
-				battle.Press("DPadDown", 10);
-				battle.Press("DPadDown", 10);
-				m_cOut.WriteLine(st());
-				battle.Press("A", 10);
-				for (int i = 0; i < 20; i++)
-				{
-					battle.Run(30);
-					m_cOut.WriteLine(st());
-				}
-				m_cOut.WriteLine("exceptions " + battle.Game.ExceptionCount);
-				System.IO.File.WriteAllText("/tmp/h9/probe.log", battle.Game.Log);
+				GameRun game = battle.Game;
+				// リザルトシーンを読み、1P が 1 位(王冠)で 1 体倒した、2P は 1 回壊された
+				Assert.True((bool)game.Call("ScrapDollSceneManager", "IsLoadedScene", game.Enum("SceneDefine+ESCENE", "eBATTLE_RESULT")));
+				Assert.Equal(game.Enum("GameDefine+ETEAM_TYPE", "eTEAM_A"), game.Call("BattleManager", "GetSurvivalVictoryTeamID"));
+				Assert.Equal("1*:1,0,0", ResultView(game, 0));
+				Assert.Equal("4:0,1,0", ResultView(game, 1));
+
+				// 「もう一度」でリザルトを閉じて同じバトルをやり直す
+				ChooseAfterResult(battle, 0);
+				Assert.True(battle.RunUntil(() => battle.BattleState == "eBATTLE_UPDATE", 600), battle.SceneState);
+				Assert.False((bool)game.Call("ScrapDollSceneManager", "IsLoadedScene", game.Enum("SceneDefine+ESCENE", "eBATTLE_RESULT")));
+				Assert.Equal("eNONE/0", ResultState(game));
+				Assert.Equal(3, (int)battle.Character(1).CallOn("GetPlayerHpStock"));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Theory]
+		[InlineData(2, "eBATTLE_PREPARE")]
+		[InlineData(3, "eHOME_TOP")]
+		public void ResultChoiceLeadsBackHome(int nButton, string strHomeState)
+		{
+			using (var battle = FinishSurvivalByDefeating2P())
+			{
+				GameRun game = battle.Game;
+				// 2P はホームのバトル準備で選べるキャラクター(1P と同じ)に戻しておく
+				game.Invoke("GameParam", "GetPlayerParam", game.Enum("ECHARACTER_NO", "eNO_2")).Set("m_nCharacterID", 1);
+				ChooseAfterResult(battle, nButton);
+				Assert.True(game.RunUntil(() => game.CurrentScene == "eHOME", 300), battle.SceneState);
+				Assert.True(game.RunUntil(() => HomeState(game) == strHomeState, 300), HomeState(game));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void PointMatchTieRanksBothFirst()
+		{
+			using (var battle = BattleGame.StartLocalBattle("ePOINT", 2, 4))
+			{
+				GameRun game = battle.Game;
+				Assert.True(battle.RunUntil(() => battle.RestTime < 0.3f, 200));
+				battle.Character(0).Get("m_cStatus").Set("m_nJunkPoint", 200);
+				battle.Character(1).Get("m_cStatus").Set("m_nJunkPoint", 200);
+				Assert.True(battle.RunUntil(() => ResultState(game) == "eRESULT_LAST/3", 900), ResultState(game));
+				Assert.Equal("1*:200,0,200", ResultView(game, 0));
+				Assert.Equal("1*:200,0,200", ResultView(game, 1));
+				Assert.Equal(0, game.ExceptionCount);
 			}
 		}
 	}

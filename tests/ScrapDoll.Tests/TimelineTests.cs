@@ -58,6 +58,109 @@ namespace ScrapDoll.Tests
 		// コマンドメニューの並び(TimelineDefine.COMMAND_LIST)
 		const int COMMAND_CAMERA = 2, COMMAND_OTHER_ACTOR = 7, COMMAND_TRANSFORM = 10, COMMAND_OTHER = 12;
 
+		/// <summary>イベントのアクター表(TimelineEventManager に登録されたもの)から種類とトラックで探す</summary>
+		static object EventActor(GameRun game, string strCommand, Func<object, bool> cMatch)
+		{
+			IDictionary dicActor = (IDictionary)game.GetStatic("TimelineEventManager", "s_dicEventActorTable");
+			int nCommand = (int)game.Enum("LANROLIA.ECOMMAND_TYPE", strCommand);
+			return ((IList)dicActor[nCommand]).Cast<object>().FirstOrDefault(cMatch);
+		}
+
+		/// <summary>SceneBattle のシーケンス名</summary>
+		static string BattleScene(GameRun game)
+		{
+			Array aScene = (Array)game.Call("UnityEngine.Object", "FindObjectsOfType", game.Type("SceneBattle"));
+			return aScene.Length == 0 ? "" : aScene.GetValue(0).Get("m_eState").CallOn("GetSequence").ToString();
+		}
+
+		[Fact]
+		public void BossMissionStartEventPlaysThroughAndTheBossBattleBegins()
+		{
+			using (var home = new HomeGame())
+			{
+				GameRun game = home.Game;
+
+				// ミッションのノーマルで 2 ステージをクリアした状態からバトルへ(3 ステージ目はボス戦)
+				home.Press("A");
+				home.WaitHome("eMISSION");
+				home.Press("A");
+				home.WaitHome("eBATTLE_PREPARE");
+				game.Call("MissionManager", "ClearMission");
+				game.Call("MissionManager", "ClearMission");
+				for (int i = 0; i < 20 && game.CurrentScene != "eBATTLE"; i++)
+				{
+					home.Press("A");
+					game.RunUntil(() => game.CurrentScene == "eBATTLE", 30);
+				}
+				Assert.True(game.RunUntil(() => (bool)game.Call("TimelineEventManager", "IsPlaying"), 600), game.Log);
+				Assert.Equal("eUPDATE_BOSS_EVENT", BattleScene(game));
+				object cCamera = game.Call("CameraManager", "GetBattleCamera").Get("transform");
+				object vCameraBefore = cCamera.Get("localPosition");
+
+				// ボスロボ(トラック 4)が 2 秒かけて降り、着地でスローモーションと着地の SE
+				object cBoss = game.Call("EnemyManager", "GetBossCharcter").Get("transform");
+				game.Run(30);
+				Assert.InRange(Axis(cBoss.Get("localPosition"), "y"), 6f, 9f);
+				Assert.NotEqual(Axis(vCameraBefore, "z"), Axis(cCamera.Get("localPosition"), "z"));
+				Assert.True(game.RunUntil(() => (float)game.GetStatic("UnityEngine.Time", "timeScale") < 1f, 60));
+				game.Run(2);
+				Assert.Equal(0f, Axis(cBoss.Get("localPosition"), "y"), 3);
+				Assert.NotEqual(-1, EventActor(game, "eSE", a => (int)a.Get("m_nSoundEffectId") == 62).Get("m_nHandle"));
+
+				// 終わるとカメラと時間は元に戻り、ボスを戦いの位置に置いてバトルが始まる
+				Assert.True(game.RunUntil(() => !(bool)game.Call("TimelineEventManager", "IsPlaying"), 300));
+				Assert.Equal(1f, game.GetStatic("UnityEngine.Time", "timeScale"));
+				Assert.Equal(Axis(vCameraBefore, "z"), Axis(cCamera.Get("localPosition"), "z"), 3);
+				Assert.True(game.RunUntil(() => BattleScene(game) == "eUPDATE_BATTLE", 120), BattleScene(game));
+				Assert.Equal(7.5f, Axis(cBoss.Get("localPosition"), "z"), 3);
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void BossVictoryEventPlaysThroughInABattleAndHandsTheSceneBack()
+		{
+			using (BattleGame battle = BattleGame.StartLocalBattle("ePOINT", 2, 120))
+			{
+				GameRun game = battle.Game;
+
+				// BattleResultManager のボス勝利と同じく、プレイヤーをトラック 1 から割り当てて、戻さない指定で再生する
+				object[] aChara = ((Array)game.Call("PlayerManager", "GetCharacters")).Cast<object>()
+					.Where(d => !(bool)d.Get("m_bNullCharacter")).Select(d => d.Get("m_cCharacter")).ToArray();
+				object[] aParent = aChara.Select(c => c.Get("transform").Get("parent")).ToArray();
+				for (int i = 0; i < aChara.Length; i++)
+				{
+					aChara[i].CallOn("GetTimelineActor").CallOn("PlayableActor", 1 + i);
+				}
+				MethodInfo cPlay = game.Type("TimelineEventManager").GetMethods().First(m => m.Name == "PlayEvent" && m.GetParameters().Length == 3);
+				cPlay.Invoke(null, new object[] { Vector(game, 0f, 0f, 0f), "lanrolia_mission_boss_victory", false });
+				Assert.True(game.RunUntil(() => (bool)game.Call("TimelineEventManager", "IsPlaying"), 5));
+
+				// 始めはスローモーション、プレイヤーは並び、カメラはキーの間を動き、BGM・SE・エフェクトが鳴る
+				battle.Run(15);
+				object cCamera = game.Call("CameraManager", "GetBattleCamera").Get("transform");
+				Assert.InRange((float)game.GetStatic("UnityEngine.Time", "timeScale"), 0.5f, 0.8f);
+				Assert.InRange(Axis(cCamera.Get("localPosition"), "z"), -3.9f, -3.1f);
+				Assert.Equal(3.5f, Axis(aChara[0].Get("transform").Get("position"), "x"), 3);
+				Assert.Equal(5.0f, Axis(aChara[1].Get("transform").Get("position"), "x"), 3);
+				Assert.Equal("eID_SND_BGM_LP_RESULT_START", game.Call("SoundManager", "GetPlayBGMID").ToString());
+				Assert.NotEqual(-1, EventActor(game, "eSE", a => (int)a.Get("m_nSoundEffectId") == 64).Get("m_nHandle"));
+				Assert.NotNull(EventActor(game, "eEFFECT", a => (bool)a.CallOn("IsPlayableActor") && (int)a.Get("m_nEffectId") == 166));
+
+				// 終われば時間は戻り、キャラクターは元の親に戻ってイベントから外れ、紙芝居(クリア)が始まっている
+				Assert.True(game.RunUntil(() => !(bool)game.Call("TimelineEventManager", "IsPlaying"), 300));
+				Assert.Equal(1f, game.GetStatic("UnityEngine.Time", "timeScale"));
+				Assert.Equal(0f, Axis(cCamera.Get("localPosition"), "z"), 3);
+				for (int i = 0; i < aChara.Length; i++)
+				{
+					Assert.Same(aParent[i], aChara[i].Get("transform").Get("parent"));
+					Assert.False((bool)aChara[i].CallOn("GetTimelineActor").CallOn("IsPlayableActor"));
+				}
+				Assert.False((bool)game.Call("UIUtility", "IsMissionStoryEnd"));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
 		[Fact]
 		public void EditorKeysACameraPlaysItAndSavesAndLoadsTheEvent()
 		{

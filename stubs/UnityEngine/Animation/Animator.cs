@@ -19,14 +19,15 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		int m_nFullPathHash, m_nShortNameHash;
+		int m_nFullPathHash, m_nShortNameHash, m_nTagHash;
 		float m_fNormalizedTime, m_fLength;
 		bool m_bLoop;
 
-		internal AnimatorStateInfo(int nFullPathHash, int nShortNameHash, float fNormalizedTime, float fLength, bool bLoop = false)
+		internal AnimatorStateInfo(int nFullPathHash, int nShortNameHash, float fNormalizedTime, float fLength, bool bLoop = false, int nTagHash = 0)
 		{
 			m_nFullPathHash = nFullPathHash;
 			m_nShortNameHash = nShortNameHash;
+			m_nTagHash = nTagHash;
 			m_fNormalizedTime = fNormalizedTime;
 			m_fLength = fLength;
 			m_bLoop = bLoop;
@@ -34,8 +35,8 @@ namespace UnityEngine
 
 		public int fullPathHash { get { return m_nFullPathHash; } }
 		public int shortNameHash { get { return m_nShortNameHash; } }
-		/// <summary>タグはコントローラーのデータにしかないので常に未設定(0)</summary>
-		public int tagHash { get { return 0; } }
+		/// <summary>タグはコントローラーのデータのもの(データの無いコントローラーでは未設定の 0)</summary>
+		public int tagHash { get { return m_nTagHash; } }
 		public float normalizedTime { get { return m_fNormalizedTime; } }
 		public float length { get { return m_fLength; } }
 		/// <summary>ループ設定はクリップのデータ(データの無いコントローラーでは false)</summary>
@@ -200,7 +201,7 @@ namespace UnityEngine
 		{
 			var cState = CurrentStateData();
 			float fLength = StateLength();
-			return new AnimatorStateInfo(StringToHash(m_strFullPath), StringToHash(m_strShortName), StateTime() / fLength, fLength, cState != null && cState.loop);
+			return new AnimatorStateInfo(StringToHash(m_strFullPath), StringToHash(m_strShortName), StateTime() / fLength, fLength, cState != null && cState.loop, cState != null && cState.tag.Length > 0 ? StringToHash(cState.tag) : 0);
 		}
 		/// <summary>遷移はないので次のステートは常に空</summary>
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }

@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// <summary>
 	/// コントローラーのデータ(JSON)。最初のステートが既定。
 	/// {"parameters": [{"name", "type": "Float|Int|Bool|Trigger", "defaultFloat", "defaultBool"}],
-	///  "states": [{"name", "length", "loop", "rootSpeed", "events": [{"time", "function"}]}],
+	///  "states": [{"name", "tag", "clip", "length", "loop", "rootSpeed", "rootVelocity": {"x", "y", "z"}, "events": [{"time", "function"}]}],
 	///  "transitions": [{"from": ステート名 か "Any", "to", "exitTime", "conditions": [{"parameter", "mode": "If|IfNot|Greater|Less|Equals|NotEqual", "threshold"}]}]}
 	/// </summary>
 	internal sealed class AnimatorControllerData
@@ -19,10 +19,16 @@ namespace UnityEngine
 		public sealed class State
 		{
 			public string name = "";
+			/// <summary>ステートのタグ(AnimatorStateInfo.tagHash)</summary>
+			public string tag = "";
+			/// <summary>クリップ名(無ければ コントローラー名_ステート名)</summary>
+			public string clip = "";
 			public float length = 1f;
 			public bool loop;
 			/// <summary>ルートモーションの前向きの速さ(m/秒)</summary>
 			public float rootSpeed;
+			/// <summary>ルートモーションの自分の向きでの速度(m/秒。横移動など)</summary>
+			public Vector3 rootVelocity;
 			public Event[] events = new Event[0];
 			internal AnimationClip m_cClip;
 		}
@@ -38,7 +44,7 @@ namespace UnityEngine
 			var c = JsonSerializer.Deserialize<AnimatorControllerData>(aBytes, new JsonSerializerOptions { IncludeFields = true });
 			foreach (var s in c.states)
 			{
-				s.m_cClip = new AnimationClip { name = strName + "_" + s.name, m_fLength = s.length };
+				s.m_cClip = new AnimationClip { name = s.clip.Length > 0 ? s.clip : strName + "_" + s.name, m_fLength = s.length };
 			}
 			return c;
 		}
@@ -120,7 +126,7 @@ namespace UnityEngine
 			if (CurrentStateData() == s) Transit(d, s);
 
 			var cNow = CurrentStateData();
-			m_vDeltaPosition = cNow != null ? transform.forward * (cNow.rootSpeed * fDeltaTime * m_fSpeed) : Vector3.zero;
+			m_vDeltaPosition = cNow != null ? (transform.forward * cNow.rootSpeed + transform.rotation * cNow.rootVelocity) * (fDeltaTime * m_fSpeed) : Vector3.zero;
 			var aMove = gameObject.m_lstComponents.OfType<MonoBehaviour>().Where(m => !m.m_bDestroyed && PlayerLoop.FindMethod(m.GetType(), "OnAnimatorMove") != null).ToArray();
 			foreach (var m in aMove) PlayerLoop.Call(m, "OnAnimatorMove");
 			if (aMove.Length == 0 && applyRootMotion) transform.position += m_vDeltaPosition;

@@ -14,6 +14,9 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		/// <summary>重力加速度</summary>
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
 		/// <summary>"Ignore Raycast"(レイヤー 2)以外</summary>
 		const int DEFAULT_RAYCAST_LAYERS = ~(1 << 2);
 
@@ -65,10 +68,25 @@ namespace UnityEngine
 		/// <summary>
 		/// 物理の 1 ステップ(毎フレーム FixedUpdate の後にプレイヤーループが呼ぶ)。
 		/// 動く剛体(キネマティックでない)のコライダーが他のコライダーに重なっていたら、一番浅い軸の向きに押し出す
-		/// (固定された軸には押さない。相手も動く剛体なら半分ずつ)。速度による移動はしない
+		/// (固定された軸には押さない。相手も動く剛体なら半分ずつ)。その前に動く剛体を速度と重力で動かす
 		/// </summary>
 		internal static void Simulate()
 		{
+			// 速度(と重力・抵抗)で動かす。固定された軸には動かない。プレハブの中身の代わり(プレースホルダー)は設定が無いので動かさない
+			float dt = Time.deltaTime;
+			foreach (var rb in Rigidbody.s_setAlive)
+			{
+				var go = rb.gameObject;
+				if (rb.m_bDestroyed || rb.isKinematic || go == null || go.m_bPlaceholder || !go.IsInScene || go.m_bDestroyed || !go.activeInHierarchy) continue;
+				Vector3 v = rb.useGravity ? rb.velocity + gravity * dt : rb.velocity;
+				v *= Mathf.Clamp01(1f - rb.drag * dt);
+				if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+				if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+				if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+				rb.velocity = v;
+				if (v != Vector3.zero) rb.transform.position += v * dt;
+			}
+
 			var lst = new List<Body>();
 			bool bMoving = false;
 			foreach (var col in Collider.s_setAlive)
@@ -91,11 +109,17 @@ namespace UnityEngine
 				foreach (var o in lst)
 				{
 					if (o == e) continue;
-					Vector3 vPush = Depenetration(e.m_vMin, e.m_vMax, o.m_vMin, o.m_vMax, e.m_cRigidbody.constraints);
+					Vector3 vPush = Depenetration(e.m_vMin, e.m_vMax, o.m_vMin, o.m_vMax, e.m_cRigidbody.constraints, e.m_cCollider is CapsuleCollider || e.m_cCollider is SphereCollider);
 					// 同じ剛体に付いたコライダー同士と、無視する組は押し出さない
 					if (vPush == Vector3.zero || o.m_cCollider.attachedRigidbody == e.m_cRigidbody || IsIgnored(e.m_cCollider, o.m_cCollider)) continue;
 					if (o.m_bMoving) vPush *= 0.5f;
 					e.m_cRigidbody.transform.position += vPush;
+					// 押し戻された向きへ進む速度は止まる(接触)
+					Vector3 vVel = e.m_cRigidbody.velocity;
+					if (vPush.x * vVel.x < 0f) vVel.x = 0f;
+					if (vPush.y * vVel.y < 0f) vVel.y = 0f;
+					if (vPush.z * vVel.z < 0f) vVel.z = 0f;
+					e.m_cRigidbody.velocity = vVel;
 					e.m_cCollider.GetWorldBounds(out e.m_vMin, out e.m_vMax);
 				}
 			}
@@ -116,8 +140,8 @@ namespace UnityEngine
 			return s_setIgnored.Contains(new KeyValuePair<int, int>(Math.Min(na, nb), Math.Max(na, nb)));
 		}
 
-		/// <summary>箱 a を箱 b から出す移動(重なっていなければ 0)</summary>
-		static Vector3 Depenetration(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax, RigidbodyConstraints eConstraints)
+		/// <summary>箱 a を箱 b から出す移動(重なっていなければ 0)。a が丸い(カプセル・球)なら b の縦の角には丸く当たり、角から離れる向きに出る(角で滑る)</summary>
+		static Vector3 Depenetration(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax, RigidbodyConstraints eConstraints, bool bRound)
 		{
 			float[] aLo = { aMin.x, aMin.y, aMin.z }, aHi = { aMax.x, aMax.y, aMax.z }, bLo = { bMin.x, bMin.y, bMin.z }, bHi = { bMax.x, bMax.y, bMax.z };
 			int nAxis = -1;
@@ -132,6 +156,13 @@ namespace UnityEngine
 				if (Math.Abs(fPush) < fBest) { fBest = Math.Abs(fPush); fSign = fPush; nAxis = i; }
 			}
 			if (nAxis < 0) return Vector3.zero;
+			float cx = (aMin.x + aMax.x) * 0.5f, cz = (aMin.z + aMax.z) * 0.5f, r = (aMax.x - aMin.x) * 0.5f;
+			float px = Math.Max(bMin.x, Math.Min(cx, bMax.x)), pz = Math.Max(bMin.z, Math.Min(cz, bMax.z));
+			if (bRound && px != cx && pz != cz && (eConstraints & (RigidbodyConstraints)10) == 0)
+			{
+				float dx = cx - px, dz = cz - pz, d = (float)Math.Sqrt(dx * dx + dz * dz);
+				return d >= r ? Vector3.zero : new Vector3(dx / d * (r - d), 0f, dz / d * (r - d));
+			}
 			return new Vector3(nAxis == 0 ? fSign : 0f, nAxis == 1 ? fSign : 0f, nAxis == 2 ? fSign : 0f);
 		}
 

@@ -1,5 +1,6 @@
-// Stand-in for Unity (UnityEngine): Rigidbody, Joint and PhysicMaterial holding what is set; the only simulation is pushing overlapping bodies apart (Physics.Simulate).
+// Stand-in for Unity (UnityEngine): Rigidbody, Joint and PhysicMaterial holding what is set; Physics.Simulate moves non-kinematic bodies by velocity and gravity and pushes overlapping bodies apart.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -18,9 +19,18 @@ namespace UnityEngine
 
 	public enum ForceMode { VelocityChange = 2 }
 
-	/// <summary>剛体。速度では動かさない(ゲームは transform で動かす)。重なりの押し出しだけ Physics.Simulate がする</summary>
+	/// <summary>剛体。キネマティックでなければ Physics.Simulate が速度と重力で動かし、重なりを押し出す</summary>
 	public class Rigidbody : Component
 	{
+		/// <summary>生きている剛体(物理のステップで動かすため)</summary>
+		internal static readonly HashSet<Rigidbody> s_setAlive = new HashSet<Rigidbody>();
+		public Rigidbody() { s_setAlive.Add(this); }
+		internal override void OnDestroyInternal()
+		{
+			s_setAlive.Remove(this);
+			base.OnDestroyInternal();
+		}
+
 		public Vector3 velocity { get; set; } = Vector3.zero;
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;

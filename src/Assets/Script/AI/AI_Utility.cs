@@ -605,56 +605,56 @@ public static class AI_Utility
         switch( eSearchType )
         {
             case AstarManager.ESTATE.eNORMAL:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
                 {
                     return true;
                 }
                 break;
 
             case AstarManager.ESTATE.eINVINCIBLE:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eNORMALCUBE )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eNORMALCUBE )
                 {
                     return true;
                 }
                 break;
 
             case AstarManager.ESTATE.eIGNORE_NORMAL_TILE:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
                 {
                     return true;
                 }
                 break;
 
             case AstarManager.ESTATE.eMETEOR_CUBE_IGNORE_TILE:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
                 {
                     return true;
                 }
                 break;
 
             case AstarManager.ESTATE.eIGNORE_GIMMICK_PANEL:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eGIMMICK_PANEL || eType == Astar.ESAERCH_OBJECT.eARROW_PANEL || eType == Astar.ESAERCH_OBJECT.eTELEPORT_PANEL || eType == Astar.ESAERCH_OBJECT.eOTHER_PLAYER )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eGIMMICK_PANEL || eType == Astar.ESAERCH_OBJECT.eARROW_PANEL || eType == Astar.ESAERCH_OBJECT.eTELEPORT_PANEL || eType == Astar.ESAERCH_OBJECT.eOTHER_PLAYER )
                 {
                     return true;
                 }
                 break;
 
             case AstarManager.ESTATE.eIGNORE_CHARACTER_CUBE:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eOTHER_PLAYER || eType == Astar.ESAERCH_OBJECT.eNORMALCUBE )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eOTHER_PLAYER || eType == Astar.ESAERCH_OBJECT.eNORMALCUBE )
                 {
                     return true;
                 }
                 break;
 
             case AstarManager.ESTATE.eIGNORE_ENEMY_PLAYER_CUBE:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eNORMALCUBE )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM || eType == Astar.ESAERCH_OBJECT.eNORMALCUBE )
                 {
                     return true;
                 }
                 break;
 
             default:
-                if( eType == Astar.ESAERCH_OBJECT.eNOT_OBJECT || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
+                if( eType == Astar.ESAERCH_OBJECT.eTILE || eType == Astar.ESAERCH_OBJECT.eSHOP || eType == Astar.ESAERCH_OBJECT.eITEM )
                 {
                     return true;
                 }

@@ -199,7 +199,8 @@ public class ScrapRushManager : ManagerBase<ScrapRushManager>
 			return;
 		}
 
-		Instance.m_nPlayerEnemyDestroyCount = Mathf.Max(0, Instance.m_nPlayerEnemyDestroyCount - 1);
+		// 倒れたのを数える(Update)より先に呼ばれるので、ここでは 0 未満にもなる
+		--Instance.m_nPlayerEnemyDestroyCount;
 	}
 
 	/// <summary>
@@ -396,21 +397,31 @@ public class ScrapRushManager : ManagerBase<ScrapRushManager>
 	private void UpdateEnemyDestroy()
 	{
 		List<RushCharacter> lstRush = EnemyManager.GetRushCharacters();
+		int nDeadCount = 0;
+		bool bNewDead = false;
 		for (int i = 0; i < lstRush.Count; ++i)
 		{
 			int nID = lstRush[i].GetUniqueID();
 			if (lstRush[i].IsDead())
 			{
+				++nDeadCount;
 				if (m_setDeadEnemyIDs.Add(nID))
 				{
 					++m_nCurrentWaveEnemyDestroyCount;
 					++m_nPlayerEnemyDestroyCount;
+					bNewDead = true;
 				}
 			}
 			else
 			{
 				m_setDeadEnemyIDs.Remove(nID);
 			}
+		}
+
+		// 倒れた敵は復活ボックスでまた落ちてくる(復活中の敵も数に入る)
+		if (bNewDead)
+		{
+			StartEnemyFall(nDeadCount);
 		}
 
 		if (GetGoalEnemyDestroyCount() <= m_nCurrentWaveEnemyDestroyCount)

@@ -306,7 +306,7 @@ public class SearchGround : RootSearch
                     Astar.ESAERCH_OBJECT eSearch = Astar.ESAERCH_OBJECT.eNONE;
                     AI_Utility.SetSearchType(ref eSearch, t_X, t_nZ, AstarManager.ESTATE.eNORMAL);
 
-                    if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+                    if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
                     {
                         nX = t_nX;
                         nZ = t_nZ;
@@ -315,7 +315,7 @@ public class SearchGround : RootSearch
 
                     AI_Utility.SetSearchType(ref eSearch, t_nX, t_Z, AstarManager.ESTATE.eNORMAL);
 
-                    if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+                    if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
                     {
                         nX = t_nX;
                         nZ = t_nZ;
@@ -334,7 +334,7 @@ public class SearchGround : RootSearch
 
                     AI_Utility.SetSearchType(ref eSearch, t_X, t_nZ, AstarManager.ESTATE.eNORMAL);
 
-                    if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+                    if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
                     {
                         nX = t_nX;
                         nZ = t_nZ;
@@ -343,7 +343,7 @@ public class SearchGround : RootSearch
 
                     AI_Utility.SetSearchType(ref eSearch, t_nX, t_Z, AstarManager.ESTATE.eNORMAL);
 
-                    if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+                    if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
                     {
                         nX = t_nX;
                         nZ = t_nZ;
@@ -2062,7 +2062,7 @@ public class SearchGround : RootSearch
 
                 for (int t_z = 0; t_z < m_cSelf.m_cAddress.y; ++t_z) {
                     AI_Utility.SetSearchType(ref eObject, m_cSelf.m_cAddress.x, t_z, AstarManager.ESTATE.eNORMAL);
-                    if (eObject == Astar.ESAERCH_OBJECT.eNONE) {
+                    if (eObject == Astar.ESAERCH_OBJECT.eTILE) {
                         SetRandomParam(m_cSelf.m_cAddress.x, t_z);
                         return;
                     }
@@ -2380,7 +2380,7 @@ public class SearchGround : RootSearch
         AI_Utility.SetSearchType(ref eSearch, t_X, nCubeZ, AstarManager.ESTATE.eNORMAL);
 
         // X軸移動
-        if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+        if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
         {
             m_cParam.m_vTargetPos.x = t_X;
             m_cParam.m_vTargetPos.z = nCubeZ;
@@ -2390,7 +2390,7 @@ public class SearchGround : RootSearch
         AI_Utility.SetSearchType(ref eSearch, nCubeX, t_Z, AstarManager.ESTATE.eNORMAL);
 
         // Z軸移動
-        if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+        if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
         {
             m_cParam.m_vTargetPos.x = nCubeX;
             m_cParam.m_vTargetPos.z = t_Z;
@@ -2407,7 +2407,7 @@ public class SearchGround : RootSearch
 
         // X軸移動
         AI_Utility.SetSearchType(ref eSearch, t_X, nCubeZ, AstarManager.ESTATE.eNORMAL);
-        if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+        if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
         {
             m_cParam.m_vTargetPos.x = t_X;
             m_cParam.m_vTargetPos.z = nCubeZ;
@@ -2416,7 +2416,7 @@ public class SearchGround : RootSearch
 
         // Z軸移動
         AI_Utility.SetSearchType(ref eSearch, nCubeX, t_Z, AstarManager.ESTATE.eNORMAL);
-        if (eSearch == Astar.ESAERCH_OBJECT.eNONE)
+        if (eSearch == Astar.ESAERCH_OBJECT.eTILE)
         {
             m_cParam.m_vTargetPos.x = nCubeX;
             m_cParam.m_vTargetPos.z = t_Z;

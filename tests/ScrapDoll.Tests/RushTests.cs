@@ -1,0 +1,143 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace ScrapDoll.Tests
+{
+	/// <summary>ジョブ 9: ラッシュモード(ウェーブ、敵の復活、終わり、リザルト、ランキング)</summary>
+	public class RushTests
+	{
+		/// <summary>ホームのバトル準備でラッシュの 1P が準備完了したのと同じ設定でラッシュを始める</summary>
+		static BattleGame StartRush()
+		{
+			var game = new HomeGame().Game;
+			game.Invoke("GameParam", "SetGameMode", game.Enum("GameDefine+EGAME_MODE", "eRUSH_MODE"));
+			game.Invoke("GameParam", "SetBattleMode", game.Enum("EBATTLE_MODE", "eSURVIVAL"));
+			object eNo = game.Enum("ECHARACTER_NO", "eNO_1");
+			game.Invoke("GameParam", "GetPlayerParam", eNo).Set("m_nModeIndex", 0);
+			game.Invoke("PlayerManager", "JoinPlayer", eNo, game.Enum("GamepadInput.GamePad+Index", "Min"));
+			game.Invoke("PlayerManager", "SetPlayerCharacter", eNo, game.Enum("Chara.EPLAYER_CHARACTER_ID", "eID_PLAYER_CHARA_MAGNEX"));
+			game.Call("SceneHome", "ChangeBattleScene");
+			var battle = new BattleGame(game);
+			Assert.True(battle.RunUntil(() => battle.BattleState == "eBATTLE_UPDATE", 900), game.Log);
+			return battle;
+		}
+
+		static List<object> Enemies(GameRun game) { return ((IEnumerable)game.Call("EnemyManager", "GetRushCharacters")).Cast<object>().ToList(); }
+
+		static int Rush(GameRun game, string strMethod) { return (int)game.Call("ScrapRushManager", strMethod); }
+
+		/// <summary>生きている敵を 1 体、1P が倒したことにする</summary>
+		static void DefeatEnemy(BattleGame battle)
+		{
+			object cEnemy = Enemies(battle.Game).First(e => !(bool)e.CallOn("IsDead"));
+			cEnemy.Set("m_ePushCharacterIndex", battle.Game.Enum("ECHARACTER_NO", "eNO_1"));
+			cEnemy.CallOn("DeathFunc");
+			battle.Run(2);
+		}
+
+		static string ResultState(GameRun game)
+		{
+			object cSeq = game.GetStatic("BattleResultManager", "Instance").Get("m_eSeqState");
+			return cSeq.CallOn("GetSequence") + "/" + cSeq.CallOn("GetStep");
+		}
+
+		[Fact]
+		public void RushRunsWavesUntil1PFallsThenShowsAndRanksTheScore()
+		{
+			using (var battle = StartRush())
+			{
+				GameRun game = battle.Game;
+				// 4 体の敵が右端から出てくる。5 体倒すとウェーブクリアで次のウェーブ(次のステージ)へ
+				Assert.Equal(4, Enemies(game).Count(e => !(bool)e.CallOn("IsDead")));
+				Assert.Equal(5, Rush(game, "GetGoalEnemyDestroyCount"));
+				for (int i = 0; i < 4; i++) DefeatEnemy(battle);
+				Assert.Equal(0, Rush(game, "GetCurrentWave"));
+				Assert.Equal(4, Rush(game, "GetCurrentWaveEnemyDestroyCount"));
+				// 倒れた敵は復活ボックスでまた落ちてくる
+				Assert.True(battle.RunUntil(() => Enemies(game).Count(e => !(bool)e.CallOn("IsDead")) == 4, 300));
+				DefeatEnemy(battle);
+				Assert.Equal(1, Rush(game, "GetCurrentWave"));
+				Assert.Equal(0, Rush(game, "GetCurrentWaveEnemyDestroyCount"));
+				Assert.Equal("eID_RUSH_STAGE_02", game.Call("StageManager", "GetCurrentStageID").ToString());
+
+				// 1P が壊されると終わり、リザルトに到達ウェーブと倒した数と合計点が出て、ランキング 1 位として保存される
+				battle.Character(0).CallOn("DeathFunc");
+				Assert.True(battle.RunUntil(() => ResultState(game) == "eRESULT_LAST/3", 600), ResultState(game));
+				object cUI = game.Call("UIScreenManager", "GetPartsUI", game.Enum("UI.EUI_PARTS_ID", "eBATTLE_RESULT_RUSH"));
+				object cData = cUI.Get("m_cResultData");
+				Assert.Equal("1", cData.Get("m_cWave").Get("text"));
+				Assert.Equal("5", cData.Get("m_cEnemyDestroyCount").Get("text"));
+				int nSum = int.Parse((string)cData.Get("m_cSumPoint").Get("text"));
+				Assert.Equal(100 + 5 * 10 + (int)game.Invoke("GameParam", "GetPlayerParam", game.Enum("ECHARACTER_NO", "eNO_1")).Get("m_nRushEnemyPoint") + 5 * (int)game.Invoke("GameParam", "GetPlayerParam", game.Enum("ECHARACTER_NO", "eNO_1")).Get("m_nRushMaxComboCount"), nSum);
+				Assert.True((bool)game.Call("ScrapRushManager", "IsUpdateHighScore"));
+				game.Call("ScrapDollFileSystem", "Load");
+				object cSave = game.Call("GameParam", "GetSaveData");
+				Assert.Equal(new[] { nSum, 0, 0, 0, 0 }, (int[])cSave.Get("m_aRushSumPointScoreList"));
+				Assert.Equal(1, ((int[])cSave.Get("m_aRushWaveScoreList"))[0]);
+
+				// 「いいえ」でホームへ戻る
+				battle.Press("A", 20);
+				Assert.Equal("eSELECT_UI/11", ResultState(game));
+				battle.Press("DPadDown", 10);
+				battle.Press("A", 10);
+				Assert.True(game.RunUntil(() => game.CurrentScene == "eHOME", 300), battle.SceneState);
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void EnemiesCrushedByFallingThingsCountForTheWaveButNotFor1P()
+		{
+			using (var battle = StartRush())
+			{
+				GameRun game = battle.Game;
+				// 落ちてきたキューブや箱に潰された敵(NormalCube / ResponseBoxController と同じ呼び方)
+				object cEnemy = Enemies(game).First();
+				cEnemy.CallOn("DeathFunc");
+				game.Call("ScrapRushManager", "DestroyEnemyFallCube");
+				battle.Run(2);
+				Assert.Equal(1, Rush(game, "GetCurrentWaveEnemyDestroyCount"));
+				Assert.Equal(0, Rush(game, "GetPlayerEnemyDestroyCount"));
+
+				DefeatEnemy(battle);
+				Assert.Equal(2, Rush(game, "GetCurrentWaveEnemyDestroyCount"));
+				Assert.Equal(1, Rush(game, "GetPlayerEnemyDestroyCount"));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void RankingKeepsTheFiveBestScoresInOrder()
+		{
+			using (var battle = StartRush())
+			{
+				GameRun game = battle.Game;
+				object cRush = game.GetStatic("ScrapRushManager", "Instance");
+				object cSave = game.Call("GameParam", "GetSaveData");
+				cSave.Set("m_aRushSumPointScoreList", new[] { 500, 400, 300, 200, 100 });
+				cSave.Set("m_aRushWaveScoreList", new[] { 5, 4, 3, 2, 1 });
+
+				// 合計点 = ウェーブ x 100 + 倒した数 x 10(コンボと敵ボーナスは 0)。250 は 3 位に入る
+				Action<int, int> finish = (nWave, nDestroy) =>
+				{
+					cRush.Set("m_nCurrentWave", nWave);
+					cRush.Set("m_nPlayerEnemyDestroyCount", nDestroy);
+					game.Call("ScrapRushManager", "FinishRushBattle");
+				};
+				finish(2, 5);
+				Assert.Equal(new[] { 500, 400, 250, 300, 200 }.OrderByDescending(n => n), (int[])cSave.Get("m_aRushSumPointScoreList"));
+				Assert.False((bool)game.Call("ScrapRushManager", "IsUpdateHighScore"));
+				// 610 は 1 位でハイスコア、50 は 5 位にも入らない
+				finish(6, 1);
+				Assert.True((bool)game.Call("ScrapRushManager", "IsUpdateHighScore"));
+				finish(0, 5);
+				Assert.Equal(new[] { 610, 500, 400, 300, 250 }, (int[])cSave.Get("m_aRushSumPointScoreList"));
+				Assert.Equal(new[] { 6, 5, 4, 3, 2 }, (int[])cSave.Get("m_aRushWaveScoreList"));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+	}
+}
