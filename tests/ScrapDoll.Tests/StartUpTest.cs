@@ -2,20 +2,26 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 1: 起動の流れ</summary>
+	/// <summary>ジョブ 1: 起動の流れ(セーブの無いときはチュートリアルのバトルへ)</summary>
 	public class StartUpTest
 	{
 		[Fact]
-		public void NewGameGoesFromMainThroughTitleToGameStart()
+		public void NewGameGoesFromMainThroughTitleAndGameStartIntoTheTutorialBattle()
 		{
-			using (var game = new GameRun("400 Pad1.A down\n402 Pad1.A up\n"))
+			using (var game = new GameRun(SystemsTestUtil.PRESS_A_ON_TITLE))
 			{
-				Assert.True(game.RunUntil(() => game.CurrentScene == "eGAMESTART", 900), game.Log);
+				Assert.True(game.RunUntil(() => game.CurrentScene == "eBATTLE", 1200), game.Log);
 				string strLog = game.Log;
-				int nEntry = strLog.IndexOf("[Scene] load EntryScene");
-				int nSplash = strLog.IndexOf("[Scene] load SplashScene");
-				int nTitle = strLog.IndexOf("[Scene] load TitleScene");
-				Assert.True(0 <= nEntry && nEntry < nSplash && nSplash < nTitle, strLog);
+				string[] aOrder = { "MainScene", "EntryScene", "SplashScene", "TitleScene", "GameStartScene", "BattleScene" };
+				int nPrev = -1;
+				foreach (string strScene in aOrder)
+				{
+					int nAt = strLog.IndexOf("[Scene] load " + strScene);
+					Assert.True(nAt > nPrev, strLog);
+					nPrev = nAt;
+				}
+				Assert.True((bool)game.Call("TutorialManager", "IsPlaying"));
+				Assert.True(game.RunUntil(() => game.Call("TutorialManager", "GetCurrentSequence").ToString() == "eUPDATE_MOVE", 300), game.Log);
 				Assert.Equal(0, game.ExceptionCount);
 			}
 		}
