@@ -58,6 +58,8 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> m_lstCoroutines = new List<Coroutine>();
+		/// <summary>この型のメッセージの呼び出し(Awake の時に引く)</summary>
+		internal PlayerLoop.MessageTable m_cMessages;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

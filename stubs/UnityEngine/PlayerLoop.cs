@@ -21,7 +21,11 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> s_lstBehaviours = new List<MonoBehaviour>();
 		static readonly List<KeyValuePair<Object, float>> s_lstDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<AsyncOperation> s_lstAsync = new List<AsyncOperation>();
-		static readonly Dictionary<string, MethodInfo> s_dicMethods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> s_dicMethods = new Dictionary<(Type, string), MethodInfo>();
+		/// <summary>s_lstBehaviours の写し(リストが変わるまで使い回す)</summary>
+		static MonoBehaviour[] s_aBehaviours;
+		/// <summary>破棄済みでリストに残っている GameObject / MonoBehaviour があるか(フレームの頭でまとめて除く)</summary>
+		static bool s_bDeadObjects, s_bDeadBehaviours;
 		static List<Component> s_lstDeferred;
 		static bool s_bQuit;
 
@@ -52,28 +56,44 @@ namespace UnityEngine
 		{
 			Time.Advance(FRAME_TIME);
 			Input.NextFrame(Time.frameCount);
+			RemoveDead();
 			foreach (var op in s_lstAsync.ToArray())
 			{
 				if (op.Tick()) s_lstAsync.Remove(op);
 			}
 			SceneManagement.SceneManager.ProcessPending();
 
-			foreach (var b in s_lstBehaviours.ToArray())
+			foreach (var b in Behaviours())
 			{
 				if (b.m_bStarted || !Live(b)) continue;
 				b.m_bStarted = true;
 				var r = Call(b, "Start") as IEnumerator;
 				if (r != null) b.StartCoroutine(r);
 			}
-			var aList = s_lstBehaviours.ToArray();
-			foreach (var b in aList) { if (b.m_bStarted && Live(b)) Call(b, "FixedUpdate"); }
+			var aList = Behaviours();
+			foreach (var b in aList) { if (b.m_cMessages.m_fnFixedUpdate != null && b.m_bStarted && Live(b)) Invoke(b.m_cMessages.m_fnFixedUpdate, b); }
 			Physics.Simulate();
-			foreach (var b in aList) { if (b.m_bStarted && Live(b)) Call(b, "Update"); }
+			foreach (var b in aList) { if (b.m_cMessages.m_fnUpdate != null && b.m_bStarted && Live(b)) Invoke(b.m_cMessages.m_fnUpdate, b); }
 			StepCoroutines(aList, EPhase.eUPDATE);
 			Animator.EvaluateAll(Time.deltaTime);
-			foreach (var b in aList) { if (b.m_bStarted && Live(b)) Call(b, "LateUpdate"); }
-			StepCoroutines(s_lstBehaviours.ToArray(), EPhase.eEND_OF_FRAME);
+			foreach (var b in aList) { if (b.m_cMessages.m_fnLateUpdate != null && b.m_bStarted && Live(b)) Invoke(b.m_cMessages.m_fnLateUpdate, b); }
+			StepCoroutines(Behaviours(), EPhase.eEND_OF_FRAME);
 			ProcessDestroy();
+		}
+
+		/// <summary>今の MonoBehaviour の並び(写し)</summary>
+		static MonoBehaviour[] Behaviours() { return s_aBehaviours ?? (s_aBehaviours = s_lstBehaviours.ToArray()); }
+
+		/// <summary>破棄済みのものをリストから除く(破棄のたびに探して除くと遅いので)</summary>
+		static void RemoveDead()
+		{
+			if (s_bDeadObjects) s_lstObjects.RemoveAll(g => g.m_bDestroyed);
+			if (s_bDeadBehaviours)
+			{
+				s_lstBehaviours.RemoveAll(b => b.m_bDestroyed);
+				s_aBehaviours = null;
+			}
+			s_bDeadObjects = s_bDeadBehaviours = false;
 		}
 
 		static bool Live(MonoBehaviour b) { return !b.m_bDestroyed && b.isActiveAndEnabled; }
@@ -94,9 +114,15 @@ namespace UnityEngine
 
 		// ---- オブジェクト登録 ----
 		internal static void RegisterGameObject(GameObject go) { s_lstObjects.Add(go); }
-		internal static void UnregisterGameObject(GameObject go) { s_lstObjects.Remove(go); }
-		/// <summary>シーン上の(アセットでない)GameObject</summary>
-		internal static IEnumerable<GameObject> SceneObjects() { return s_lstObjects.Where(g => g.IsInScene && !g.m_bDestroyed).ToArray(); }
+		/// <summary>破棄された GameObject は次のフレームの頭で除く(それまでは m_bDestroyed で飛ばす)</summary>
+		internal static void UnregisterGameObject(GameObject go) { s_bDeadObjects = true; }
+		/// <summary>シーン上の(アセットでない)GameObject の写し</summary>
+		internal static GameObject[] SceneObjects()
+		{
+			var lst = new List<GameObject>(s_lstObjects.Count);
+			foreach (var g in s_lstObjects) { if (g.IsInScene && !g.m_bDestroyed) lst.Add(g); }
+			return lst.ToArray();
+		}
 
 		// ---- ライフサイクル ----
 		/// <summary>シーン構築中は Awake をまとめて後で呼ぶ</summary>
@@ -136,7 +162,12 @@ namespace UnityEngine
 			if (c.m_bAwoken) return;
 			c.m_bAwoken = true;
 			var mb = c as MonoBehaviour;
-			if (mb != null) s_lstBehaviours.Add(mb);
+			if (mb != null)
+			{
+				mb.m_cMessages = Messages(mb.GetType());
+				s_lstBehaviours.Add(mb);
+				s_aBehaviours = null;
+			}
 			Call(c, "Awake");
 			var b = c as Behaviour;
 			if (b != null && b.enabled && !c.m_bDestroyed && c.gameObject.activeInHierarchy) Call(c, "OnEnable");
@@ -216,8 +247,7 @@ namespace UnityEngine
 			foreach (var c in lst)
 			{
 				c.OnDestroyInternal();
-				var mb = c as MonoBehaviour;
-				if (mb != null) s_lstBehaviours.Remove(mb);
+				if (c is MonoBehaviour) s_bDeadBehaviours = true;
 			}
 			if (go != null)
 			{
@@ -229,7 +259,7 @@ namespace UnityEngine
 		/// <summary>名前でメッセージを探す: 型の継承をたどり、最も派生した宣言を使う</summary>
 		internal static MethodInfo FindMethod(Type type, string strName)
 		{
-			string strKey = type.FullName + "::" + strName;
+			var strKey = (type, strName);
 			MethodInfo m;
 			if (s_dicMethods.TryGetValue(strKey, out m)) return m;
 			for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -244,30 +274,70 @@ namespace UnityEngine
 
 		internal static object Call(Component c, string strName)
 		{
-			if (!(c is MonoBehaviour)) return null;
-			var m = FindMethod(c.GetType(), strName);
-			if (m == null) return null;
-			Func<object, object> f;
-			if (!s_dicInvokers.TryGetValue(m, out f))
-			{
-				// 毎フレーム呼ぶので、リフレクションではなくコンパイルした呼び出しにする
-				var p = System.Linq.Expressions.Expression.Parameter(typeof(object));
-				System.Linq.Expressions.Expression e = System.Linq.Expressions.Expression.Call(System.Linq.Expressions.Expression.Convert(p, m.DeclaringType), m);
-				e = m.ReturnType == typeof(void)
-					? (System.Linq.Expressions.Expression)System.Linq.Expressions.Expression.Block(e, System.Linq.Expressions.Expression.Constant(null))
-					: System.Linq.Expressions.Expression.Convert(e, typeof(object));
-				f = System.Linq.Expressions.Expression.Lambda<Func<object, object>>(e, p).Compile();
-				s_dicInvokers[m] = f;
-			}
-			try { return f(c); }
+			var mb = c as MonoBehaviour;
+			if (mb == null) return null;
+			var f = (mb.m_cMessages ?? (mb.m_cMessages = Messages(mb.GetType()))).Get(strName);
+			return f != null ? Invoke(f, mb) : null;
+		}
+
+		static object Invoke(Func<object, object> f, MonoBehaviour mb)
+		{
+			try { return f(mb); }
 			catch (Exception ex) { ReportException(ex); }
 			return null;
 		}
+
+		/// <summary>型ごとのメッセージの呼び出し(名前で引く。毎フレームのものはフィールドにも持つ)</summary>
+		internal sealed class MessageTable
+		{
+			readonly Type m_cType;
+			readonly Dictionary<string, Func<object, object>> m_dicCalls = new Dictionary<string, Func<object, object>>();
+			internal readonly Func<object, object> m_fnFixedUpdate, m_fnUpdate, m_fnLateUpdate;
+
+			internal MessageTable(Type type)
+			{
+				m_cType = type;
+				m_fnFixedUpdate = Get("FixedUpdate");
+				m_fnUpdate = Get("Update");
+				m_fnLateUpdate = Get("LateUpdate");
+			}
+
+			/// <summary>メッセージの呼び出し(無ければ null)</summary>
+			internal Func<object, object> Get(string strName)
+			{
+				Func<object, object> f;
+				if (m_dicCalls.TryGetValue(strName, out f)) return f;
+				var m = FindMethod(m_cType, strName);
+				if (m != null && !s_dicInvokers.TryGetValue(m, out f))
+				{
+					// 毎フレーム呼ぶので、リフレクションではなくデリゲートで呼ぶ(インスタンスを引数に取るデリゲートを object 用に包む)
+					bool bVoid = m.ReturnType == typeof(void);
+					var cType = bVoid ? typeof(Action<>).MakeGenericType(m.DeclaringType) : typeof(Func<,>).MakeGenericType(m.DeclaringType, m.ReturnType);
+					var cWrap = bVoid ? s_cWrapAction.MakeGenericMethod(m.DeclaringType) : s_cWrapFunc.MakeGenericMethod(m.DeclaringType, m.ReturnType);
+					f = (Func<object, object>)cWrap.Invoke(null, new object[] { m.CreateDelegate(cType) });
+					s_dicInvokers[m] = f;
+				}
+				m_dicCalls[strName] = f;
+				return f;
+			}
+		}
 		static readonly Dictionary<MethodInfo, Func<object, object>> s_dicInvokers = new Dictionary<MethodInfo, Func<object, object>>();
+		static readonly MethodInfo s_cWrapAction = typeof(PlayerLoop).GetMethod(nameof(WrapAction), BindingFlags.Static | BindingFlags.NonPublic);
+		static readonly MethodInfo s_cWrapFunc = typeof(PlayerLoop).GetMethod(nameof(WrapFunc), BindingFlags.Static | BindingFlags.NonPublic);
+		static Func<object, object> WrapAction<T>(Action<T> a) { return o => { a((T)o); return null; }; }
+		static Func<object, object> WrapFunc<T, R>(Func<T, R> fn) { return o => fn((T)o); }
+		static readonly Dictionary<Type, MessageTable> s_dicMessages = new Dictionary<Type, MessageTable>();
+
+		internal static MessageTable Messages(Type type)
+		{
+			MessageTable t;
+			if (!s_dicMessages.TryGetValue(type, out t)) s_dicMessages[type] = t = new MessageTable(type);
+			return t;
+		}
 
 		static void CallAll(string strName)
 		{
-			foreach (var b in s_lstBehaviours.ToArray()) { if (!b.m_bDestroyed) Call(b, strName); }
+			foreach (var b in Behaviours()) { if (!b.m_bDestroyed) Call(b, strName); }
 		}
 
 		/// <summary>Unity と同じく例外はログに出して続ける(数は数える)</summary>

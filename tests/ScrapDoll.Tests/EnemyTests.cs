@@ -112,7 +112,8 @@ namespace ScrapDoll.Tests
 				// スタン中は胴に当たったキューブの数だけ HP が減る
 				for (int nHit = 1; nHit <= 2; nHit++)
 				{
-					Assert.True(battle.RunUntil(() => !battle.Cubes.Any(c => c.StartsWith("5,")), 60));
+					// (5,5) から上(ボスの胴)への通り道にキューブが無くなるまで待つ(手前に落ちたキューブは邪魔にならない)
+					Assert.True(battle.RunUntil(() => !battle.Cubes.Any(c => c.StartsWith("5,") && int.Parse(c.Substring(2).TrimEnd('F')) >= 5), 60), string.Join(" ", battle.Cubes));
 					PushCube(battle, 5, 5, "eTOP");
 					Assert.True(battle.RunUntil(() => (int)cBoss.Get("m_nHpStock") == 6 - nHit, 30), cBoss.Get("m_nHpStock").ToString());
 				}

@@ -17,6 +17,14 @@ namespace ScrapDoll.Tests
 		readonly StringWriter m_cLog = new StringWriter();
 		readonly TextWriter m_cOut = Console.Out;
 		public string SaveFolder { get; }
+		readonly Action m_cRunFrame;
+
+		/// <summary>
+		/// 乱数の固定の種。ゲームはバトルを始めるたびに時刻で種を入れ直す(BattleManager.StartBattle)ので、
+		/// 起動時と、バトルが始まった(BattleManager が eANNOUNCE_UPDATE に入った)フレームの直後にこの種で入れ直し、テストを毎回同じにする
+		/// </summary>
+		public const int RANDOM_SEED = 20190401;
+		object m_cSeededBattle;
 
 		sealed class Context : AssemblyLoadContext
 		{
@@ -38,6 +46,8 @@ namespace ScrapDoll.Tests
 			Console.SetOut(m_cLog);
 			Console.SetError(m_cLog);
 			SetStatic("UnityEngine.Application", "persistentDataPath", SaveFolder);
+			Call("UnityEngine.Random", "InitState", RANDOM_SEED);
+			m_cRunFrame = (Action)Type("UnityEngine.PlayerLoop").GetMethod("RunFrame").CreateDelegate(typeof(Action));
 			Call("UnityEngine.Input", "LoadScriptText", strInput);
 			Call("Program", "RegisterScenes");
 			Call("UnityEngine.SceneManagement.SceneManager", "LoadScene", "MainScene");
@@ -50,7 +60,19 @@ namespace ScrapDoll.Tests
 
 		public void Run(int nFrames)
 		{
-			for (int i = 0; i < nFrames; i++) Call("UnityEngine.PlayerLoop", "RunFrame");
+			for (int i = 0; i < nFrames; i++) RunFrame();
+		}
+
+		/// <summary>1 フレーム回す。このフレームでバトルが始まっていたら乱数の種を固定の値に入れ直す</summary>
+		void RunFrame()
+		{
+			m_cRunFrame();
+			if (!(bool)GetStatic("BattleManager", "IsInstance")) return;
+			object cManager = GetStatic("BattleManager", "Instance");
+			object cState = cManager.GetType().GetField("m_eState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cManager);
+			bool bAnnounce = cState.GetType().GetMethod("GetSequence").Invoke(cState, null).ToString() == "eANNOUNCE_UPDATE";
+			if (bAnnounce && m_cSeededBattle != cManager) Call("UnityEngine.Random", "InitState", RANDOM_SEED);
+			m_cSeededBattle = bAnnounce ? cManager : null;
 		}
 
 		/// <summary>条件が成り立つまで回す(最大 nMaxFrames)。成り立てば true</summary>
@@ -59,7 +81,7 @@ namespace ScrapDoll.Tests
 			for (int i = 0; i < nMaxFrames; i++)
 			{
 				if (cCondition()) return true;
-				Call("UnityEngine.PlayerLoop", "RunFrame");
+				RunFrame();
 			}
 			return cCondition();
 		}

@@ -100,6 +100,8 @@ namespace ScrapDoll.Tests
 			{
 				GameRun game = battle.Game;
 				Assert.True(battle.RunUntil(() => battle.RestTime < 0.3f, 200));
+				// CPU を止めてから同点にする(動いているとジャンクを拾って点が変わる)
+				game.Call("AIManager", "StopAI", true);
 				battle.Character(0).Get("m_cStatus").Set("m_nJunkPoint", 200);
 				battle.Character(1).Get("m_cStatus").Set("m_nJunkPoint", 200);
 				Assert.True(battle.RunUntil(() => ResultState(game) == "eRESULT_LAST/3", 900), ResultState(game));

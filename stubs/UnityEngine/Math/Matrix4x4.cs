@@ -79,41 +79,41 @@ namespace UnityEngine
 		{
 			get
 			{
-				double[,] a = new double[4, 8];
+				Span<double> a = stackalloc double[32];  // 4 行 x 8 列
 				for (int r = 0; r < 4; r++)
 				{
 					for (int c = 0; c < 4; c++)
-						a[r, c] = this[r, c];
-					a[r, 4 + r] = 1.0;
+						a[r * 8 + c] = this[r, c];
+					a[r * 8 + 4 + r] = 1.0;
 				}
 				for (int c = 0; c < 4; c++)
 				{
 					int nPivot = c;
 					for (int r = c + 1; r < 4; r++)
-						if (Math.Abs(a[r, c]) > Math.Abs(a[nPivot, c]))
+						if (Math.Abs(a[r * 8 + c]) > Math.Abs(a[nPivot * 8 + c]))
 							nPivot = r;
-					if (Math.Abs(a[nPivot, c]) < 1e-12)
+					if (Math.Abs(a[nPivot * 8 + c]) < 1e-12)
 						return new Matrix4x4();
 					for (int k = 0; k < 8; k++)
 					{
-						double d = a[c, k]; a[c, k] = a[nPivot, k]; a[nPivot, k] = d;
+						double d = a[c * 8 + k]; a[c * 8 + k] = a[nPivot * 8 + k]; a[nPivot * 8 + k] = d;
 					}
-					double dDiv = a[c, c];
+					double dDiv = a[c * 8 + c];
 					for (int k = 0; k < 8; k++)
-						a[c, k] /= dDiv;
+						a[c * 8 + k] /= dDiv;
 					for (int r = 0; r < 4; r++)
 					{
 						if (r == c)
 							continue;
-						double dMul = a[r, c];
+						double dMul = a[r * 8 + c];
 						for (int k = 0; k < 8; k++)
-							a[r, k] -= dMul * a[c, k];
+							a[r * 8 + k] -= dMul * a[c * 8 + k];
 					}
 				}
 				Matrix4x4 m = new Matrix4x4();
 				for (int r = 0; r < 4; r++)
 					for (int c = 0; c < 4; c++)
-						m[r, c] = (float)a[r, 4 + c];
+						m[r, c] = (float)a[r * 8 + 4 + c];
 				return m;
 			}
 		}
@@ -143,11 +143,26 @@ namespace UnityEngine
 
 		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
 		{
-			Matrix4x4 m = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-				for (int c = 0; c < 4; c++)
-					m[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
-			return m;
+			// 添字を通さず各要素を書き下す(毎フレーム多く呼ばれるので)。足す順は行 r・列 c ごとに lhs[r,0]*rhs[0,c] から
+			return new Matrix4x4
+			{
+				m00 = lhs.m00 * rhs.m00 + lhs.m01 * rhs.m10 + lhs.m02 * rhs.m20 + lhs.m03 * rhs.m30,
+				m01 = lhs.m00 * rhs.m01 + lhs.m01 * rhs.m11 + lhs.m02 * rhs.m21 + lhs.m03 * rhs.m31,
+				m02 = lhs.m00 * rhs.m02 + lhs.m01 * rhs.m12 + lhs.m02 * rhs.m22 + lhs.m03 * rhs.m32,
+				m03 = lhs.m00 * rhs.m03 + lhs.m01 * rhs.m13 + lhs.m02 * rhs.m23 + lhs.m03 * rhs.m33,
+				m10 = lhs.m10 * rhs.m00 + lhs.m11 * rhs.m10 + lhs.m12 * rhs.m20 + lhs.m13 * rhs.m30,
+				m11 = lhs.m10 * rhs.m01 + lhs.m11 * rhs.m11 + lhs.m12 * rhs.m21 + lhs.m13 * rhs.m31,
+				m12 = lhs.m10 * rhs.m02 + lhs.m11 * rhs.m12 + lhs.m12 * rhs.m22 + lhs.m13 * rhs.m32,
+				m13 = lhs.m10 * rhs.m03 + lhs.m11 * rhs.m13 + lhs.m12 * rhs.m23 + lhs.m13 * rhs.m33,
+				m20 = lhs.m20 * rhs.m00 + lhs.m21 * rhs.m10 + lhs.m22 * rhs.m20 + lhs.m23 * rhs.m30,
+				m21 = lhs.m20 * rhs.m01 + lhs.m21 * rhs.m11 + lhs.m22 * rhs.m21 + lhs.m23 * rhs.m31,
+				m22 = lhs.m20 * rhs.m02 + lhs.m21 * rhs.m12 + lhs.m22 * rhs.m22 + lhs.m23 * rhs.m32,
+				m23 = lhs.m20 * rhs.m03 + lhs.m21 * rhs.m13 + lhs.m22 * rhs.m23 + lhs.m23 * rhs.m33,
+				m30 = lhs.m30 * rhs.m00 + lhs.m31 * rhs.m10 + lhs.m32 * rhs.m20 + lhs.m33 * rhs.m30,
+				m31 = lhs.m30 * rhs.m01 + lhs.m31 * rhs.m11 + lhs.m32 * rhs.m21 + lhs.m33 * rhs.m31,
+				m32 = lhs.m30 * rhs.m02 + lhs.m31 * rhs.m12 + lhs.m32 * rhs.m22 + lhs.m33 * rhs.m32,
+				m33 = lhs.m30 * rhs.m03 + lhs.m31 * rhs.m13 + lhs.m32 * rhs.m23 + lhs.m33 * rhs.m33,
+			};
 		}
 
 		public static Vector4 operator *(Matrix4x4 lhs, Vector4 vector)

@@ -143,7 +143,7 @@ namespace UnityEngine
 		/// <summary>箱 a を箱 b から出す移動(重なっていなければ 0)。a が丸い(カプセル・球)なら b の縦の角には丸く当たり、角から離れる向きに出る(角で滑る)</summary>
 		static Vector3 Depenetration(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax, RigidbodyConstraints eConstraints, bool bRound)
 		{
-			float[] aLo = { aMin.x, aMin.y, aMin.z }, aHi = { aMax.x, aMax.y, aMax.z }, bLo = { bMin.x, bMin.y, bMin.z }, bHi = { bMax.x, bMax.y, bMax.z };
+			Span<float> aLo = stackalloc[] { aMin.x, aMin.y, aMin.z }, aHi = stackalloc[] { aMax.x, aMax.y, aMax.z }, bLo = stackalloc[] { bMin.x, bMin.y, bMin.z }, bHi = stackalloc[] { bMax.x, bMax.y, bMax.z };
 			int nAxis = -1;
 			float fBest = float.MaxValue, fSign = 0f;
 			for (int i = 0; i < 3; i++)
@@ -169,7 +169,7 @@ namespace UnityEngine
 		/// <summary>レイと軸平行の箱(スラブ法)。入る面までの距離と面の法線</summary>
 		static bool RayBox(Vector3 o, Vector3 d, Vector3 vMin, Vector3 vMax, out float fHit, out Vector3 vNormal)
 		{
-			float[] ao = { o.x, o.y, o.z }, ad = { d.x, d.y, d.z }, aMin = { vMin.x, vMin.y, vMin.z }, aMax = { vMax.x, vMax.y, vMax.z };
+			Span<float> ao = stackalloc[] { o.x, o.y, o.z }, ad = stackalloc[] { d.x, d.y, d.z }, aMin = stackalloc[] { vMin.x, vMin.y, vMin.z }, aMax = stackalloc[] { vMax.x, vMax.y, vMax.z };
 			float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
 			int nAxis = -1;
 			fHit = 0f;
