@@ -517,9 +517,17 @@ public static class Program
 		cBT.enabled = bNpc;
 		SetSerialized(cBT, "m_cNPC_Character", cChara.GetComponent<NPC_Character>());
 		cChara.GetComponent<NPC_Character>().m_cBT = cBT;
-		// タイムラインイベントで動かすアクター(再生中はモーションを上書きするコントローラーに差し替える)
+		SetupCharacterBody(cChara, cFirst, cSecond);
+		return cChara;
+	}
+
+	/// <summary>
+	/// キャラクターと敵のひな形に共通の体: タイムラインイベントで動かすアクター(再生中はモーションを上書きするコントローラーに差し替える)、
+	/// 足元から高さ 1 の当たり(床のタイルとは接するだけ)と、ガラクタを吸い寄せる範囲(トリガー)
+	/// </summary>
+	static void SetupCharacterBody(GameObject cChara, params Character[] aCharacters)
+	{
 		SetSerialized(cChara.AddComponent<TimelineEventCharaActor>(), "m_cOverrideController", Resources.Load<AnimatorOverrideController>("Battle/Animator/chrmt_doll_timeline"));
-		// 足元から高さ 1 の当たり(床のタイルとは接するだけ)と、ガラクタを吸い寄せる範囲(トリガー)
 		CapsuleCollider cCapsule = cChara.GetComponent<CapsuleCollider>();
 		cCapsule.center = new Vector3(0.0f, 0.5f, 0.0f);
 		cCapsule.height = 1.0f;
@@ -528,14 +536,13 @@ public static class Program
 		cJunkAround.transform.SetParent(cChara.transform, false);
 		SphereCollider cJunkAroundCollider = cJunkAround.AddComponent<SphereCollider>();
 		cJunkAroundCollider.isTrigger = true;
-		foreach (Character cCharacter in new Character[] { cFirst, cSecond })
+		foreach (Character cCharacter in aCharacters)
 		{
 			cCharacter.m_cRigidBody = cChara.GetComponent<Rigidbody>();
 			cCharacter.m_cObjectMoveAction = cChara.GetComponent<Object_Move_Action>();
 			SetSerialized(cCharacter, "m_cJunk_Around", cJunkAroundCollider);
 			cCharacter.m_cChargeParam = CreateChargeParams();
 		}
-		return cChara;
 	}
 
 	/// <summary>
@@ -552,7 +559,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// EnemyManager が複製する敵のひな形(敵の Character と NPC_BT。当たりはプレイヤーのひな形と同じ)
+	/// EnemyManager が複製する敵のひな形(敵の Character と NPC_BT。体はプレイヤーのひな形と同じ。ボス戦の登場演出ではタイムラインイベントで動かす)
 	/// </summary>
 	static GameObject CreateEnemyBase<T>(Transform cParent, string strName) where T : EnemyCharacter
 	{
@@ -563,20 +570,7 @@ public static class Program
 		NPC_BT cBT = cChara.AddComponent<NPC_BT>();
 		SetSerialized(cBT, "m_cNPC_Character", cEnemy);
 		cEnemy.m_cBT = cBT;
-		// ボス戦の登場演出ではタイムラインイベントで動かす
-		SetSerialized(cChara.AddComponent<TimelineEventCharaActor>(), "m_cOverrideController", Resources.Load<AnimatorOverrideController>("Battle/Animator/chrmt_doll_timeline"));
-		CapsuleCollider cCapsule = cChara.GetComponent<CapsuleCollider>();
-		cCapsule.center = new Vector3(0.0f, 0.5f, 0.0f);
-		cCapsule.height = 1.0f;
-		cCapsule.radius = 0.4f;
-		GameObject cJunkAround = new GameObject("JunkAround");
-		cJunkAround.transform.SetParent(cChara.transform, false);
-		SphereCollider cJunkAroundCollider = cJunkAround.AddComponent<SphereCollider>();
-		cJunkAroundCollider.isTrigger = true;
-		cEnemy.m_cRigidBody = cChara.GetComponent<Rigidbody>();
-		cEnemy.m_cObjectMoveAction = cChara.GetComponent<Object_Move_Action>();
-		SetSerialized(cEnemy, "m_cJunk_Around", cJunkAroundCollider);
-		cEnemy.m_cChargeParam = CreateChargeParams();
+		SetupCharacterBody(cChara, cEnemy);
 		return cChara;
 	}
 

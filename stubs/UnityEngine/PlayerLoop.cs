@@ -259,16 +259,16 @@ namespace UnityEngine
 		/// <summary>名前でメッセージを探す: 型の継承をたどり、最も派生した宣言を使う</summary>
 		internal static MethodInfo FindMethod(Type type, string strName)
 		{
-			var strKey = (type, strName);
+			var cKey = (type, strName);
 			MethodInfo m;
-			if (s_dicMethods.TryGetValue(strKey, out m)) return m;
+			if (s_dicMethods.TryGetValue(cKey, out m)) return m;
 			for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.FirstOrDefault(x => x.Name == strName && x.GetParameters().Length == 0 && !x.IsGenericMethodDefinition);
 				if (m != null) break;
 			}
-			s_dicMethods[strKey] = m;
+			s_dicMethods[cKey] = m;
 			return m;
 		}
 
