@@ -98,6 +98,28 @@ namespace ScrapDoll.Tests
 			}
 		}
 
+		/// <summary>タイトルの出口: 放っておくとムービーが流れ(終われば入力待ちに戻り、途中で押したボタンでは始まらない)、どのパッドのボタンでも始まってそのパッドがプレイヤー1になる</summary>
+		[Fact]
+		public void TitlePlaysTheMovieWhenLeftAloneAndAnyPadStartsTheGameAsPlayer1()
+		{
+			using (var game = new GameRun("pads 2\n"))
+			{
+				Assert.True(game.RunUntil(() => game.CurrentScene == "eTITLE", 600), game.Log);
+				object cMovie = game.Call("UnityEngine.Object", "FindObjectOfType", game.Type("MoviePlayer"));
+				Func<bool> Playing = () => (bool)cMovie.CallOn("IsPlaying");
+				Assert.True(game.RunUntil(Playing, 1000) && game.RunUntil(() => !Playing(), 400));
+				Assert.True(game.RunUntil(Playing, 1000));
+				game.Call("UnityEngine.Input", "LoadScriptText", (game.Frame + 1) + " Return down\n" + (game.Frame + 2) + " Return up\n");
+				game.Run(30);
+				Assert.False(Playing());
+				Assert.Equal("eTITLE", game.CurrentScene);
+
+				game.Call("UnityEngine.Input", "LoadScriptText", (game.Frame + 1) + " Pad2.A down\n" + (game.Frame + 2) + " Pad2.A up\n");
+				Assert.True(game.RunUntil(() => game.CurrentScene == "eGAMESTART", 30), game.Log);
+				Assert.Equal("Two", game.Call("ScrapDollInputManager", "GetGamePadOperatorIdListIndex", Pad(game, "Min")).ToString());
+			}
+		}
+
 		/// <summary>つながっていないパッド(2 台のときの 3 台目)は振動しない</summary>
 		[Fact]
 		public void OnlyAConnectedPadVibrates()
