@@ -164,7 +164,7 @@ public static class Program
 		CreateSelectables<UnityEngine.UI.Selectable>(GetSerialized<Transform>(cShop, "m_cStageScrollContentTrans"), "Obj_Content", 8);
 		UIHomeKeyConfigMenu cKeyConfig = CreateUI<UIHomeKeyConfigMenu>(cCanvas, "UIHomeKeyConfigMenu");
 		LinkNavigation(true, CreateSelectables<UnityEngine.UI.Button>(GetSerialized<Transform>(cKeyConfig, "m_cMenuTrans"), "Button_", 12));
-		CreateUI<UIHomeHelpMenu>(cCanvas, "UIHomeHelpMenu");
+		SetupHelpMenu(CreateUI<UIHomeHelpMenu>(cCanvas, "UIHomeHelpMenu"));
 		UIHomeLangaugeMenu cLangauge = CreateUI<UIHomeLangaugeMenu>(cCanvas, "UIHomeLangaugeMenu");
 		LinkNavigation(true, CreateSelectables<UnityEngine.UI.Button>(GetSerialized<Transform>(cLangauge, "m_cMenuTrans"), "Button_", UIHomeLangaugeMenu.LANGAUGE_BUTTON_LIST.Length));
 		UIHomeTutorialMenu cTutorial = CreateUI<UIHomeTutorialMenu>(cCanvas, "UIHomeTutorialMenu");
@@ -173,6 +173,46 @@ public static class Program
 		UIHomeStageSelectMenu cStageSelect = CreateUI<UIHomeStageSelectMenu>(cCanvas, "UIHomeStageSelectMenu");
 		SetSerialized(cStageSelect, "m_aBackgroundSpriteList", LoadSprites("ui/stage/uitex_stageselect_bg_", (int)Stage.ESTAGE_PACK_ID.eID_MAX - 1));
 		Create<SceneHome>(null, "SceneHome");
+	}
+
+	/// <summary>
+	/// ヘルプのタブ(はじめに・遊び方・クレジット)。タブごとに、そのタブのグループの eHELP_* テキスト(宣言の順)1 つにつき項目を 1 つ並べ、
+	/// 項目の説明はそのテキストを表示する(Image_Active などの画像はプレハブの代わりが探されたときにできる)
+	/// </summary>
+	static void SetupHelpMenu(UIHomeHelpMenu cHelp)
+	{
+		// はじめに: モードと各メニュー、遊び方: 操作とバトルのしくみ、クレジット: お問い合わせとクレジット
+		string[][] aTabGroups = {
+			new string[] { "MODE", "BATTLE", "OTHER", "MISSION", "LOCAL_BATTLE", "RUSH", "TUTORIAL", "SHOP" },
+			new string[] { "INPUT", "MATCH", "BLOCK", "JUMK", "GIMMICK", "BOUNS_TIME", "ITEM" },
+			new string[] { "CONTACT", "CREDIT" } };
+		Array aTabs = GetSerialized<Array>(cHelp, "m_aTabList");
+		for (int i = 0; i < aTabs.Length; i++)
+		{
+			object cTabData = aTabs.GetValue(i);
+			Transform cTab = cHelp.transform.Find("Tab_" + i.ToString("00"));
+			cTab.Find("Text_Name").GetComponent<UITextLocalize>().m_eGameTextID = GameText.EGAMEID.eHELP_TAB_01 + i;
+			UnityEngine.UI.ScrollRect cScroll = cHelp.transform.Find("ScrollRect_" + i.ToString("00")).GetComponent<UnityEngine.UI.ScrollRect>();
+			ReplaceSerialized(cTabData, "m_cTabObject", cTab.gameObject);
+			ReplaceSerialized(cTabData, "m_cTipsScrollRect", cScroll);
+			Type cTipsType = GetSerialized<Array>(cTabData, "m_aTipsList").GetType().GetElementType();
+			System.Collections.ArrayList lstTips = new System.Collections.ArrayList();
+			foreach (System.Reflection.FieldInfo cID in typeof(GameText.EGAMEID).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+			{
+				string strGroup = cID.Name.StartsWith("eHELP_") ? cID.Name.Substring(6, cID.Name.LastIndexOf('_') - 6) : "";
+				if (Array.IndexOf(aTabGroups[i], strGroup) < 0)
+				{
+					continue;
+				}
+				Transform cTips = cScroll.transform.Find("Tips_" + cID.Name.Substring(6));
+				cTips.Find("Description/Text").GetComponent<UITextLocalize>().m_eGameTextID = (GameText.EGAMEID)cID.GetValue(null);
+				object cTipsData = Activator.CreateInstance(cTipsType, true);
+				SetSerialized(cTipsData, "m_cTipsObject", cTips.gameObject);
+				SetSerialized(cTipsData, "m_cDescriptionMenu", cTips.Find("Description"));
+				lstTips.Add(cTipsData);
+			}
+			SetSerialized(cTabData, "m_aTipsList", lstTips.ToArray(cTipsType));
+		}
 	}
 
 	/// <summary>
@@ -235,7 +275,7 @@ public static class Program
 	/// <summary>
 	/// シーンやプレハブが持つはずのシリアライズ値を読む
 	/// </summary>
-	static T GetSerialized<T>(Component cTarget, string strField)
+	static T GetSerialized<T>(object cTarget, string strField)
 	{
 		System.Reflection.FieldInfo cField = cTarget.GetType().GetField(strField, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
 		return (T)cField.GetValue(cTarget);
@@ -244,7 +284,7 @@ public static class Program
 	/// <summary>
 	/// シーンが持つはずの参照を設定し、代わりに作られていた空の参照先(プレースホルダー)は捨てる
 	/// </summary>
-	static void ReplaceSerialized(Component cTarget, string strField, object cValue)
+	static void ReplaceSerialized(object cTarget, string strField, object cValue)
 	{
 		object cOld = GetSerialized<object>(cTarget, strField);
 		SetSerialized(cTarget, strField, cValue);
@@ -767,7 +807,7 @@ public static class Program
 	/// <summary>
 	/// シーンファイルが持つはずのシリアライズ値を設定する
 	/// </summary>
-	static void SetSerialized(Component cTarget, string strField, object cValue)
+	static void SetSerialized(object cTarget, string strField, object cValue)
 	{
 		// 基底クラスの private フィールドも探す
 		System.Reflection.FieldInfo cField = null;

@@ -111,6 +111,58 @@ namespace ScrapDoll.Tests
 			}
 		}
 
+		/// <summary>ヘルプの説明欄に出ている説明のテキスト(表示中の説明は 1 つ)</summary>
+		static string HelpDescription(HomeGame home)
+		{
+			object cContent = home.Parts("eHOME_HELP_MENU").Get("m_cDescriptionContentTrans").Get("gameObject");
+			object cText = Assert.Single((Array)cContent.CallOn("GetComponentsInChildren", home.Game.Type("UITextLocalize"), false));
+			return (string)cText.Get("text");
+		}
+
+		static string Text(HomeGame home, string strID) { return (string)home.Game.Call("GameTextManager", "GetText", home.Game.Enum("GameText.EGAMEID", strID)); }
+
+		[Fact]
+		public void HelpShowsTheTipsOfEachTabAndTheDescriptionOfTheSelectedTip()
+		{
+			using (var home = new HomeGame())
+			{
+				home.Press("Down", "Down", "Down", "Down", "Down", "Down", "A");
+				home.WaitHome("eHELP_MENU");
+				object cHelp = home.Parts("eHOME_HELP_MENU");
+				Array aTabs = (Array)cHelp.Get("m_aTabList");
+				Func<int, int, bool> IsTipsActive = (nTab, nTips) => (bool)((Array)aTabs.GetValue(nTab).Get("m_aTipsList")).GetValue(nTips).Get("m_cActive").Get("enabled");
+				// はじめに: 1 つ目の項目が選ばれ、その説明が出ている
+				Assert.Equal("はじめに", aTabs.GetValue(0).Get("m_cTabObject").Get("transform").CallOn("Find", "Text_Name").CallOn("GetComponent", home.Game.Type("UITextLocalize")).Get("text"));
+				Assert.True((bool)aTabs.GetValue(0).Get("m_cActive").Get("activeSelf"));
+				Assert.True(IsTipsActive(0, 0));
+				Assert.NotEqual("", Text(home, "eHELP_MODE_01"));
+				Assert.Equal(Text(home, "eHELP_MODE_01"), HelpDescription(home));
+
+				// 十字ボタンの下で次の項目、A でその説明、スティックで説明をスクロールし、B で項目の選択に戻る
+				home.Press("Down");
+				Assert.True(IsTipsActive(0, 1));
+				Assert.Equal(Text(home, "eHELP_MODE_01"), HelpDescription(home));
+				home.Press("A");
+				Assert.Equal(Text(home, "eHELP_MODE_02"), HelpDescription(home));
+				home.Game.Call("UnityEngine.Input", "LoadScriptText", (home.Game.Frame + 1) + " Pad1.LeftStickY -1\n" + (home.Game.Frame + 10) + " Pad1.LeftStickY 0\n");
+				home.Wait(11);
+				Assert.True((float)cHelp.Get("m_cDescriptionContentTrans").Get("anchoredPosition").Get("y") > 0.0f);
+				home.Press("B", "Down");
+				Assert.True(IsTipsActive(0, 2));
+
+				// RB で遊び方、LB 2 回でクレジット(左端から回る)。タブの項目と 1 つ目の説明に替わる
+				home.Press("RB");
+				Assert.True((bool)aTabs.GetValue(1).Get("m_cActive").Get("activeSelf"));
+				Assert.False((bool)aTabs.GetValue(0).Get("m_cTipsScrollRect").Get("gameObject").Get("activeSelf"));
+				Assert.True(IsTipsActive(1, 0));
+				Assert.Equal(Text(home, "eHELP_INPUT_01"), HelpDescription(home));
+				home.Press("LB", "LB");
+				Assert.True((bool)aTabs.GetValue(2).Get("m_cActive").Get("activeSelf"));
+				Assert.Equal(Text(home, "eHELP_CONTACT_01"), HelpDescription(home));
+				Assert.Equal(0, home.Game.ExceptionCount);
+			}
+		}
+
 		[Fact]
 		public void LanguageSwitchChangesTheTextsAndIsSaved()
 		{

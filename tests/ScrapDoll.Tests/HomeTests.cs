@@ -84,6 +84,63 @@ namespace ScrapDoll.Tests
 		}
 
 		[Fact]
+		public void TutorialAndBattleModeMenusAndTheBattleShowTheTextsOfTheChosenItem()
+		{
+			using (var home = new HomeGame())
+			{
+				// チュートリアル: 1 つ目は通しで、2 つ目からは 1 つずつの練習(UIHomeTutorialMenu が始める順)
+				string[] aTutorialInfos = { "はじめから通して練習します。", "移動のしかたを練習します。", "ブロックの押し方を練習します。",
+					"復活のしかたを練習します。", "ブロックの作り方を練習します。", "レベルアップを練習します。", "実際に対戦してみます。" };
+				home.Press("Down", "Down", "Down", "Down", "A");
+				home.WaitHome("eTUTORIAL_MENU");
+				object cInfo = home.Parts("eHOME_TUTORIAL_MENU").Get("m_cInfoText");
+				for (int i = 0; i < aTutorialInfos.Length; i++)
+				{
+					Assert.Equal("Button_" + i.ToString("00"), home.Selected);
+					Assert.Equal(aTutorialInfos[i], cInfo.Get("text"));
+					home.Press("Down");
+				}
+				home.Press("B");
+				home.WaitHome("eHOME_TOP");
+
+				// バトルモード: 名前とヘルプは選んだモード(EBATTLE_MODE)のもの。サバイバルから左へ ポイント → ジャンク争奪戦 → サバイバル
+				home.Press("Up", "Up", "Up", "A");
+				home.WaitHome("eBATTLE_MODE");
+				object cMode = home.Parts("eHOME_BATTLE_MODE_MENU");
+				string[][] aModes = {
+					new string[] { "eSURVIVAL", "サバイバル", "最後まで生き残ったチームが勝つモードです。" },
+					new string[] { "ePOINT", "ポイントマッチ", "陣地を広げてポイントを競うモードです。" },
+					new string[] { "eJUNK_STEAL", "ジャンク争奪戦", "ジャンクを奪い合うモードです。\n対戦相手がいないとできません。" },
+					new string[] { "eSURVIVAL", "サバイバル", "最後まで生き残ったチームが勝つモードです。" } };
+				foreach (string[] aMode in aModes)
+				{
+					Assert.Equal(aMode[0], home.Game.Call("GameParam", "GetBattleMode").ToString());
+					Assert.Equal(aMode[1], cMode.Get("m_cNameText").Get("text"));
+					Assert.Equal(aMode[2], cMode.Get("m_cHelpText").Get("text"));
+					home.Press("Left");
+				}
+
+				// サバイバルで始めたバトルの時間表示にもモード名が出る
+				home.Press("Right", "A");
+				home.WaitHome("eBATTLE_PREPARE");
+				home.Wait(2);
+				home.Press("A", "A", "A", "A");
+				Assert.True(home.Game.RunUntil(() => home.IsOpened("eHOME_BATTLE_PREPARE_TEAM"), 30));
+				home.Press("A");
+				home.Wait(2);
+				home.Press("A");
+				home.WaitHome("eSTAGE_SELECT");
+				home.Press("A");
+				Assert.True(home.Game.RunUntil(() => home.IsOpened("eID_DIALOG"), 30));
+				home.Press("A");
+				Assert.True(home.Game.RunUntil(() => home.IsOpened("eID_TIME_LIMITE"), 900), home.Game.Log);
+				Assert.Equal("eSURVIVAL", home.Game.Call("BattleManager", "GetBattleMode").ToString());
+				Assert.Equal("サバイバル", home.Parts("eID_TIME_LIMITE").Get("m_cBattleMatchText").Get("text"));
+				Assert.Equal(0, home.Game.ExceptionCount);
+			}
+		}
+
+		[Fact]
 		public void TopMenuCursorStopsAtTheEndsAndBattleModeWraps()
 		{
 			using (var home = new HomeGame())
