@@ -334,7 +334,15 @@ public static class Program
 		SetSerialized(cBossEnemy.GetComponent<TimelineEventCharaActor>(), "m_cOverrideController", Resources.Load<AnimatorOverrideController>("Battle/Animator/chrmd_50_boss_timeline"));
 		SetSerialized(cBossEnemy.GetComponent<TimelineEventCharaActor>(), "m_bBossRobot", true);
 		ReplaceSerialized(cEnemyManager, "m_cBossEnemy", cBossEnemy);
-		Create<ScrapRushManager>(cBattle, "ScrapRushManager");
+		// ラッシュのウェーブ(次へ進む破壊数・敵の押す力・移動速度。最後のウェーブ以降は最後のものを繰り返す)
+		ScrapRushManager cRush = Create<ScrapRushManager>(cBattle, "ScrapRushManager");
+		int[,] aWaveRows = { { 5, 1, 50 }, { 8, 2, 60 }, { 12, 3, 70 } };
+		ScrapRushManager.WaveParam[] aWaveParams = new ScrapRushManager.WaveParam[aWaveRows.GetLength(0)];
+		for (int i = 0; i < aWaveParams.Length; ++i)
+		{
+			aWaveParams[i] = new ScrapRushManager.WaveParam { m_nGoalEnemyDestroyCount = aWaveRows[i, 0], m_nPushPower = aWaveRows[i, 1], m_nMoveSpeed = aWaveRows[i, 2] };
+		}
+		SetSerialized(cRush, "m_aWaveParams", aWaveParams);
 		Create<HitStopController>(cBattle, "HitStopController");
 		BattleManager cBattleManager = Create<BattleManager>(cBattle, "BattleManager");
 		SetSerialized(cBattleManager, "m_cEventCharacterObject", Resources.Load<EventCharacter>("Battle/Prefab/EventCharacter").gameObject);

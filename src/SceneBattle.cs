@@ -801,6 +801,7 @@ public class SceneBattle : SceneObject
                     if (isWin)
                     {
                         MissionManager.ClearMission();
+                        GameParamUtil.AddUserDataJunkPoint(GameParam.GetGlobalGameParam().m_nBonusJunkPoint);
                     }
                     else
                     {

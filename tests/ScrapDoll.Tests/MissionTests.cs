@@ -61,6 +61,43 @@ namespace ScrapDoll.Tests
 		}
 
 		[Fact]
+		public void ClearedMissionAddsItsRewardToTheSavedJunkPoints()
+		{
+			using (var home = new HomeGame())
+			{
+				GameRun game = home.Game;
+				int nBefore = home.JunkPoint;
+
+				// ホームからミッション NORMAL A01(報酬 100)のバトルへ。始まりのミッション説明を閉じる
+				home.Press("A");
+				home.WaitHome("eMISSION");
+				home.Press("A");
+				home.WaitHome("eBATTLE_PREPARE");
+				var battle = new BattleGame(game);
+				for (int i = 0; i < 40 && battle.BattleState != "eBATTLE_UPDATE"; i++)
+				{
+					home.Press("A");
+					battle.Run(20);
+				}
+				Assert.Equal("eBATTLE_UPDATE", battle.BattleState);
+				Assert.Equal(100, game.Call("MissionManager", "GetCurrentMissionInfo").Get("reward_point"));
+
+				// 1P が敵(ライフ 1)を倒して勝つと、リザルトのボーナスを経て報酬がセーブのジャンクポイントに入る
+				object cEnemy = ((Array)game.Call("EnemyManager", "GetCharacters")).Cast<object>().First(d => !(bool)d.Get("m_bNullCharacter")).Get("m_cCharacter");
+				cEnemy.Set("m_nHpStockCount", 1);
+				cEnemy.Set("m_ePushCharacterIndex", game.Enum("ECHARACTER_NO", "eNO_1"));
+				cEnemy.CallOn("DeathFunc");
+				object cResult = game.GetStatic("BattleResultManager", "Instance");
+				Assert.True(battle.RunUntil(() => cResult.Get("m_eSeqState").CallOn("GetSequence").ToString() == "eBONUS_RESULT", 900));
+				Assert.True((bool)game.Call("MissionManager", "IsClearMission"));
+				int nBattleJunk = (int)game.Call("GameParamUtil", "GetPlayerBattleJunkPoint");
+				game.Call("ScrapDollFileSystem", "Load");
+				Assert.Equal(nBefore + nBattleJunk + 100, home.JunkPoint);
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
 		public void CycleFollowsTheClearCount()
 		{
 			using (GameRun game = SystemsTestUtil.StartAtHome())

@@ -9,17 +9,14 @@ namespace ScrapDoll.Tests
 	/// <summary>ジョブ 9: ラッシュモード(ウェーブ、敵の復活、終わり、リザルト、ランキング)</summary>
 	public class RushTests
 	{
-		/// <summary>ホームのバトル準備でラッシュの 1P が準備完了したのと同じ設定でラッシュを始める</summary>
+		/// <summary>ホームのトップメニューからラッシュを選び、バトル準備で 1P が参加・準備完了・開始してラッシュを始める</summary>
 		static BattleGame StartRush()
 		{
-			var game = new HomeGame().Game;
-			game.Invoke("GameParam", "SetGameMode", game.Enum("GameDefine+EGAME_MODE", "eRUSH_MODE"));
-			game.Invoke("GameParam", "SetBattleMode", game.Enum("EBATTLE_MODE", "eSURVIVAL"));
-			object eNo = game.Enum("ECHARACTER_NO", "eNO_1");
-			game.Invoke("GameParam", "GetPlayerParam", eNo).Set("m_nModeIndex", 0);
-			game.Invoke("PlayerManager", "JoinPlayer", eNo, game.Enum("GamepadInput.GamePad+Index", "Min"));
-			game.Invoke("PlayerManager", "SetPlayerCharacter", eNo, game.Enum("Chara.EPLAYER_CHARACTER_ID", "eID_PLAYER_CHARA_MAGNEX"));
-			game.Call("SceneHome", "ChangeBattleScene");
+			var home = new HomeGame();
+			GameRun game = home.Game;
+			home.Press("Down", "Down", "A");
+			home.WaitHome("eBATTLE_PREPARE");
+			home.Press("A", "A", "A");
 			var battle = new BattleGame(game);
 			Assert.True(battle.RunUntil(() => battle.BattleState == "eBATTLE_UPDATE", 900), game.Log);
 			return battle;
@@ -50,7 +47,7 @@ namespace ScrapDoll.Tests
 			using (var battle = StartRush())
 			{
 				GameRun game = battle.Game;
-				// 4 体の敵が右端から出てくる。5 体倒すとウェーブクリアで次のウェーブ(次のステージ)へ
+				// 4 体の敵が右端から出てくる。1 つ目のウェーブは 5 体倒すとクリアで次のウェーブ(次のステージ)へ
 				Assert.Equal(4, Enemies(game).Count(e => !(bool)e.CallOn("IsDead")));
 				Assert.Equal(5, Rush(game, "GetGoalEnemyDestroyCount"));
 				for (int i = 0; i < 4; i++) DefeatEnemy(battle);
@@ -84,6 +81,36 @@ namespace ScrapDoll.Tests
 				battle.Press("DPadDown", 10);
 				battle.Press("A", 10);
 				Assert.True(game.RunUntil(() => game.CurrentScene == "eHOME", 300), battle.SceneState);
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		/// <summary>次のウェーブに進むまで敵を倒す(倒れた敵が全員落ちてきてから、また順に倒す)</summary>
+		static void ClearWave(BattleGame battle)
+		{
+			int nWave = Rush(battle.Game, "GetCurrentWave");
+			while (Rush(battle.Game, "GetCurrentWave") == nWave)
+			{
+				Assert.True(battle.RunUntil(() => Enemies(battle.Game).All(e => !(bool)e.CallOn("IsDead")), 300));
+				for (int i = 0; i < 4 && Rush(battle.Game, "GetCurrentWave") == nWave; i++) DefeatEnemy(battle);
+			}
+		}
+
+		[Fact]
+		public void WavesFollowTheRowsAndTheLastRowRepeats()
+		{
+			using (var battle = StartRush())
+			{
+				GameRun game = battle.Game;
+				// ウェーブごとに 次へ進む破壊数・敵の速さ・押す力(キューブ攻撃力)が上がり、最後のウェーブ以降は最後のものを繰り返す
+				var lstWaves = new List<string>();
+				for (int i = 0; i < 4; i++)
+				{
+					object cEnemyInfo = Enemies(game).First().Get("m_cEnemyInfo");
+					lstWaves.Add(Rush(game, "GetGoalEnemyDestroyCount") + ":" + cEnemyInfo.Get("move_speed") + "," + cEnemyInfo.Get("attack_cube"));
+					ClearWave(battle);
+				}
+				Assert.Equal(new[] { "5:50,4", "8:60,9", "12:70,13", "12:70,13" }, lstWaves);
 				Assert.Equal(0, game.ExceptionCount);
 			}
 		}

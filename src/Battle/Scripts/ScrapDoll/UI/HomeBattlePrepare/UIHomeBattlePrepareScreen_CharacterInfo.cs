@@ -800,7 +800,7 @@ public class UIHomeBattlePrepareScreen_CharacterInfo : MonoBehaviour
 		//開いた瞬間でも切り替わっているようにする.
 		PlayerGameParam rPlayerParam = GameParam.GetPlayerParam(m_ePlayerNo);
 		//ラッシュの場合はプレイヤー強制追加.
-		if(GameParam.GetGameMode() == GameDefine.EGAME_MODE.eRUSH_MODE && m_eGamePadIndex == GamepadInput.GamePad.Index.Five )
+		if(GameParam.GetGameMode() == GameDefine.EGAME_MODE.eRUSH_MODE && m_ePlayerNo == ECHARACTER_NO.eNO_1 )
 		{
 			rPlayerParam.m_nGimmickCubeID = (int)GameDefine.GIMMICK_CUBE_TABLE[0];
 		}
@@ -879,7 +879,7 @@ public class UIHomeBattlePrepareScreen_CharacterInfo : MonoBehaviour
 		acha.Play("Scene_Idle",0,0);
 		if(GameParam.GetGameMode() == GameDefine.EGAME_MODE.eRUSH_MODE)
 		{
-			if(m_eGamePadIndex != GamepadInput.GamePad.Index.Five)
+			if(m_ePlayerNo != ECHARACTER_NO.eNO_1)
 			{
 				m_cPlayerData.m_cCharaObj.SetActive(false);
 				m_eSeqState = ESEQ_STATE.eNONE;
