@@ -328,7 +328,10 @@ public static class Program
 		cEnemyPrefabs.transform.SetParent(cEnemyManager.transform, false);
 		ReplaceSerialized(cEnemyManager, "m_cRushCharaBase", CreateEnemyBase<RushCharacter>(cEnemyPrefabs.transform, "RushCharaBase"));
 		ReplaceSerialized(cEnemyManager, "m_cEnemyBase", CreateEnemyBase<EnemyCharacter>(cEnemyPrefabs.transform, "EnemyCharaBase"));
-		ReplaceSerialized(cEnemyManager, "m_cSmallBossEnemy", CreateEnemyBase<SmallBossCharacter>(cEnemyPrefabs.transform, "SmallBossEnemy"));
+		GameObject cSmallBoss = CreateEnemyBase<SmallBossCharacter>(cEnemyPrefabs.transform, "SmallBossEnemy");
+		// コックピットから飛び降りる高さの移動(始点 0 から終点 1 まで)
+		SetSerialized(cSmallBoss.GetComponent<SmallBossCharacter>(), "m_cCockpitJumpAnimationCurve", AnimationCurve.Linear(0.0f, 0.0f, 1.0f, 1.0f));
+		ReplaceSerialized(cEnemyManager, "m_cSmallBossEnemy", cSmallBoss);
 		// ボスロボ(プレハブの中身は Battle/Prefab/BossEnemy。登場演出ではタイムラインイベントで動かす)
 		GameObject cBossEnemy = Resources.Load<GameObject>("Battle/Prefab/BossEnemy");
 		SetSerialized(cBossEnemy.GetComponent<TimelineEventCharaActor>(), "m_cOverrideController", Resources.Load<AnimatorOverrideController>("Battle/Animator/chrmd_50_boss_timeline"));
@@ -344,9 +347,19 @@ public static class Program
 		RefereeCharacter cReferee = Create<RefereeCharacter>(cStart.gameObject, "chrmd_02_referee_01");
 		cReferee.gameObject.AddComponent<Animator>();
 		SetSerialized(cStart, "m_cCharaTrans", cReferee.transform);
+		// レフェリーが飛んで来る移動(始点 0 から終点 1 まで)
+		SetSerialized(cStart, "m_cRefereeFlyAnimationCurve", AnimationCurve.Linear(0.0f, 0.0f, 1.0f, 1.0f));
 		SetSerialized(cBattleManager, "m_cBattleStartController", cStart);
 		BattleResultManager cResult = Create<BattleResultManager>(cBattle, "BattleResultManager");
 		SetSerialized(cResult, "m_aLastResultWinEffect", new MeshRenderer[] { Create<MeshRenderer>(cResult.gameObject, "LastResultWinEffect") });
+		// リザルトのチームの並び。チームごとのガラクタ箱の作成点の中は 3 倍
+		// (レアガラクタは 10 上から作成点の中を 2 秒で 4 下りて、レアガラクタの位置を越える)
+		Transform cPlayerRoot = UnityEngine.Object.Instantiate(Resources.Load<Transform>("Battle/Prefab/ResultPlayerRoot"), cResult.transform, false);
+		for (int i = 0; i < (int)GameDefine.ETEAM_TYPE.eMAX; ++i)
+		{
+			cPlayerRoot.Find("Player_" + i.ToString("00") + "/junkbox/JunkCreatePoint").localScale = Vector3.one * 3.0f;
+		}
+		SetSerialized(cResult, "m_cPlayerRoot", cPlayerRoot);
 
 		GameObject cCanvas = CreateCanvas(null, "BattleCanvas");
 		CreateUI<TimeCounter>(cCanvas, "TimeCounter");
@@ -385,6 +398,9 @@ public static class Program
 		CreateUI<UIBattleEnemyLifeCount>(cCanvas, "UIBattleEnemyLifeCount");
 		UIBattlePlayerRushModeInfo cRushInfo = CreateUI<UIBattlePlayerRushModeInfo>(cCanvas, "UIBattlePlayerRushModeInfo");
 		SetSerialized(cRushInfo, "m_aWaveCount", new UINumberImageRenderer[] { Create<UINumberImageRenderer>(cRushInfo.gameObject, "WaveCount_0"), Create<UINumberImageRenderer>(cRushInfo.gameObject, "WaveCount_1") });
+		// 倒した敵のポイントがスコアへ飛ぶ移動(始点 0 から終点 1 まで)
+		SetSerialized(cRushInfo, "m_cPointCrushMoveAnimationCurve", AnimationCurve.Linear(0.0f, 0.0f, 1.0f, 1.0f));
+		SetSerialized(cRushInfo, "m_cPointScoreMoveAnimationCurve", AnimationCurve.Linear(0.0f, 0.0f, 1.0f, 1.0f));
 		CreateUI<UIBattleRushModeWaveClear>(cCanvas, "UIBattleRushModeWaveClear");
 		// 敵を続けて倒したときのコンボ表示(段階ごとの表示と、その段階になる数)
 		UIBattleEnemyDestroyCombo cCombo = CreateUI<UIBattleEnemyDestroyCombo>(cCanvas, "UIBattleEnemyDestroyCombo");
@@ -585,8 +601,13 @@ public static class Program
 		cPrefabs.transform.SetParent(cPoolManager.transform, false);
 		Transform p = cPrefabs.transform;
 		List<ObjectPoolManager.Pool> lst = new List<ObjectPoolManager.Pool>();
-		lst.Add(Pool<MetalObject>(p, EOBJECT_TYPE.eMETAL_CUBE, 32));
+		// 数は、ゲームのコードがそのプールから同時に取り出す数
+		// 金属ブロック: TileManager が全部取り、フィールドデータの分(最大 4)とサドンデスの縮小
+		// (BATTLE_STAGE_NARROW_COUNT 2 回 × 左右 1 列ずつ × 奥行き 11 マス = 44)に使う
+		lst.Add(Pool<MetalObject>(p, EOBJECT_TYPE.eMETAL_CUBE, 48));
+		// ノーマルキューブ: フィールドがステージの cube_max_num(40)を取り、キャラが作るキューブは残りの空きを探す
 		lst.Add(Pool<NormalCube>(p, EOBJECT_TYPE.eNORMAL_CUBE, 64));
+		// ガラクタ: JunkManager がプールの数を読んで全部取る
 		foreach (EOBJECT_TYPE eJunk in new EOBJECT_TYPE[] {
 			EOBJECT_TYPE.eJUNK_NUT, EOBJECT_TYPE.eJUNK_SCREW, EOBJECT_TYPE.eJUNK_TV, EOBJECT_TYPE.eJUNK_VACUUM_TUBE,
 			EOBJECT_TYPE.eJUNK_MINI_GEAR, EOBJECT_TYPE.eJUNK_PULG, EOBJECT_TYPE.eJUNK_DRY_BATTERY, EOBJECT_TYPE.eJUNK_GEAR,
@@ -597,8 +618,10 @@ public static class Program
 		lst.Add(Pool<JunkObject>(p, EOBJECT_TYPE.eJUNK_NUT_RARE, 4));
 		lst.Add(Pool<JunkObject>(p, EOBJECT_TYPE.eJUNK_SCREW_RARE, 4));
 		lst.Add(Pool<JunkObject>(p, EOBJECT_TYPE.eJUNK_TV_RARE, 4));
-		lst.Add(Pool<CharaHeadJunkObject>(p, EOBJECT_TYPE.eHEAD_PLAYER_LV_01, 9));
-		lst.Add(Pool<CharaHeadJunkObject>(p, EOBJECT_TYPE.eHEAD_PLAYER_LV_03, 4));
+		// 倒されたキャラの頭: JunkManager.CreateCharacterHead がバトルの始めにレベルごとに取る(ミッションで 1 体 12 個 × 8 体 = 96)
+		lst.Add(Pool<CharaHeadJunkObject>(p, EOBJECT_TYPE.eHEAD_PLAYER_LV_01, 96));
+		lst.Add(Pool<CharaHeadJunkObject>(p, EOBJECT_TYPE.eHEAD_PLAYER_LV_03, 96));
+		// キャラが作るブロック: 空きを探して使う。ジャンクメテオと必殺ブロックは 1 つを使い回す
 		lst.Add(Pool<JunkBallObject>(p, EOBJECT_TYPE.eJUNK_BALL, 8));
 		lst.Add(Pool<JunkMeteorObject>(p, EOBJECT_TYPE.eJUNK_METEOR, 1));
 		lst.Add(Pool<BombBlock>(p, EOBJECT_TYPE.eSPECIAL_BOMB, 8));
@@ -606,6 +629,7 @@ public static class Program
 		lst.Add(Pool<DecelerationBlock>(p, EOBJECT_TYPE.eSPECIAL_DEC, 8));
 		lst.Add(Pool<MyBlock>(p, EOBJECT_TYPE.eSPECIAL_ENDURANCE, 8));
 		lst.Add(Pool<HissatsuBlock>(p, EOBJECT_TYPE.eRUSH_HISSATSU_BLOCK, 1));
+		// パネルとショップ: フィールドデータの分(矢印 4、ボム・デク・忘却 4、テレポート A・B 2 つずつ、ショップ 3 まで)
 		lst.Add(Pool<Item_Arrow>(p, EOBJECT_TYPE.eITEM_ARROW, 16));
 		lst.Add(Pool<Item_Bomb>(p, EOBJECT_TYPE.eITEM_BOMB, 8));
 		lst.Add(Pool<Item_Deceleration>(p, EOBJECT_TYPE.eITEM_DECELERATION, 8));
@@ -613,7 +637,8 @@ public static class Program
 		lst.Add(Pool<Item_Teleport>(p, EOBJECT_TYPE.eITEM_TELEPORT_A, 2));
 		lst.Add(Pool<Item_Teleport>(p, EOBJECT_TYPE.eITEM_TELEPORT_B, 2));
 		lst.Add(Pool<ItemShop>(p, EOBJECT_TYPE.eITEM_SHOP, 4));
-		// パワーアップとブロック変化のアイテムはプレハブがアイテム ID を持つ(下の並びは EITEM_ID と同じ)
+		// パワーアップとブロック変化のアイテムはプレハブがアイテム ID を持つ(下の並びは EITEM_ID と同じ)。
+		// キューブから出るのはステージの item_max_num(4)まで
 		Item.EITEM_ID eItemID = Item.EITEM_ID.eID_OIL_POWER_UP;
 		foreach (EOBJECT_TYPE eItem in new EOBJECT_TYPE[] {
 			EOBJECT_TYPE.eITEM_OIL, EOBJECT_TYPE.eITEM_HAND_CLEANER, EOBJECT_TYPE.eITEM_EVOLUTION, EOBJECT_TYPE.eITEM_MOVE_SPEED,
@@ -628,6 +653,7 @@ public static class Program
 			lst.Add(Pool<Item_ChangeBlock>(p, eItem, 4));
 			SetSerialized(lst[lst.Count - 1].m_Self.GetComponent<ItemObject>(), "m_eItemID", eItemID++);
 		}
+		// 陣地はフィールドに 1 つずつ。復活の箱と王冠はキャラ 1 体に 1 つ
 		lst.Add(Pool<Territory>(p, EOBJECT_TYPE.eTERRITORY_GEAR, 1));
 		lst.Add(Pool<Territory>(p, EOBJECT_TYPE.eTERRITORY_SPANNER, 1));
 		for (EOBJECT_TYPE eBox = EOBJECT_TYPE.eRESPAWN_BOX_001; eBox <= EOBJECT_TYPE.eRESPAWN_BOX_004; ++eBox)
@@ -640,7 +666,9 @@ public static class Program
 		}
 		lst.Add(Pool<ResponseBoxController>(p, EOBJECT_TYPE.eRESPAWN_BOX_009, 4));
 		lst.Add(Pool<ResponseBoxController>(p, EOBJECT_TYPE.eENEMY_RESPAWN_BOX_001, 8));
+		// 観客のボム。客席からの投擲曲線(放物線 4t(1 - t): 上がって的の高さに落ちる)
 		lst.Add(Pool<BombObject>(p, EOBJECT_TYPE.eAUDIENCE_BOMB, 8));
+		SetSerialized(lst[lst.Count - 1].m_Self.GetComponent<BombObject>(), "m_cAudienceThrowCurve", new AnimationCurve(new Keyframe(0.0f, 0.0f, 4.0f, 4.0f), new Keyframe(0.5f, 1.0f, 0.0f, 0.0f), new Keyframe(1.0f, 0.0f, -4.0f, -4.0f)));
 		lst.Add(Pool<Transform>(p, EOBJECT_TYPE.eCROWN, 8));
 		cPoolManager.m_aPools = lst.ToArray();
 	}
@@ -652,9 +680,9 @@ public static class Program
 	{
 		GameObject cPrefab = new GameObject(eType.ToString());
 		cPrefab.transform.SetParent(cParent, false);
-		// ガラクタは必要になったときに自分で剛体と当たりを付ける
+		// ガラクタは必要になったときに自分で剛体と当たりを付ける。王冠(Transform だけ)はキャラの頭に付く飾りで当たりを持たない
 		Rigidbody cRigidbody = null;
-		if (!typeof(JunkObject).IsAssignableFrom(typeof(T)))
+		if (!typeof(JunkObject).IsAssignableFrom(typeof(T)) && typeof(T) != typeof(Transform))
 		{
 			cRigidbody = cPrefab.AddComponent<Rigidbody>();
 			cRigidbody.isKinematic = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -132,6 +133,18 @@ namespace ScrapDoll.Tests
 
 		public int AliveJunkCount { get { return ((IList)Instance("JunkManager").Get("m_lstAliveJunkList")).Count; } }
 
+		/// <summary>開始演出でレフェリーが飛んで来ている(eREFEREE_FLY)か</summary>
+		public bool RefereeFlying { get { return Seq(Instance("BattleManager").Get("m_cBattleStartController").Get("m_eSeqState")) == "eREFEREE_FLY"; } }
+		/// <summary>レフェリーの位置("x,y,z")</summary>
+		public string RefereePosition
+		{
+			get
+			{
+				object v = Instance("BattleManager").Get("m_cBattleStartController").Get("m_cCharaTrans").Get("localPosition");
+				return string.Join(",", new[] { "x", "y", "z" }.Select(c => ((float)v.Get(c)).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture)));
+			}
+		}
+
 		public void Dispose() { Game.Dispose(); }
 	}
 
@@ -147,6 +160,16 @@ namespace ScrapDoll.Tests
 				Assert.Equal(new[] { 2, 2 }, battle.Address(0));
 				Assert.Equal(new[] { 9, 8 }, battle.Address(3));
 				Assert.Equal(6.0f, battle.RestTime);
+				// レフェリーはスタート位置(6, 1.5, 11)から終わりの位置(-3, 3, 10)まで飛んで来る
+				Assert.True(battle.RunUntil(() => battle.RefereeFlying, 60));
+				var lstReferee = new List<string>();
+				while (battle.RefereeFlying)
+				{
+					lstReferee.Add(battle.RefereePosition);
+					battle.Run(1);
+				}
+				Assert.Equal("6.0,1.5,11.0", lstReferee.First());
+				Assert.Contains("-3.0,3.0,10.0", lstReferee);
 				Assert.True(battle.RunUntil(() => battle.Cubes.Any(c => c.EndsWith("F")), 300), string.Join(" ", battle.Cubes));
 				Assert.InRange(battle.RestTime, 0.1f, 5.9f);
 
@@ -221,6 +244,27 @@ namespace ScrapDoll.Tests
 				Assert.True(battle.RunUntil(() => (bool)battle.Game.Call("BattleManager", "IsSuddenDeath"), 30));
 				Assert.True(battle.RunUntil(() => battle.BattleState == "eBATTLE_UPDATE", 300), battle.SceneState);
 				Assert.Equal(1, (int)battle.Character(0).CallOn("GetPlayerHpStock"));
+				Assert.Equal(0, battle.Game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void SuddenDeathOfFourNarrowsTheWholeFieldEdgeAndEndsInTheResult()
+		{
+			// 選べる一番短い制限時間(1 分)のサバイバルを 1P と CPU 3 体で
+			using (var battle = BattleGame.StartLocalBattle("eSURVIVAL", 4, 60))
+			{
+				// 時間切れで 4 人とも残っていればサドンデス
+				Assert.True(battle.RunUntil(() => battle.BattleState == "eRESULT", 2000), battle.Game.Log);
+				Assert.All(Enumerable.Range(0, 4), i => Assert.True((bool)battle.Character(i).Get("m_bIsAliveFlag")));
+				Assert.True(battle.RunUntil(() => (bool)battle.Game.Call("BattleManager", "IsSuddenDeath"), 30));
+
+				// 左右の端から 2 列ずつ(BATTLE_STAGE_NARROW_COUNT)金属ブロックで埋まり、最後の 1 人が決まって結果発表へ
+				Assert.True(battle.RunUntil(() => battle.SceneState == "eUPDATE_RESULT", 4000), battle.Game.Log);
+				foreach (int nX in new[] { 0, 1, 10, 11 })
+				{
+					Assert.All(Enumerable.Range(0, 11), nZ => Assert.True((bool)battle.Game.Call("TileManager", "ExistMetalCubeObject", nX, nZ), nX + "," + nZ));
+				}
 				Assert.Equal(0, battle.Game.ExceptionCount);
 			}
 		}

@@ -173,6 +173,8 @@ namespace ScrapDoll.Tests
 					foreach (object o in ((IEnumerable)Tile(game).Get("m_lstItemStatusUpList")).Cast<object>().ToList()) o.CallOn("Death_Mine");
 				}
 				Assert.InRange(lstCreated.Count, 4, 20);
+				// 進化アイテムは抽選表に無い(敵のいるミッションも同じ表で、敵は進化アイテムを拾えない)
+				Assert.DoesNotContain(lstCreated, s => s.StartsWith("eID_EVOLUTION"));
 				Assert.All(lstCreated, s => Assert.EndsWith("@2,5", s));
 				Assert.DoesNotContain(lstCreated, s => s.StartsWith("eID_NULL"));
 				Assert.Equal(0, game.ExceptionCount);

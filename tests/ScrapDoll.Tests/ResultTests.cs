@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -89,6 +90,49 @@ namespace ScrapDoll.Tests
 				ChooseAfterResult(battle, nButton);
 				Assert.True(game.RunUntil(() => game.CurrentScene == "eHOME", 300), battle.SceneState);
 				Assert.True(game.RunUntil(() => HomeState(game) == strHomeState, 300), HomeState(game));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void FourPlayerPointMatchWithCpusStaysOnTheFieldAndEndsInTheResultAndTheWayHome()
+		{
+			using (var battle = BattleGame.StartLocalBattle("ePOINT", 4, 120))
+			{
+				GameRun game = battle.Game;
+				// キャラの立っているマス(位置を丸めた x, z)
+				Func<int, int[]> Cell = i =>
+				{
+					object v = battle.Character(i).Get("m_cSelfTransform").Get("localPosition");
+					return new[] { (int)Math.Round((float)v.Get("x")), (int)Math.Round((float)v.Get("z")) };
+				};
+				// 何もしない 1P は、1 位になって頭に王冠が付いても、スタート地点から動かない
+				battle.Character(0).Get("m_cStatus").Set("m_nJunkPoint", 200);
+				object cPos1P = battle.Character(0).Get("m_cSelfTransform").Get("localPosition");
+				battle.Run(30);
+				Assert.Equal(cPos1P, battle.Character(0).Get("m_cSelfTransform").Get("localPosition"));
+				// 端の金属ブロック(11,5)のマスに入ってしまった CPU は、フィールドの中の隣のマスへ出される
+				battle.Character(1).Get("m_cSelfTransform").Set("localPosition", Activator.CreateInstance(game.Type("UnityEngine.Vector3"), 11f, -0.5f, 5f));
+				battle.Run(1);
+				Assert.Equal(new[] { 11, 6 }, Cell(1));
+
+				// 2 分の間、CPU 3 体はフィールド(x 0～11, z 0～10)の中にいる
+				var lstOutside = new List<string>();
+				while (battle.BattleState == "eBATTLE_UPDATE")
+				{
+					battle.Run(1);
+					for (int i = 1; i < 4; i++)
+					{
+						int[] aCell = Cell(i);
+						if (aCell[0] < 0 || aCell[0] > 11 || aCell[1] < 0 || aCell[1] > 10) lstOutside.Add(game.Frame + ":" + i + "@" + string.Join(",", aCell));
+					}
+				}
+				Assert.Empty(lstOutside);
+
+				// 4 人分の結果発表(倒された頭のガラクタも落ちる)を終え、ホームのトップへ戻れる
+				Assert.True(battle.RunUntil(() => ResultState(game) == "eRESULT_LAST/3", 900), ResultState(game));
+				ChooseAfterResult(battle, 3);
+				Assert.True(game.RunUntil(() => HomeState(game) == "eHOME_TOP", 600), HomeState(game));
 				Assert.Equal(0, game.ExceptionCount);
 			}
 		}

@@ -4175,7 +4175,7 @@ public class TileManager : ManagerBase<TileManager>
 		return (
 			eID == ESEARCH_OBJECT_ID.eITEM ||
 			eID == ESEARCH_OBJECT_ID.eSHOP ||
-			eID == ESEARCH_OBJECT_ID.eNOT_OBJECT ||
+			eID == ESEARCH_OBJECT_ID.eTILE ||
 			eID == ESEARCH_OBJECT_ID.eTILE_WARNING
 			 );
 	}
