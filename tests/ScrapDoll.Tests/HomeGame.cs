@@ -72,6 +72,21 @@ namespace ScrapDoll.Tests
 			Game.RunUntil(() => Game.Frame >= nEnd, nFrames);
 		}
 
+		/// <summary>バトル準備で 1P が準備完了し、続けて CPU の 2P～4P も 1P が決める → チーム設定(全員決定) → ステージ選択 → 確認ダイアログで「はい」</summary>
+		public void StartBattleFromPrepare()
+		{
+			Wait(2);
+			Press("A", "A", "A", "A");
+			Assert.True(Game.RunUntil(() => IsOpened("eHOME_BATTLE_PREPARE_TEAM"), 30));
+			Press("A");
+			Wait(2);
+			Press("A");
+			WaitHome("eSTAGE_SELECT");
+			Press("A");
+			Assert.True(Game.RunUntil(() => IsOpened("eID_DIALOG"), 30));
+			Press("A");
+		}
+
 		/// <summary>SceneHome の画面の状態(SceneHome.ESEQ_STATE の名前)</summary>
 		public string HomeState
 		{

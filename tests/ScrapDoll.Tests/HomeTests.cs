@@ -67,16 +67,7 @@ namespace ScrapDoll.Tests
 				Assert.Equal("eHOME_BATTLE_PREPARE", home.FocusParts);
 
 				// 1P が準備完了し、続けて CPU の 2P～4P も 1P が決める → チーム設定(全員決定) → ステージ選択 → 確認ダイアログで「はい」→ バトル
-				home.Wait(2);
-				home.Press("A", "A", "A", "A");
-				Assert.True(home.Game.RunUntil(() => home.IsOpened("eHOME_BATTLE_PREPARE_TEAM"), 30));
-				home.Press("A");
-				home.Wait(2);
-				home.Press("A");
-				home.WaitHome("eSTAGE_SELECT");
-				home.Press("A");
-				Assert.True(home.Game.RunUntil(() => home.IsOpened("eID_DIALOG"), 30));
-				home.Press("A");
+				home.StartBattleFromPrepare();
 				Assert.True(home.Game.RunUntil(() => home.Game.CurrentScene == "eBATTLE", 60), home.Game.Log);
 				Assert.Equal(4, (int)home.Game.Call("GameParam", "GetPlayerJoinCount"));
 				Assert.Equal(0, home.Game.ExceptionCount);
@@ -123,16 +114,7 @@ namespace ScrapDoll.Tests
 				// サバイバルで始めたバトルの時間表示にもモード名が出る
 				home.Press("Right", "A");
 				home.WaitHome("eBATTLE_PREPARE");
-				home.Wait(2);
-				home.Press("A", "A", "A", "A");
-				Assert.True(home.Game.RunUntil(() => home.IsOpened("eHOME_BATTLE_PREPARE_TEAM"), 30));
-				home.Press("A");
-				home.Wait(2);
-				home.Press("A");
-				home.WaitHome("eSTAGE_SELECT");
-				home.Press("A");
-				Assert.True(home.Game.RunUntil(() => home.IsOpened("eID_DIALOG"), 30));
-				home.Press("A");
+				home.StartBattleFromPrepare();
 				Assert.True(home.Game.RunUntil(() => home.IsOpened("eID_TIME_LIMITE"), 900), home.Game.Log);
 				Assert.Equal("eSURVIVAL", home.Game.Call("BattleManager", "GetBattleMode").ToString());
 				Assert.Equal("サバイバル", home.Parts("eID_TIME_LIMITE").Get("m_cBattleMatchText").Get("text"));
