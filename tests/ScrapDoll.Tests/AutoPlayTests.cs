@@ -49,14 +49,14 @@ namespace ScrapDoll.Tests
 			}
 		}
 
-		/// <summary>言語ごとのテキスト。対応していない言語(フランス語)は英語になる</summary>
+		/// <summary>言語ごとのテキスト(中国語は簡体字・繁体字の列)。対応していない言語(フランス語)は英語になる</summary>
 		[Fact]
 		public void GameTextFollowsTheLanguageAndUnsupportedOnesFallBackToEnglish()
 		{
 			using (var game = new GameRun(SystemsTestUtil.PRESS_A_ON_TITLE))
 			{
 				Assert.True(game.RunUntil(() => game.Call("GameParam", "GetSaveData") != null, 900), game.Log);
-				foreach (string[] a in new string[][] { new[] { "Japanese", "ゲーム終了" }, new[] { "English", "Quit" }, new[] { "French", "Quit" } })
+				foreach (string[] a in new string[][] { new[] { "Japanese", "ゲーム終了" }, new[] { "English", "Quit" }, new[] { "ChineseSimplified", "结束游戏" }, new[] { "ChineseTraditional", "結束遊戲" }, new[] { "French", "Quit" } })
 				{
 					game.Call("GameParam", "SetLanguage", game.Enum("UnityEngine.SystemLanguage", a[0]));
 					Assert.Equal(a[1], game.Invoke("GameTextManager", "GetText", game.Enum("GameText.EGAMEID", "eHOME_TOP_END_DIALOG_TITLE")));
