@@ -2,14 +2,20 @@
 //
 // Pad control names in the input script ("frame name down|up" for buttons, "frame name value" for axes),
 // used by both pad stand-ins (GamepadInput and XInputDotNetPure):
-//   PadN = GamePad.Index with N = (int)Index + 1: Pad1 = Index.Min (= One), Pad2 = Two, Pad3 = Three, Pad4 = Four, Pad5 = Five.
-//          Pad1..Pad4 are also XInputDotNetPure PlayerIndex.One..Four.
+//   PadN = GamePad.Index with N = (int)Index + 1: Pad1 = Index.Min (= One), Pad2 = Two, Pad3 = Three, Pad4 = Four
+//          (also XInputDotNetPure PlayerIndex.One..Four).
 //   Buttons: PadN.A  PadN.B  PadN.X  PadN.Y  PadN.Back  PadN.Start  PadN.LeftShoulder  PadN.RightShoulder
 //            PadN.LeftStick  PadN.RightStick  PadN.DPadUp  PadN.DPadDown  PadN.DPadLeft  PadN.DPadRight
 //   Axes:    PadN.LeftStickX  PadN.LeftStickY  (-1 .. 1)
 //   A pad is connected when N <= the "pads M" line of the script (default 1).
-//   GetState/GetDownState/GetUpState (the Unity-input pad, Index.Five) also read the keyboard by KeyCode name:
-//   Return (KeyEnter), Escape (KeyEsc), Backspace (KeyBS), X (KeyX), Y (KeyY), LeftArrow/RightArrow/UpArrow/DownArrow (KeyLeft/...).
+// Index.Five is the keyboard and mouse, as in the real plug-in (GetState/GetDownState/GetUpState), always there.
+//   Its direction axis (dPadAxis) is the arrow keys: LeftArrow/RightArrow/UpArrow/DownArrow.
+//   Its buttons, by KeyCode name (keys of the game's keyboard dialog, UIKeyboardDialogParts, or a plain key):
+//   A = Mouse0 (left click: push, held: charged push), B = Mouse1 (light click: small push, cancel),
+//   X = X (push, as A), Y = M (recycle: make a block), Start = Escape (pause), Back = Tab,
+//   LeftShoulder = LeftShift, RightShoulder = RightShift (run), LeftStick = LeftControl, RightStick = RightControl.
+//   Its key fields: Return (KeyEnter), Escape (KeyEsc), Backspace (KeyBS), X (KeyX), Y (KeyY), the arrow keys (KeyLeft/...).
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GamepadInput
@@ -47,6 +53,7 @@ namespace GamepadInput
 		public static void GetState(ref GamepadState state, Index controlIndex, bool raw = false)
 		{
 			Fill(ref state, controlIndex, Input.IsHeld);
+			if (controlIndex == Index.Five) state.dPadAxis = DPadAxis(state.KeyRight, state.KeyLeft, state.KeyUp, state.KeyDown);
 			if (!PadLive(controlIndex)) return;
 			int n = (int)controlIndex;
 			state.LeftStickAxis = new Vector2(Input.AxisValue(Control(n, "LeftStickX")), Input.AxisValue(Control(n, "LeftStickY")));
@@ -59,14 +66,21 @@ namespace GamepadInput
 		/// <summary>このフレームに離されたボタン</summary>
 		public static void GetUpState(ref GamepadState state, Index controlIndex, bool raw = false) { Fill(ref state, controlIndex, Input.IsUp); }
 
-		static bool PadLive(Index controlIndex) { return (int)controlIndex >= 0 && (int)controlIndex < s_nControllerNum; }
+		static bool PadLive(Index controlIndex) { return controlIndex != Index.Five && (int)controlIndex >= 0 && (int)controlIndex < s_nControllerNum; }
+
+		/// <summary>Index.Five(キーボードとマウス)の各ボタンに当てるキー・マウスボタン</summary>
+		static readonly Dictionary<string, string> s_dicKeyboard = new Dictionary<string, string>
+		{
+			{ "A", "Mouse0" }, { "B", "Mouse1" }, { "X", "X" }, { "Y", "M" }, { "Start", "Escape" }, { "Back", "Tab" },
+			{ "LeftShoulder", "LeftShift" }, { "RightShoulder", "RightShift" }, { "LeftStick", "LeftControl" }, { "RightStick", "RightControl" },
+		};
 
 		static void Fill(ref GamepadState state, Index controlIndex, System.Func<string, bool> fnTest)
 		{
 			if (state == null) state = new GamepadState();
 			int n = (int)controlIndex;
 			bool bLive = PadLive(controlIndex);
-			System.Func<string, bool> fnPad = s => bLive && fnTest(Control(n, s));
+			System.Func<string, bool> fnPad = s => controlIndex == Index.Five ? fnTest(s_dicKeyboard[s]) : bLive && fnTest(Control(n, s));
 			state.A = fnPad("A");
 			state.B = fnPad("B");
 			state.X = fnPad("X");

@@ -268,5 +268,20 @@ namespace ScrapDoll.Tests
 				Assert.Equal(0, battle.Game.ExceptionCount);
 			}
 		}
+
+		/// <summary>プールのガラクタ(プレハブを Instantiate した複製)は、プレハブの速度カーブのキーをそのまま持つ</summary>
+		[Fact]
+		public void PooledJunkKeepsThePrefabsSpeedCurve()
+		{
+			using (var battle = BattleGame.StartLocalBattle("eSURVIVAL", 2, 60))
+			{
+				object cJunk = ((Array)((IDictionary)battle.Game.GetStatic("JunkManager", "Instance").Get("m_dicJunkObjects")).Values.Cast<object>().First()).GetValue(0);
+				var aPools = (Array)battle.Game.GetStatic("ObjectPoolManager", "Instance").Get("m_aPools");
+				object cPrefab = aPools.Cast<object>().Select(p => p.Get("m_Self")).First(go => (string)go.Get("name") + "(Clone)" == (string)cJunk.Get("name"));
+				object cPrefabCurve = cPrefab.CallOn("GetComponent", battle.Game.Type("JunkObject")).Get("m_cSpeedCurve");
+				Assert.Equal(2, (int)cPrefabCurve.Get("length"));
+				Assert.Equal(cPrefabCurve.Get("keys"), cJunk.Get("m_cSpeedCurve").Get("keys"));
+			}
+		}
 	}
 }

@@ -60,6 +60,31 @@ namespace ScrapDoll.Tests
 			}
 		}
 
+		/// <summary>キーボードのキーを nHold フレーム押して離し、nWait フレーム回す</summary>
+		static void Key(GameRun game, string strKey, int nHold, int nWait)
+		{
+			int nFrame = game.Frame + 1;
+			game.Call("UnityEngine.Input", "LoadScriptText", nFrame + " " + strKey + " down\n" + (nFrame + nHold) + " " + strKey + " up\n");
+			game.Run(nHold + nWait);
+		}
+
+		/// <summary>パッドなしでタイトルの Return で始めるとキーボードが 1P になり、移動の説明はキーボードのダイアログから始まって、右矢印を押している間 1P が右へ歩く</summary>
+		[Fact]
+		public void KeyboardPlayerWalksWithTheArrowKeysInTheMoveTutorial()
+		{
+			using (var battle = new BattleGame(new GameRun("pads 0\n400 Return down\n402 Return up\n")))
+			{
+				GameRun game = battle.Game;
+				Assert.True(game.RunUntil(() => game.CurrentScene == "eBATTLE", 600), game.Log);
+				Assert.True(battle.RunUntil(() => battle.Tutorial == "eUPDATE_MOVE/eKEYBOARD_DIALOG", 200), battle.Tutorial);
+				for (int i = 0; i < 10 && battle.Tutorial != "eUPDATE_MOVE/eUPDATE"; i++) Key(game, "Return", 1, 20);
+				Assert.Equal(new[] { 2, 2 }, battle.Address(0));
+				Key(game, "RightArrow", 20, 10);
+				Assert.True(battle.Address(0)[0] >= 4, string.Join(",", battle.Address(0)));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
 		[Fact]
 		public void PushTutorialMovesOnOnlyWithThePushItTeaches()
 		{

@@ -7,7 +7,7 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationCurve
 	{
-		private readonly List<Keyframe> m_lstKey = new List<Keyframe>();
+		private List<Keyframe> m_lstKey = new List<Keyframe>();	// readonly にしない(Instantiate の複製がキーを写す)
 
 		public AnimationCurve()
 		{
