@@ -45,14 +45,17 @@ namespace ScrapDoll.Tests
 			return battle;
 		}
 
-		/// <summary>リザルトの決定で出る行き先ダイアログで、上から nButton 番目を選ぶ</summary>
-		static void ChooseAfterResult(BattleGame battle, int nButton)
+		/// <summary>リザルトの決定で出る行き先ダイアログで、上から nButton 番目を選ぶ。そのボタンに出ていた文字を返す</summary>
+		static string ChooseAfterResult(BattleGame battle, int nButton)
 		{
 			battle.Press("A", 20);
 			Assert.Equal("eSELECT_UI/0", ResultState(battle.Game));
 			Assert.True((bool)battle.Game.Call("UIUtility", "IsOpend", battle.Game.Enum("UI.EUI_PARTS_ID", "eID_DIALOG")));
 			for (int i = 0; i < nButton; i++) battle.Press("DPadDown", 10);
+			object cDialog = battle.Game.Call("UIScreenManager", "GetPartsUI", battle.Game.Enum("UI.EUI_PARTS_ID", "eID_DIALOG"));
+			string strText = (string)((Array)cDialog.Get("m_cButtonDataList")).GetValue(nButton).Get("m_cButtonText").Get("text");
 			battle.Press("A", 10);
+			return strText;
 		}
 
 		[Fact]
@@ -77,17 +80,19 @@ namespace ScrapDoll.Tests
 			}
 		}
 
+		/// <summary>行き先ダイアログの 2～4 番目のボタンは、その文字のとおりの画面へ戻る</summary>
 		[Theory]
-		[InlineData(2, "eBATTLE_PREPARE")]
-		[InlineData(3, "eHOME_TOP")]
-		public void ResultChoiceLeadsBackHome(int nButton, string strHomeState)
+		[InlineData(1, "ステージを選び直す", "eSTAGE_SELECT")]
+		[InlineData(2, "キャラを選び直す", "eBATTLE_PREPARE")]
+		[InlineData(3, "ホームに戻る", "eHOME_TOP")]
+		public void ResultChoiceLeadsWhereItsTextSays(int nButton, string strText, string strHomeState)
 		{
 			using (var battle = FinishSurvivalByDefeating2P())
 			{
 				GameRun game = battle.Game;
 				// 2P はホームのバトル準備で選べるキャラクター(1P と同じ)に戻しておく
 				game.Invoke("GameParam", "GetPlayerParam", game.Enum("ECHARACTER_NO", "eNO_2")).Set("m_nCharacterID", 1);
-				ChooseAfterResult(battle, nButton);
+				Assert.Equal(strText, ChooseAfterResult(battle, nButton));
 				Assert.True(game.RunUntil(() => game.CurrentScene == "eHOME", 300), battle.SceneState);
 				Assert.True(game.RunUntil(() => HomeState(game) == strHomeState, 300), HomeState(game));
 				Assert.Equal(0, game.ExceptionCount);
