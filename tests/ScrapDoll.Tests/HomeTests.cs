@@ -100,7 +100,7 @@ namespace ScrapDoll.Tests
 				object cMode = home.Parts("eHOME_BATTLE_MODE_MENU");
 				string[][] aModes = {
 					new string[] { "eSURVIVAL", "サバイバル", "最後まで生き残ったチームが勝つモードです。" },
-					new string[] { "ePOINT", "ポイントマッチ", "陣地を広げてポイントを競うモードです。" },
+					new string[] { "ePOINT", "ポイントマッチ", "ジャンクを集めてポイントを競うモードです。" },
 					new string[] { "eJUNK_STEAL", "ジャンク争奪戦", "ジャンクを奪い合うモードです。\n対戦相手がいないとできません。" },
 					new string[] { "eSURVIVAL", "サバイバル", "最後まで生き残ったチームが勝つモードです。" } };
 				foreach (string[] aMode in aModes)
