@@ -138,6 +138,29 @@ namespace ScrapDoll.Tests
 		}
 
 		[Fact]
+		public void JunkHeldAtTheEndOfAPointMatchGoesIntoTheBank()
+		{
+			using (var battle = BattleGame.StartLocalBattle("ePOINT", 2, 4))
+			{
+				GameRun game = battle.Game;
+				int nBefore = (int)game.Call("GameParam", "GetSaveData").Get("m_nJunkPoint");
+				// CPU を止め、1P が陣地から 150 のジャンクを持ち出したまま時間切れ
+				game.Call("AIManager", "StopAI", true);
+				battle.Character(0).Get("m_cStatus").CallOn("StealPoint", 150);
+
+				// リザルトの金庫はバトル前の点から数え始め、持っていた分がセーブに入る
+				object cUI = game.Call("UIScreenManager", "GetPartsUI", game.Enum("UI.EUI_PARTS_ID", "eBATTLE_RESULT"));
+				Assert.True(battle.RunUntil(() => (bool)game.Call("UIUtility", "IsOpend", game.Enum("UI.EUI_PARTS_ID", "eBATTLE_RESULT")), 900));
+				Assert.Equal(nBefore, cUI.Get("m_nBankPoint"));
+				Assert.True(battle.RunUntil(() => ResultState(game) == "eRESULT_LAST/3", 900), ResultState(game));
+				Assert.True((int)cUI.Get("m_nBankPoint") >= nBefore + 150);
+				game.Call("ScrapDollFileSystem", "Load");
+				Assert.Equal(nBefore + 150, game.Call("GameParam", "GetSaveData").Get("m_nJunkPoint"));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
 		public void PointMatchTieRanksBothFirst()
 		{
 			using (var battle = BattleGame.StartLocalBattle("ePOINT", 2, 4))

@@ -97,6 +97,35 @@ namespace ScrapDoll.Tests
 		}
 
 		[Fact]
+		public void TheStickWalks1PAgainAfterTheSpecial()
+		{
+			using (var battle = StartRush())
+			{
+				GameRun game = battle.Game;
+				object cPlayer = battle.Character(0);
+				Func<float> X = () => (float)cPlayer.Get("m_cSelfTransform").Get("localPosition").Get("x");
+				// ゲージが満タンになると出る説明を A で閉じ、B で必殺(ブロックが降ってきて押し出される)
+				cPlayer.Set("m_fHissatsuGauge", 1f);
+				Assert.True(battle.RunUntil(() => (bool)game.Call("ScrapRushManager", "IsOpenHissatsuDescriptionDialog"), 300));
+				battle.Run(20);
+				battle.Press("A", 30);
+				Assert.False((bool)game.Call("ScrapRushManager", "IsOpenHissatsuDescriptionDialog"));
+				battle.Press("B", 4);
+				Assert.True((bool)cPlayer.CallOn("IsRushHissatsu"));
+				Assert.True(battle.RunUntil(() => !(bool)cPlayer.CallOn("IsRushHissatsu"), 600));
+
+				// 終わったあと(押されないよう敵は止めて)スティックを右へ 30 フレーム倒すと歩く
+				game.Call("EnemyManager", "SetAllCharacterPause", true);
+				float fX = X();
+				battle.Stick(1f, 0f);
+				battle.Run(30);
+				battle.Stick(0f, 0f);
+				Assert.True(X() - fX > 2f, fX + " -> " + X());
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
+		[Fact]
 		public void WavesFollowTheRowsAndTheLastRowRepeats()
 		{
 			using (var battle = StartRush())

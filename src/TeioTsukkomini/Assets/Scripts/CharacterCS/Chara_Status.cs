@@ -238,7 +238,7 @@ public class Chara_Status
 			return;
 		}
 
-		m_nJunkPoint += cJunk.GetJunkPoint();
+		AddJunkPoint(cJunk.GetJunkPoint());
 	}
 
 	/// <summary>
@@ -280,7 +280,7 @@ public class Chara_Status
 			{
 				m_lstDropJunk.Add(DROP_JUNK_TABLE[i]);
 				nLosePoint -= nJunkPoint;
-				m_nJunkPoint -= nJunkPoint;
+				AddJunkPoint(-nJunkPoint);
 			}
 		}
 
@@ -292,7 +292,7 @@ public class Chara_Status
 	/// </summary>
 	public void UsedJunkPoint(int nPoint)
 	{
-		m_nJunkPoint = Mathf.Max(0, m_nJunkPoint - nPoint);
+		AddJunkPoint(-Mathf.Min(m_nJunkPoint, nPoint));
 	}
 
 	/// <summary>
@@ -300,7 +300,7 @@ public class Chara_Status
 	/// </summary>
 	public void DeliveryPoint(int nPoint)
 	{
-		m_nJunkPoint = Mathf.Max(0, m_nJunkPoint - nPoint);
+		AddJunkPoint(-Mathf.Min(m_nJunkPoint, nPoint));
 	}
 
 	/// <summary>
@@ -308,7 +308,19 @@ public class Chara_Status
 	/// </summary>
 	public void StealPoint(int nPoint)
 	{
+		AddJunkPoint(nPoint);
+	}
+
+	/// <summary>
+	/// 所持ポイントの増減(操作しているプレイヤーはバトルで貯めたゴミポイントにも)
+	/// </summary>
+	private void AddJunkPoint(int nPoint)
+	{
 		m_nJunkPoint += nPoint;
+		if (PlayerManager.IsCpuMode(m_cSelfCharacter.m_ePlayerNo) == false)
+		{
+			GameParamUtil.AddPlayerJunkPoint(m_cSelfCharacter.m_ePlayerNo, nPoint);
+		}
 	}
 
 	/// <summary>
