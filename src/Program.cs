@@ -126,7 +126,7 @@ public static class Program
 		UIDialog cDialog = CreateUI<UIDialog>(cCanvas, "UIDialog");
 		CreateSelectables<UnityEngine.UI.Button>(GetSerialized<Transform>(cDialog, "m_cDialogButtonRoot"), "Button_", 4);
 		UIKeyboardDialogParts cKeyboardDialog = CreateUI<UIKeyboardDialogParts>(cCanvas, "UIKeyboardDialogParts");
-		GetSerialized<UITextLocalize>(cKeyboardDialog, "m_cTitle").m_eGameTextID = GameText.EGAMEID.eID_DIALOG_KEYBOARD_INFO_TITLE;
+		SetKeyboardDialogTexts(cKeyboardDialog);
 		CreateUI<UIPictureStoryShow>(cCanvas, "UIPictureStoryShow");
 		CreateUI<UIProductionGuide>(cCanvas, "UIProductionGuide");
 		Create<DebugMenuConsole>(cCanvas, "DebugMenuConsole");
@@ -155,6 +155,7 @@ public static class Program
 		LinkNavigation(true, GetSerialized<UnityEngine.UI.Button>(cTop, "m_cMissionModeButton"), GetSerialized<UnityEngine.UI.Button>(cTop, "m_cLocalBattleModeButton"),
 			GetSerialized<UnityEngine.UI.Button>(cTop, "m_cRushModeButton"), GetSerialized<UnityEngine.UI.Button>(cTop, "m_cShopButton"), GetSerialized<UnityEngine.UI.Button>(cTop, "m_cTutorialButton"),
 			GetSerialized<UnityEngine.UI.Button>(cTop, "m_cLangaugeButton"), GetSerialized<UnityEngine.UI.Button>(cTop, "m_cHelpButton"), GetSerialized<UnityEngine.UI.Button>(cTop, "m_cExitButton"));
+		CreateKeyboardDialog(cTop);
 		UIHomeBattleModeMenu cMode = CreateUI<UIHomeBattleModeMenu>(cCanvas, "UIHomeBattleModeMenu");
 		SetSerialized(cMode, "m_aBattleModeSprite", LoadSprites("ui/home/uitex_home_battlemode_", 3));
 		// ショップ: 中身の並び(ナビゲーション)は開くときにショップ自身が作る
@@ -226,6 +227,7 @@ public static class Program
 		UIHomeBattlePrepareTeamSetting cTeam = CreateUI<UIHomeBattlePrepareTeamSetting>(cCanvas, "UIHomeBattlePrepareTeamSetting");
 		ReplaceSerialized(cScreen, "m_cTeamSetting", cTeam);
 		ReplaceSerialized(cTeam, "m_cBattlePrepare", cScreen);
+		CreateKeyboardDialog(cScreen);
 
 		// プレイヤー 1～4 の枠: パッド 1～4 で操作する
 		UIHomeBattlePrepareScreen_CharacterInfo[] aPlayers = new UIHomeBattlePrepareScreen_CharacterInfo[4];
@@ -270,6 +272,29 @@ public static class Program
 		lstItem.AddRange(CreateSelectables<UnityEngine.UI.Selectable>(cItem.Find("ItemList"), "Obj_Item", 4));
 		lstItem.Add(cItem.Find("Button_Default").GetComponent<UnityEngine.UI.Button>());
 		LinkNavigation(true, lstItem.ToArray());
+	}
+
+	/// <summary>
+	/// キーボード操作ダイアログのテキスト(タイトルと各操作。並びはテキストの ID 順)
+	/// </summary>
+	static void SetKeyboardDialogTexts(Component cDialog)
+	{
+		string[] aFields = { "m_cTitle", "m_cRun", "m_cDecide", "m_cCansel", "m_cPause", "m_cPush", "m_cChargePush", "m_cPetitPush", "m_cRecycle", "m_cClose" };
+		for (int i = 0; i < aFields.Length; i++)
+		{
+			GetSerialized<UITextLocalize>(cDialog, aFields[i]).m_eGameTextID = GameText.EGAMEID.eID_DIALOG_KEYBOARD_INFO_TITLE + i;
+		}
+	}
+
+	/// <summary>
+	/// 画面の子に置くキーボード操作ダイアログ(m_cKeyboardDialog)。テキストは画面が開くときに今の言語になる
+	/// </summary>
+	static void CreateKeyboardDialog(Component cScreen)
+	{
+		UIKeyboardDialog cDialog = CreateUI<UIKeyboardDialog>(cScreen.gameObject, "UIKeyboardDialog");
+		SetKeyboardDialogTexts(cDialog);
+		UnityEngine.Object.Destroy(GetSerialized<GameObject>(cScreen, "m_cKeyboardDialog"));
+		SetSerialized(cScreen, "m_cKeyboardDialog", cDialog.gameObject);
 	}
 
 	/// <summary>
@@ -734,8 +759,9 @@ public static class Program
 		{
 			cRigidbody = cPrefab.AddComponent<Rigidbody>();
 			cRigidbody.isKinematic = true;
-			// アイテム(パネル・ショップ)は上を通れる。乗ったかどうかはアイテム自身がマスと距離で見る
-			cPrefab.AddComponent<BoxCollider>().isTrigger = typeof(ItemObject).IsAssignableFrom(typeof(T));
+			// アイテム(パネル・ショップ)は上を通れる。乗ったかどうかはアイテム自身がマスと距離で見る。
+			// 観客のボムも誰も押さない(爆発は落ちたマスにいるキャラに当たる)
+			cPrefab.AddComponent<BoxCollider>().isTrigger = typeof(ItemObject).IsAssignableFrom(typeof(T)) || typeof(T) == typeof(BombObject);
 		}
 		cPrefab.AddComponent<Animation>();
 		cPrefab.AddComponent<MeshRenderer>();

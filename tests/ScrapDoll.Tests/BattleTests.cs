@@ -269,6 +269,22 @@ namespace ScrapDoll.Tests
 			}
 		}
 
+		/// <summary>観客のボム(トップのキャラに投げる)は誰も押さず、落ちたマスに立っているキャラだけがスタンする</summary>
+		[Fact]
+		public void AudienceBombStunsOnlyTheDollStandingOnItsTile()
+		{
+			using (var battle = BattleGame.StartLocalBattle("ePOINT", 2, 60))
+			{
+				int[] aAddress = battle.Address(0);
+				battle.Game.GetStatic("AudienceManager", "Instance").CallOn("TopCharacterThrow", battle.Character(0));
+				Assert.True(battle.RunUntil(() => battle.Character(0).Get("m_eState").ToString() == "eSTUN", 300), string.Join(",", battle.Address(0)));
+				Assert.Equal(aAddress, battle.Address(0));
+				Assert.NotEqual(aAddress, battle.Address(1));
+				Assert.NotEqual("eSTUN", battle.Character(1).Get("m_eState").ToString());
+				Assert.Equal(0, battle.Game.ExceptionCount);
+			}
+		}
+
 		/// <summary>プールのガラクタ(プレハブを Instantiate した複製)は、プレハブの速度カーブのキーをそのまま持つ</summary>
 		[Fact]
 		public void PooledJunkKeepsThePrefabsSpeedCurve()

@@ -31,6 +31,23 @@ namespace ScrapDoll.Tests
 			}
 		}
 
+		/// <summary>キーボードが 1P ならホームのトップで一度だけキーボード操作のダイアログが出て、決定で閉じる</summary>
+		[Fact]
+		public void KeyboardPlayerSeesTheKeyboardControlsOnHomeUntilDecide()
+		{
+			using (GameRun game = SystemsTestUtil.StartAtHome("pads 0\n400 Return down\n402 Return up\n"))
+			{
+				object cTop = game.Call("UIScreenManager", "GetPartsUI", game.Enum("UI.EUI_PARTS_ID", "eHOME_TOP"));
+				object cDialog = cTop.Get("m_cKeyboardDialog");
+				Assert.True(game.RunUntil(() => (bool)cDialog.Get("activeSelf"), 300), game.Log);
+				Assert.Equal("小さく押す：右クリック", cDialog.CallOn("GetComponent", game.Type("UIKeyboardDialog")).Get("m_cPetitPush").Get("text"));
+				game.Call("UnityEngine.Input", "LoadScriptText", (game.Frame + 1) + " Return down\n" + (game.Frame + 2) + " Return up\n");
+				game.Run(3);
+				Assert.False((bool)cDialog.Get("activeSelf"));
+				Assert.Equal(0, game.ExceptionCount);
+			}
+		}
+
 		[Fact]
 		public void BattleModeLeadsThroughBattlePrepareToTheBattleScene()
 		{

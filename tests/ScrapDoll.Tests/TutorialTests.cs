@@ -68,7 +68,7 @@ namespace ScrapDoll.Tests
 			game.Run(nHold + nWait);
 		}
 
-		/// <summary>パッドなしでタイトルの Return で始めるとキーボードが 1P になり、移動の説明はキーボードのダイアログから始まって、右矢印を押している間 1P が右へ歩く</summary>
+		/// <summary>パッドなしでタイトルの Return で始めるとキーボードが 1P になり、移動の説明はキーボードのダイアログ(各操作のキー)から始まって、右矢印を押している間 1P が右へ歩く</summary>
 		[Fact]
 		public void KeyboardPlayerWalksWithTheArrowKeysInTheMoveTutorial()
 		{
@@ -77,6 +77,9 @@ namespace ScrapDoll.Tests
 				GameRun game = battle.Game;
 				Assert.True(game.RunUntil(() => game.CurrentScene == "eBATTLE", 600), game.Log);
 				Assert.True(battle.RunUntil(() => battle.Tutorial == "eUPDATE_MOVE/eKEYBOARD_DIALOG", 200), battle.Tutorial);
+				object cDialog = game.Call("UIScreenManager", "GetPartsUI", game.Enum("UI.EUI_PARTS_ID", "eKEYBOARD_OPERATOR_DIALOG"));
+				Assert.Equal("押す：左クリック", cDialog.Get("m_cPush").Get("text"));
+				Assert.Equal("ウィンドウを閉じる：ENTER", cDialog.Get("m_cClose").Get("text"));
 				for (int i = 0; i < 10 && battle.Tutorial != "eUPDATE_MOVE/eUPDATE"; i++) Key(game, "Return", 1, 20);
 				Assert.Equal(new[] { 2, 2 }, battle.Address(0));
 				Key(game, "RightArrow", 20, 10);
