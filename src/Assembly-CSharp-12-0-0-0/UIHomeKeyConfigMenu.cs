@@ -47,7 +47,7 @@ public class UIHomeKeyConfigMenu : UIPartsBase
 						this.m_aMenuButtons[i].m_cActive.SetActive(true);
 						this.m_aMenuButtons[i].m_cDeactive.SetActive(false);
 						this.m_iSelectIndex = i;
-						this.m_eDispMode = UIHomeKeyConfigMenu.UI_MODE.KeyInputMode;
+						this.m_eDispMode = UIHomeKeyConfigMenu.UI_MODE.KeyList;
 					}
 				}
 				else if (this.m_aMenuButtons[i].m_cActive.activeInHierarchy)
@@ -84,12 +84,15 @@ public class UIHomeKeyConfigMenu : UIPartsBase
 			{
 				for (int j = 0; j < this.m_aTempKeyCode.Length; j++)
 				{
-					if (keyCode == this.m_aTempKeyCode[j])
+					if (keyCode == this.m_aTempKeyCode[j] && this.m_iSelectIndex < this.m_aTempKeyCode.Length)
 					{
 						this.m_aTempKeyCode[j] = KeyCode.None;
 					}
 				}
-				this.m_aTempKeyCode[this.m_iSelectIndex] = keyCode;
+				if (this.m_iSelectIndex < this.m_aTempKeyCode.Length)
+				{
+					this.m_aTempKeyCode[this.m_iSelectIndex] = keyCode;
+				}
 				this._ChangeButtonKeyImage(this.m_aTempKeyCode);
 				this.m_eDispMode = UIHomeKeyConfigMenu.UI_MODE.KeyList;
 			}

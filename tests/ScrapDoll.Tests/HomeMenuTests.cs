@@ -216,11 +216,11 @@ namespace ScrapDoll.Tests
 		}
 
 		[Fact]
-		public void KeyConfigPictureStoryAndKeyboardDialogWorkWhenOpened()
+		public void KeyConfigWaitsForAKeyOnlyOnTheItemDecidedOn()
 		{
 			using (var home = new HomeGame())
 			{
-				// キー設定(ホームのメニューからは開かれない): カーソルを移した項目が入力待ちになり、押したキーが入る。
+				// キー設定(ホームのメニューからは開かれない): カーソルを移して決定した項目が入力待ちになり、押したキーが入る。
 				// 同じキーだった項目(既定では 7 つ目が Z)は空になる
 				home.Game.Call("UIUtility", "Open", home.PartsID("eHOME_KEYCONFIG_MENU"));
 				home.Wait(2);
@@ -230,14 +230,30 @@ namespace ScrapDoll.Tests
 				Array aKeys = (Array)cKeyConfig.Get("m_aTempKeyCode");
 				Assert.Equal("Z", aKeys.GetValue(6).ToString());
 				home.Press("Down");
+				Assert.Equal("KeyList", cKeyConfig.Get("m_eDispMode").ToString());
+				home.Press("Return");
 				Assert.Equal("KeyInputMode", cKeyConfig.Get("m_eDispMode").ToString());
 				home.Press("Z");
 				Assert.Equal("KeyList", cKeyConfig.Get("m_eDispMode").ToString());
 				Assert.Equal("Z", aKeys.GetValue(1).ToString());
 				Assert.Equal("None", aKeys.GetValue(6).ToString());
-				home.Game.Call("UIUtility", "Close", home.PartsID("eHOME_KEYCONFIG_MENU"));
-				home.Wait(2);
+				// 12 個目の項目(キーの枠は 11)で押しても止まらず一覧に戻る
+				for (int i = 0; i < 12 && home.Selected != "Button_11"; i++)
+				{
+					home.Press("Down");
+				}
+				Assert.Equal("Button_11", home.Selected);
+				home.Press("Return", "X");
+				Assert.Equal("KeyList", cKeyConfig.Get("m_eDispMode").ToString());
+				Assert.Equal(0, home.Game.ExceptionCount);
+			}
+		}
 
+		[Fact]
+		public void PictureStoryAndKeyboardDialogWorkWhenOpened()
+		{
+			using (var home = new HomeGame())
+			{
 				// 紙芝居: 誤操作を防ぐ 2 秒のあとはスタートボタンで終わる
 				home.Game.Call("UIUtility", "PlayStartMissionStory");
 				home.Wait(2);
