@@ -171,7 +171,8 @@ public class EffectManager : ManagerBase<EffectManager>
 						|| cData.m_eTimeScale == EEFFECT_TIMESCALE.eUNSCALED_ON_UNDER_ONE
 						)
 					{
-						cData.m_cRoot.Simulate(GlobalParam.s_UnscaledDeltaTime, true, false);
+						if ( cData.m_cRoot != null )
+							cData.m_cRoot.Simulate(GlobalParam.s_UnscaledDeltaTime, true, false);
 						cData.m_fTime += GlobalParam.s_UnscaledDeltaTime;
 					}
 					else
@@ -179,7 +180,7 @@ public class EffectManager : ManagerBase<EffectManager>
 						cData.m_fTime += GlobalParam.s_DeltaTime;
                     }
 
-                    if ( cData.m_fTime >= cData.m_cRoot.GetDuration() )
+                    if ( cData.m_cRoot == null || cData.m_fTime >= cData.m_cRoot.GetDuration() )
 					{
 						cData.m_bStop = false;
 						cData.m_cTransform.SetParent(m_cRootTrans);
@@ -195,7 +196,8 @@ public class EffectManager : ManagerBase<EffectManager>
 				|| cData.m_eTimeScale == EEFFECT_TIMESCALE.eUNSCALED_ON_UNDER_ONE
 				)
 			{
-				cData.m_cRoot.Simulate(GlobalParam.s_UnscaledDeltaTime, true, false);
+				if ( cData.m_cRoot != null )
+					cData.m_cRoot.Simulate(GlobalParam.s_UnscaledDeltaTime, true, false);
 				cData.m_fTime += GlobalParam.s_UnscaledDeltaTime;
 			}
 			else
@@ -209,7 +211,7 @@ public class EffectManager : ManagerBase<EffectManager>
 				i++;
 				continue;
 			}
-			else if ( cData.m_fTime < cData.m_cRoot.GetDuration() )
+			else if ( cData.m_cRoot != null && cData.m_fTime < cData.m_cRoot.GetDuration() )
 			{
 				i++;
 				continue;
@@ -924,6 +926,8 @@ public class EffectManager : ManagerBase<EffectManager>
 					cEffectData.m_cTransform.SetParent( cInstance.m_cRootTrans );
 					cEffectData.m_bStop = false;
 				}
+				cInstance.m_lstActive.RemoveAt( i );
+				i --;
 			}
 		}
 	}
@@ -953,6 +957,7 @@ public class EffectManager : ManagerBase<EffectManager>
 				// 親をルートに戻す.
 				cInstance.m_lstEffectPool[ i ].m_cTransform.SetParent( cInstance.m_cRootTrans );
 				cInstance.m_lstEffectPool[ i ].m_bStop = false;
+				cInstance.m_lstActive.Remove( i );
 			}
 		}
 	}
@@ -1121,7 +1126,8 @@ public class EffectManager : ManagerBase<EffectManager>
 	{
 		if ( m_lstActive == null )
 			return ;
-		m_lstActive.Add( nPoolIndex );
+		if ( !m_lstActive.Contains( nPoolIndex ) )
+			m_lstActive.Add( nPoolIndex );
 	}
 
 	private EffectData GetActiveEffect(int nHandle)
