@@ -57,9 +57,24 @@ namespace LANROLIA
 			cData.m_cTrackActor = cTrack;
 			cData.m_cInfo = cInfo;
 			cData.m_nSeID = cInfo.id;
-			cData.m_cAudioSource = GetInstance().m_aAudioSources[nIndex];
+			cData.m_cAudioSource = GetFreeAudioSource( nIndex );
 
 			s_dicAudioTable.Add( cTrack.m_strTrackName, cData );
+		}
+
+		private static AudioSource GetFreeAudioSource( int nIndex )
+		{
+			AudioSource[] aSources = GetInstance().m_aAudioSources;
+			foreach( var cSource in aSources )
+			{
+				bool bUsed = false;
+				foreach( var j in s_dicAudioTable.Values )
+				{
+					if( j.m_cAudioSource == cSource ) { bUsed = true; }
+				}
+				if( !bUsed ) { return cSource; }
+			}
+			return aSources[nIndex];
 		}
 
 		#region TimelineControlBase
@@ -115,6 +130,7 @@ namespace LANROLIA
 			foreach( var j in s_dicAudioTable.Values )
 			{
 				j.m_fPauseTime = j.m_cAudioSource.time;
+				if( !j.m_cAudioSource.isPlaying ) { j.m_cAudioSource.clip = null; }
 				j.m_cAudioSource.Stop();
 			}
 		}
@@ -122,6 +138,7 @@ namespace LANROLIA
 		{
 			foreach( var j in s_dicAudioTable.Values )
 			{
+				if( j.m_cAudioSource.clip == null ) { j.m_fPauseTime = 0.0f; continue; }
 				j.m_cAudioSource.Play();
 				j.m_cAudioSource.time = j.m_fPauseTime;
 				j.m_fPauseTime = 0.0f;
@@ -143,6 +160,8 @@ namespace LANROLIA
 			{
 				return;
 			}
+			s_dicAudioTable[cActor.m_strTrackName].m_cAudioSource.Stop();
+			s_dicAudioTable[cActor.m_strTrackName].m_cAudioSource.clip = null;
 			s_dicAudioTable.Remove( cActor.m_strTrackName );
 		}
 		#endregion
