@@ -66,6 +66,7 @@ namespace LANROLIA
 
 		public List<KeyFrameData> ConvertKeyFrameData()
 		{
+			m_lstKeyFrameTable.Clear();
 			foreach( TimelineAnimationKey cKeyObject in m_lstKeyObjTable )
 			{
 				m_lstKeyFrameTable.Add( cKeyObject.GetKeyData() );
