@@ -293,7 +293,17 @@ namespace UnityEngine
 	{
 		Dictionary<string, AnimationClip> m_dicOverrides = new Dictionary<string, AnimationClip>();
 
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		RuntimeAnimatorController m_cController;
+
+		public AnimatorOverrideController() { }
+		public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
+
+		/// <summary>元のコントローラー(ステートとクリップはそのデータを使う)</summary>
+		public RuntimeAnimatorController runtimeAnimatorController
+		{
+			get { return m_cController; }
+			set { m_cController = value; m_cData = value != null ? value.m_cData : null; }
+		}
 		public AnimationClip this[string name]
 		{
 			get { AnimationClip c; return m_dicOverrides.TryGetValue(name, out c) ? c : null; }

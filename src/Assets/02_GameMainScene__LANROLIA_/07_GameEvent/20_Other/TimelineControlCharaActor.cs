@@ -115,6 +115,8 @@ namespace LANROLIA
 			UnityEngine.AnimatorOverrideController cAnimOverrideCont = m_cAnimator.runtimeAnimatorController as UnityEngine.AnimatorOverrideController;
 			if( cAnimOverrideCont != null ) {
 				m_cAnimOverrideController = UnityEngine.Object.Instantiate( cAnimOverrideCont );
+			} else {
+				m_cAnimOverrideController = new UnityEngine.AnimatorOverrideController( m_cAnimator.runtimeAnimatorController );
 			}
 			m_cAnimator.runtimeAnimatorController = m_cAnimOverrideController;
 		}
@@ -148,6 +150,9 @@ namespace LANROLIA
 				}
 
 				// 現在進行中のクリップ情報を取得
+				if( acNextAnimatorClipInfo.Length == 0 ) {
+					return;
+				}
 				m_cCurrentClipInfo = acNextAnimatorClipInfo[0];
 				hash = UtilHash.GetStringHash( m_cCurrentClipInfo.clip.name );
 
