@@ -220,6 +220,7 @@ public class BattleManager : ManagerBase<BattleManager>
                 SoundManager.PlayBGM(SoundLabel.EBGMID.eID_SND_BGM_BATTLE_BGM_001, 0.0f, 0.0f, true, false);
                 // フィーバーUI閉じる
                 PlayerManager.OnFerverUIEndCallback();
+                EnemyManager.OnFerverUIEndCallback();
                 Time.timeScale = 1.0f;
                 ScrapDollInputManager.ChangeInputType(EINPUT_TYPE.eACTION);
                 UIUtility.Close(UI.EUI_PARTS_ID.eID_BATTLE_TIME_WARNING);
@@ -758,15 +759,15 @@ public class BattleManager : ManagerBase<BattleManager>
                 }
             }
             m_bSuddenDeath = nLiveCnt >= 2;
-            if( !m_bSuddenDeath )
-            {
-                m_lstSuddenDeathPlayerList.Clear();
-            }
 
             bool bCheckSuviver = false;
             if( BattleUtility.GetSurvivalPlayerAliveCount() == 0 && !BattleUtility.IsTeamBattle() )
             {
                 bCheckSuviver = true;
+            }
+            if( !m_bSuddenDeath && !bCheckSuviver )
+            {
+                m_lstSuddenDeathPlayerList.Clear();
             }
 
             if( bCheckSuviver )
