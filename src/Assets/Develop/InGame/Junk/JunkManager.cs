@@ -130,7 +130,7 @@ public class JunkManager : ManagerBase<JunkManager>
 		//生存しているジャンクの数を参照して、常に計算するかジャンクの増減で動的に計算するか判定。
 		
 		//1:100ずつ計算をする分割方式.
-		if (m_nUpdateEndIndex >= nAliveCount)
+		if (m_nUpdateStartIndex > nAliveCount)
 		{
 			if (nAliveCount < FRAME_UPDATE_MAX_COUNT)
 			{
@@ -1243,6 +1243,10 @@ public class JunkManager : ManagerBase<JunkManager>
 				if(cData.m_eLevel == ELEVEL.eLEVEL_1)
 				{
 					cRetJunk = ManagerBase<JunkManager>.Instance.GetCharaHeadLv1JunkObject(cData.m_ePlayerNo);
+					if (cRetJunk == null)
+					{
+						break;
+					}
 					cRetJunk.SetID(EJUMK_ID.eID_JUNK_CHARA_HEAD_LV1);
 					
 					CharaHeadJunkObject cJunkObject = cRetJunk as CharaHeadJunkObject;
@@ -1253,6 +1257,10 @@ public class JunkManager : ManagerBase<JunkManager>
 				if(cData.m_eLevel == ELEVEL.eLEVEL_3)
 				{
 					cRetJunk = ManagerBase<JunkManager>.Instance.GetCharaHeadLv3JunkObject(cData.m_ePlayerNo);
+					if (cRetJunk == null)
+					{
+						break;
+					}
 					cRetJunk.SetID(EJUMK_ID.eID_JUNK_CHARA_HEAD_LV3);
 					
 					CharaHeadJunkObject cJunkObject = cRetJunk as CharaHeadJunkObject;
@@ -1279,12 +1287,23 @@ public class JunkManager : ManagerBase<JunkManager>
 		{
 
 			cHead = ManagerBase<JunkManager>.Instance.GetCharaHeadLv1JunkObject(cKillChara.m_ePlayerNo);
-			cHead.SetID(EJUMK_ID.eID_JUNK_CHARA_HEAD_LV1);
+			if (cHead != null)
+			{
+				cHead.SetID(EJUMK_ID.eID_JUNK_CHARA_HEAD_LV1);
+			}
 		}
 		else if (cKillChara.GetCurrentLevel() == ELEVEL.eLEVEL_3)
 		{
 			cHead = ManagerBase<JunkManager>.Instance.GetCharaHeadLv3JunkObject(cKillChara.m_ePlayerNo);
-			cHead.SetID(EJUMK_ID.eID_JUNK_CHARA_HEAD_LV3);
+			if (cHead != null)
+			{
+				cHead.SetID(EJUMK_ID.eID_JUNK_CHARA_HEAD_LV3);
+			}
+		}
+
+		if (cHead == null)
+		{
+			return null;
 		}
 
 		cHead.enabled = true;
@@ -1304,7 +1323,7 @@ public class JunkManager : ManagerBase<JunkManager>
 	{
 		for (int i = 0; i < m_aPlayerHeadLv1JunkObjects.Length; ++i)
 		{
-			if (m_aPlayerHeadLv1JunkObjects[i].m_ePlayerNo == ePlayerNo)
+			if (m_aPlayerHeadLv1JunkObjects[i] != null && m_aPlayerHeadLv1JunkObjects[i].m_ePlayerNo == ePlayerNo)
 			{
 				if (m_aPlayerHeadLv1JunkObjects[i].cHeadJunkObject.m_bIsAliveFlag == false)
 				{
@@ -1320,7 +1339,7 @@ public class JunkManager : ManagerBase<JunkManager>
 	{
 		for (int i = 0; i < m_aPlayerHeadLv3JunkObjects.Length; ++i)
 		{
-			if (m_aPlayerHeadLv3JunkObjects[i].m_ePlayerNo == ePlayerNo)
+			if (m_aPlayerHeadLv3JunkObjects[i] != null && m_aPlayerHeadLv3JunkObjects[i].m_ePlayerNo == ePlayerNo)
 			{
 				if (m_aPlayerHeadLv3JunkObjects[i].cHeadJunkObject.m_bIsAliveFlag == false)
 				{
