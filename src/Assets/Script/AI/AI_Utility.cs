@@ -832,7 +832,13 @@ public static class AI_Utility
                 break;
             }
         }
-        lstGoalPos = m_lstTempGoalPos;
+        if( m_lstTempGoalPos.Count == 0 )
+        {
+            lstGoalPos = new List<Vector2>();
+            m_cAstarManager.Reset();
+            return false;
+        }
+        lstGoalPos = new List<Vector2>( m_lstTempGoalPos );
         m_cAstarManager.Reset();
         return true;
     }
@@ -881,7 +887,13 @@ public static class AI_Utility
                 break;
             }
         }
-        lstGoalPos = m_lstTempGoalPos;
+        if( m_lstTempGoalPos.Count == 0 )
+        {
+            lstGoalPos = new List<Vector2>();
+            m_cAstarManager.Reset();
+            return false;
+        }
+        lstGoalPos = new List<Vector2>( m_lstTempGoalPos );
         m_cAstarManager.Reset();
         return true;
     }
@@ -932,6 +944,11 @@ public static class AI_Utility
             }
         }
         m_cAstarManager.Reset();
+        if( m_lstTempGoalPos.Count == 0 )
+        {
+            bIsSuccess = false;
+            return null;
+        }
         bIsSuccess = true;
         return m_lstTempGoalPos;
     }
