@@ -390,6 +390,7 @@ public class BattleUtility
                 }
                 break;
             case EGAME_MODE.eMISSION:
+            case EGAME_MODE.eRUSH_MODE:
                 {
                     // 生存者がいないかチェック
                     for (ETEAM_TYPE eType = ETEAM_TYPE.eMIN; eType < ETEAM_TYPE.eMAX; ++eType)
