@@ -44,6 +44,7 @@ public class PlayerManager : ManagerBase<PlayerManager>
     Transform m_cRootTrans;
 
     EINPUT_BEHABIOR[] m_aInputBehabiors = new EINPUT_BEHABIOR[4];     //!< 入力制御
+    EINPUT_BEHABIOR[] m_aPauseInputBehabiors = new EINPUT_BEHABIOR[4];     //!< ポーズ中の入力制御
 
     Dictionary<int, GameObject> m_dicCharaLoadedTable   = new Dictionary<int, GameObject>();    // 読み込み済みの一覧
     List<LoadCharaData>         m_lstLoadList           = new List<LoadCharaData>();    // 読み込み情報
@@ -111,7 +112,7 @@ public class PlayerManager : ManagerBase<PlayerManager>
         {
             if (instance.m_aPlayerCharas[i].m_bNullCharacter) { continue; }
 
-            instance.m_aInputBehabiors[i] = instance.m_aPlayerCharas[i].m_cCharacter.m_cInputBehabior.GetState();
+            instance.m_aPauseInputBehabiors[i] = instance.m_aPlayerCharas[i].m_cCharacter.m_cInputBehabior.GetState();
             instance.m_aPlayerCharas[i].m_cCharacter.m_cInputBehabior.SetState(EINPUT_BEHABIOR.eEND);
         }
     }
@@ -124,7 +125,7 @@ public class PlayerManager : ManagerBase<PlayerManager>
         for (int i = 0; i < instance.m_aPlayerCharas.Length; ++i)
         {
             if (instance.m_aPlayerCharas[i].m_bNullCharacter) { continue; }
-            instance.m_aPlayerCharas[i].m_cCharacter.m_cInputBehabior.SetState(instance.m_aInputBehabiors[i]);
+            instance.m_aPlayerCharas[i].m_cCharacter.m_cInputBehabior.SetState(instance.m_aPauseInputBehabiors[i]);
          }
     }
 
@@ -285,13 +286,13 @@ public class PlayerManager : ManagerBase<PlayerManager>
 
         foreach(var data in ManagerBase<PlayerManager>.Instance.m_aPlayerCharas)
         {
-            GameObject.Destroy( data.m_cCharacter.gameObject );
+            if( data.m_cCharacter != null ) { GameObject.Destroy( data.m_cCharacter.gameObject ); }
             data.m_cCharacter = null;
             data.m_bNullCharacter = true;
             data.m_bIsAlive = false;
             data.m_bCpu = false;
             data.m_bJoin = false;
-            ObjectPoolManager.ResetGameObject( data.m_cResponseBox.gameObject );
+            if( data.m_cResponseBox != null ) { ObjectPoolManager.ResetGameObject( data.m_cResponseBox.gameObject ); }
             data.m_cResponseBox = null;
         }
     }
