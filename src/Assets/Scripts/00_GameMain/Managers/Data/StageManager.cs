@@ -384,6 +384,16 @@ public class StageManager : ManagerBase<StageManager>
             case EBATTLE_MODE.ePOINT: battle_mode = ESTAGE_BATTLE_MODE.ePOINT_SURVIVAL; break;
         }
 
+        // 現在のステージ以外の候補数.
+        int nOtherCount = 0;
+        for (int i = 1; i < DatabaseManager.s_cStageSelect.data.Length; ++i)
+        {
+            StageSelectInfo cInfo = DatabaseManager.s_cStageSelect.data[i];
+            if (cInfo.battle_mode != (int)battle_mode) { continue; }
+            if (!GameParamUtil.IsUnlockStagePack((ESTAGE_PACK_ID)cInfo.pack)) { continue; }
+            if (GetCurrentStageID() != (ESTAGE_ID)GetStageData(cInfo.stage).id) { ++nOtherCount; }
+        }
+
         while (true)
         {
             int length = DatabaseManager.s_cStageSelect.data.Length;
@@ -399,7 +409,7 @@ public class StageManager : ManagerBase<StageManager>
             {
                 StageInfo stage = GetStageData(stageSelect.stage);
 
-                if (GetCurrentStageID() != (ESTAGE_ID)stage.id)
+                if (nOtherCount == 0 || GetCurrentStageID() != (ESTAGE_ID)stage.id)
                 {
                     Instance.m_cCurrentStage = stage;
 
