@@ -37,6 +37,20 @@ namespace UnityEngine
 			return RaycastNonAlloc(ray.origin, ray.direction, results, maxDistance, layerMask);
 		}
 
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DEFAULT_RAYCAST_LAYERS)
+		{
+			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+		}
+
+		/// <summary>一番近い当たり</summary>
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DEFAULT_RAYCAST_LAYERS)
+		{
+			var aHits = new RaycastHit[1];
+			bool bHit = RaycastNonAlloc(origin, direction, aHits, maxDistance, layerMask) > 0;
+			hitInfo = aHits[0];
+			return bHit;
+		}
+
 		/// <summary>アクティブで有効なコライダーの箱に当て、近い順に results に詰めて数を返す(始点が中にある箱には当たらない)</summary>
 		public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DEFAULT_RAYCAST_LAYERS)
 		{

@@ -24,7 +24,7 @@ public static class CollisionUtil
 	{
 		bool bReslut = false;
 
-		bReslut = Physics.RaycastNonAlloc( vPos, vDir, s_cRaycastHits, fDist, nMask) > 0;
+		bReslut = Physics.Raycast( vPos, vDir, out s_cRaycastHits[0], fDist, nMask);
 
 		if(bReslut)
 		{
@@ -38,7 +38,7 @@ public static class CollisionUtil
 	{
 		bool bReslut = false;
 
-		bReslut = Physics.RaycastNonAlloc( cRay,s_cRaycastHits) > 0;
+		bReslut = Physics.Raycast( cRay, out s_cRaycastHits[0]);
 
 		if( bReslut )
 		{
