@@ -318,8 +318,8 @@ public class NPC_BT : MonoBehaviour
 
             Task_Move cTask_Move = new Task_Move(ref m_cNPC_Character, ref m_cParam, ref cDefence_C);
 
-            cAlly_Task2.SetDec(cDec_None);
-            cDefence_C.AddTask(cAlly_Task2);
+            cTask_Move.SetDec(cDec_None);
+            cDefence_C.AddTask(cTask_Move);
 
             cMove_C.AddComposite(cDefence_C);
         }
@@ -584,10 +584,10 @@ public class NPC_BT : MonoBehaviour
 
             Composite_Base cChild = new Com_Sequence(ref m_cNPC_Character, ref m_cParam, "ChildDodge [0]", ref cDodge_C, ref m_cRoot, ref m_cBehabiorAI);
             {
-                Task_Move cTask_Move = new Task_Move(ref m_cNPC_Character, ref m_cParam, ref cDodge_C);
+                Task_Move cTask_Move = new Task_Move(ref m_cNPC_Character, ref m_cParam, ref cChild);
                 cDec_MoveComplete = new Dec_MoveComplete(ref m_cNPC_Character, ref m_cParam, ref m_cBehabiorAI);
                 
-                Task_StopTime cTask_StopTime = new Task_StopTime(ref m_cNPC_Character, ref m_cParam, ref cDodge_C, ref m_cBehabiorAI);
+                Task_StopTime cTask_StopTime = new Task_StopTime(ref m_cNPC_Character, ref m_cParam, ref cChild, ref m_cBehabiorAI);
 
                 cTask_Move.SetDec(cDec_MoveComplete);
 
