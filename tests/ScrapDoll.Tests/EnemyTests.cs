@@ -128,6 +128,23 @@ namespace ScrapDoll.Tests
 			}
 		}
 
+		[Fact]
+		public void EnemiesMoveAgainWhenTheFeverAnnouncementEnds()
+		{
+			using (var battle = StartMission(0))
+			{
+				// 残り時間がフィーバーの時間になると全員止まり、表示が終われば敵も動ける
+				PassRuleDialog(battle);
+				GameRun game = battle.Game;
+				game.GetStatic("BattleManager", "Instance").Set("m_fCurrentTime", 19f);
+				Assert.True(battle.RunUntil(() => (bool)game.Call("BattleManager", "IsFerverTime"), 30));
+				Assert.True(battle.RunUntil(() => battle.TimeScale == 1f, 300));
+				var aEnemies = ((Array)game.Call("EnemyManager", "GetCharacters")).Cast<object>().Where(e => !(bool)e.Get("m_bNullCharacter")).ToArray();
+				Assert.NotEmpty(aEnemies);
+				Assert.All(aEnemies, e => Assert.NotEqual("eEND", e.Get("m_cCharacter").Get("m_cInputBehabior").CallOn("GetState").ToString()));
+			}
+		}
+
 		[Theory]
 		[InlineData(0, 1, 1)]
 		[InlineData(0, 2, 2)]

@@ -97,6 +97,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
 
     private Dictionary<int, GameObject> 	m_dicCharaLoadedTable = new Dictionary<int, GameObject> ();
 	private EINPUT_BEHABIOR[]			   m_aInputBehabiors = new EINPUT_BEHABIOR[(int)EnemyManager.EEMENY_TYPE.eMAX];
+	private EINPUT_BEHABIOR[]			   m_aPauseInputBehabiors = new EINPUT_BEHABIOR[(int)EnemyManager.EEMENY_TYPE.eMAX];
 	
 	private List<LoadCharaData>			   m_lstLoadList = new List<LoadCharaData>();   //!< ロード管理リスト
 
@@ -166,7 +167,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
 		for (int i = 0; i < instance.m_aEnemyCharaDatas.Length; i++)
 		{
 			if (instance.m_aEnemyCharaDatas[i].m_bNullCharacter) { continue; }  // dead chara.
-			instance.m_aInputBehabiors[i]= instance.m_aEnemyCharaDatas[i].m_cCharacter.m_cInputBehabior.GetState();
+			instance.m_aPauseInputBehabiors[i]= instance.m_aEnemyCharaDatas[i].m_cCharacter.m_cInputBehabior.GetState();
 			instance.m_aEnemyCharaDatas[i].m_cCharacter.m_cInputBehabior.SetState(EINPUT_BEHABIOR.eEND);
 		}
 	}
@@ -177,7 +178,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
 		for (int i = 0; i < instance.m_aEnemyCharaDatas.Length; i++)
 		{
 			if (instance.m_aEnemyCharaDatas[i].m_bNullCharacter) { continue; }  // dead chara.
-			instance.m_aEnemyCharaDatas[i].m_cCharacter.m_cInputBehabior.SetState(instance.m_aInputBehabiors[i]);
+			instance.m_aEnemyCharaDatas[i].m_cCharacter.m_cInputBehabior.SetState(instance.m_aPauseInputBehabiors[i]);
 		}
 	}
 
@@ -326,7 +327,7 @@ public class EnemyManager : ManagerBase<EnemyManager>
     /// </summary>
     public static void SetPlayerCharacter(ECHARACTER_NO ePlayerNo, EPLAYER_CHARACTER_ID eID )
     {
-        int nIndex = (int)ePlayerNo;
+        int nIndex = (int)ePlayerNo - 4;
         EnemyManager.Instance.m_aEnemyCharaDatas[nIndex].m_ePlayerID = eID;        
     }
 
