@@ -609,6 +609,10 @@ public class JunkObject : BaseObject
                     m_bMoveEnableFlag = false;
                     return;
                 }
+                if ( m_cTargetChara == null )
+                {
+                    return;
+                }
             }
 
             if ( cPlayer.m_bInvincibleFlag )
