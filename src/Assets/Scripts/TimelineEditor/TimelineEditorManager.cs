@@ -6,6 +6,7 @@ namespace LANROLIA
     /// <summary>
     /// 追加トラック種
     /// </summary>
+    [System.Serializable]
     public class TimelineTrackSaveCommonData
     {
         /// <summary>識別ID</summary>
