@@ -380,6 +380,7 @@ namespace LANROLIA
         /// </summary>
         private void StopTimeline()
         {
+            StopAllCoroutines();
             s_fPlayingTime = 0f;
             s_bPlaying = false;
 
