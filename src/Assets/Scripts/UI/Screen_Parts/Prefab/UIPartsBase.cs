@@ -1170,6 +1170,7 @@ public class UIPartsBase : MonoBehaviour
         {
             for (int i = 0; i < m_acSameComponents.Length; i++)
             {
+                m_acSameComponents[i].m_vOriginPosition = m_vOriginPosition;
                 m_acSameComponents[i].Hide();
                 m_acSameComponents[i].m_bHide = true;
             }
