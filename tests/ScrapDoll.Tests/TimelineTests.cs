@@ -56,7 +56,7 @@ namespace ScrapDoll.Tests
 		}
 
 		// コマンドメニューの並び(TimelineDefine.COMMAND_LIST)
-		const int COMMAND_CAMERA = 2, COMMAND_OTHER_ACTOR = 7, COMMAND_TRANSFORM = 10, COMMAND_OTHER = 12;
+		const int COMMAND_CAMERA = 2, COMMAND_EFFECT = 3, COMMAND_OTHER_ACTOR = 7, COMMAND_TRANSFORM = 10, COMMAND_OTHER = 12;
 
 		/// <summary>イベントのアクター表(TimelineEventManager に登録されたもの)から種類とトラックで探す</summary>
 		static object EventActor(GameRun game, string strCommand, Func<object, bool> cMatch)
@@ -241,6 +241,9 @@ namespace ScrapDoll.Tests
 				object[] aKeys = Keys(game, 0, 0);
 				Assert.Equal(new[] { 0.5f, 1.23f, 2f }, aKeys.Select(k => (float)k.Get("m_fTime")));
 				Assert.Equal(new[] { 3f, 2f, 0f }, aKeys.Select(k => Axis(k.Get("m_vValue"), "x")));
+
+				// エフェクトのコマンドはプレハブのファイルがなくても選べる
+				AddKey(game, COMMAND_EFFECT, 0, 0f);
 				Assert.Equal(0, game.ExceptionCount);
 			}
 		}

@@ -30,13 +30,14 @@ namespace LANROLIA
                 cData.m_lstSubCommandList.Add(cSubCommand);
 
                 // エフェクトで使うファイル名をリストに登録しておく
+                m_lstFilePathList.Add(string.Empty);
                 string[] strLocalPath = Directory.GetFiles(Application.dataPath + "/Prefab/Effects/", "*.prefab", SearchOption.AllDirectories);
                 foreach (string strFilePath in strLocalPath)
                 {
                     string strFileName = Path.GetFileName(strFilePath);
                     if (strFileName.IndexOf(m_aEffectDB.data[nLoopCnt].str_file_name) >= 0)
                     {
-                        m_lstFilePathList.Add(strFilePath.Replace(Application.dataPath, "Assets"));
+                        m_lstFilePathList[m_lstFilePathList.Count - 1] = strFilePath.Replace(Application.dataPath, "Assets");
                         break;
                     }
                 }
