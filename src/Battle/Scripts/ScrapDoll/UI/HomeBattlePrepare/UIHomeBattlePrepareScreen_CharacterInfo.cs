@@ -305,6 +305,11 @@ public class UIHomeBattlePrepareScreen_CharacterInfo : MonoBehaviour
 			//プレイヤー1&CPU機能の場合.
 			if(m_bConnect == true)
 			{
+				bool bReadyOk = (m_eSeqState == ESEQ_STATE.eREADY_OK);
+				if(bReadyOk)
+				{
+					this.CancelReadyOk();
+				}
 				if (GameParam.GetGameMode() == GameDefine.EGAME_MODE.eLOCAL_BATTLE)
 				{
 					GameParam.GetPlayerParam(m_ePlayerNo).m_nModeIndex = 1;
@@ -325,9 +330,8 @@ public class UIHomeBattlePrepareScreen_CharacterInfo : MonoBehaviour
 				}
 				this.SetConnectMode(false);
 				UpdateSelectArrow(true);
-				if(m_eSeqState == ESEQ_STATE.eREADY_OK)
+				if(bReadyOk)
 				{
-					this.CancelReadyOk();
 					m_cParentScreen.CancelReadyOkPlayer(m_ePlayerNo, true);
 					return false;
 				}
