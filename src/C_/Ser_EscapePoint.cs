@@ -35,7 +35,7 @@ public class Ser_EscapePoint : Service_Base
         Character cTarget = m_cParam.m_cTargetChara;
         Vector3 vOtherPosition = cTarget.GetSelfTrans().localPosition;
         Vector3 vSelfPosition = m_cSelf.GetSelfTrans().localPosition;
-        Vector3 vTargetDirec = (vOtherPosition - vSelfPosition).normalized;
+        Vector3 vTargetDirec = (vSelfPosition - vOtherPosition).normalized;
 
         CharacterUtil.GetDirection_ToHorizontal(ref eDirecH, vTargetDirec.x);
         CharacterUtil.GetDirection_ToVertical(ref eDirecV, vTargetDirec.z);
