@@ -36,7 +36,7 @@ public class Ser_SetNearPlayer : Service_Base
         PlayerManager.PlayerCharacterData[] playerData = PlayerManager.GetCharacters();
 
         //最小値を見つける探査法(これがベスト)
-        int nRetNum = 0;
+        int nRetNum = -1;
         int nMinRange = 999;
         Character cTarget = null;
 
@@ -64,13 +64,16 @@ public class Ser_SetNearPlayer : Service_Base
 
             // コスト合計が一番小さいやつを探す
             int nSumMinRange = AI_Utility.CalcCost(ref m_cSelfAddress, ref m_cOtherAddress);
-            if (nMinRange > nSumMinRange)
+            if (nRetNum < 0 || nMinRange > nSumMinRange)
             {
                 nMinRange = nSumMinRange;
                 nRetNum = i;
             }
         }
 
-        m_cParam.m_cTargetChara = playerData[nRetNum].m_cCharacter;
+        if (nRetNum >= 0)
+        {
+            m_cParam.m_cTargetChara = playerData[nRetNum].m_cCharacter;
+        }
     }
 }
