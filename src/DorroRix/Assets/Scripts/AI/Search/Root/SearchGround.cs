@@ -1901,11 +1901,11 @@ public class SearchGround : RootSearch
                 CharacterUtil.GetDirection_ToHorizontal(ref eDir_Horizontal, vDir.x);
                 CharacterUtil.GetDirection_ToVertical(ref eDir_Vertical, vDir.z);
 
-                switch (eDir_Vertical)
+                switch (eDir_Horizontal)
                 {
                     case EMOVE_DIRECTION.eMIN:
                         {
-                            for (int x = 2; x > 2; x--)
+                            for (int x = 2; x > 0; x--)
                             {
                                 int t_X = x + m_cSelf.m_cAddress.x;
                                 int t_Z = m_cSelf.m_cAddress.y;
@@ -1919,9 +1919,9 @@ public class SearchGround : RootSearch
                                 }
                             }
 
-                            if (eDir_Horizontal == EMOVE_DIRECTION.eTOP)
+                            if (eDir_Vertical == EMOVE_DIRECTION.eTOP)
                             {
-                                for (int z = 2; z > 2; z--)
+                                for (int z = 2; z > 0; z--)
                                 {
                                     int t_X = m_cSelf.m_cAddress.x;
                                     int t_Z = m_cSelf.m_cAddress.y + z;
@@ -1938,7 +1938,7 @@ public class SearchGround : RootSearch
                             // キャラクターが下にいたとき
                             else
                             {
-                                for (int z = 2; z > 2; z--)
+                                for (int z = 2; z > 0; z--)
                                 {
                                     int t_X = m_cSelf.m_cAddress.x;
                                     int t_Z = m_cSelf.m_cAddress.y - z;
@@ -1957,7 +1957,7 @@ public class SearchGround : RootSearch
                     case EMOVE_DIRECTION.eLEFT:
                         {
                             // カーソルの横幅プラス一マスか
-                            for (int x = 2; x > 2; x--)
+                            for (int x = 2; x > 0; x--)
                             {
                                 int t_X = m_cSelf.m_cAddress.x - x;
                                 int t_Z = m_cSelf.m_cAddress.y;
@@ -1972,9 +1972,9 @@ public class SearchGround : RootSearch
                             }
 
                             // キャラクターが上にいたとき
-                            if (eDir_Horizontal == EMOVE_DIRECTION.eTOP)
+                            if (eDir_Vertical == EMOVE_DIRECTION.eTOP)
                             {
-                                for (int z = 2; z > 2; z--)
+                                for (int z = 2; z > 0; z--)
                                 {
                                     int t_X = m_cSelf.m_cAddress.x;
                                     int t_Z = m_cSelf.m_cAddress.y + z;
@@ -1991,7 +1991,7 @@ public class SearchGround : RootSearch
                             // キャラクターが下にいたとき
                             else
                             {
-                                for (int z = 2; z > 2; z--)
+                                for (int z = 2; z > 0; z--)
                                 {
                                     int t_X = m_cSelf.m_cAddress.x;
                                     int t_Z = m_cSelf.m_cAddress.y - z;
