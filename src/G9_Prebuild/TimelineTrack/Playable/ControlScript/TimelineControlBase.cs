@@ -12,8 +12,8 @@ namespace LANROLIA {
         }
 
         protected void RegisterControl<T>(ECOMMAND_TYPE eType, T cThis) where T : TimelineControlBase {
-            if (!s_dicControlTable.ContainsKey(eType)) {
-                s_dicControlTable.Add(eType, cThis);
+            if (!s_dicControlTable.ContainsKey(eType) || s_dicControlTable[eType] == null) {
+                s_dicControlTable[eType] = cThis;
             } else {
                 Debug.LogErrorFormat("[RegisterControl]既に登録されています。{0}", eType);
             }
