@@ -222,7 +222,7 @@ public abstract class RootSearch : Service_Base
 
 		for( i = 0; i < nSquares - 1; i++ )
 		{
-			m_aZValue[ 0, nLocalIndex_Z++ ] = nPointZ++;
+			m_aZValue[ 0, nLocalIndex_Z++ ] = nSquares;
 		}
 
 		nIndex = nLocalIndex;
@@ -1049,7 +1049,7 @@ public abstract class RootSearch : Service_Base
 			return	false;
 		}
 
-		m_cParam.m_lstMoveToGoal = m_lstTempGoalPos;
+		m_cParam.m_lstMoveToGoal = new List< Vector2 >( m_lstTempGoalPos );
 		m_cParam.m_nMoveToGoalIndex = 0;
 
 		m_cAstarManagaer.Reset();
