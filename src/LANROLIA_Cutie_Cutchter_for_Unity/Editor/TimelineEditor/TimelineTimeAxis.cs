@@ -129,7 +129,7 @@ namespace LANROLIA
 
 				// 視覚化用
 				double dMod = 0.1f;
-				if(dValue % dMod != 0.0f)
+				if(i_ % (int)System.Math.Round(dMod * 100) != 0)
 				{
 					cTimeTrans.anchoredPosition = new Vector2(cTimeTransBase.anchoredPosition.x, cTimeTransBase.anchoredPosition.y - 10.0f);
 					cLineTrans.anchoredPosition = new Vector2(cLineTransBase.anchoredPosition.x, cLineTransBase.anchoredPosition.y - 10.0f);
