@@ -296,7 +296,7 @@ public class UIHomeBattlePrepareTeamSetting : UIPartsBase
 				// キャンセル
 				if( ScrapDollInputManager.IsCancel() )
 				{
-					if( ScrapDollInputManager.GetGamePadOperatorIndex() == GamePad.Index.One )
+					if( ScrapDollInputManager.GetGamePadOperatorIndex() == GamePad.Index.One && m_lstReadyOkHistory.Count > 0 )
 					{
 						int nLastIndex	= m_lstReadyOkHistory.Count-1;
 						int nLastPlayer	= m_lstReadyOkHistory[nLastIndex];
