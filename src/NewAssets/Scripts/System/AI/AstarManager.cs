@@ -151,7 +151,7 @@ public class AstarManager
     {
         int nX = cParent.GetX();
         int nZ = cParent.GetZ();
-        int nCost = cParent.GetCost();
+        int nCost = cParent.GetCost() + 1;
 
         Open(nX - 1, nZ, nCost, cParent);
         Open(nX, nZ - 1, nCost, cParent);
