@@ -82,7 +82,7 @@ public class Com_AllyDefence : Com_Loop
             return false;
         }
 
-        return false;
+        return true;
     }
 
 
