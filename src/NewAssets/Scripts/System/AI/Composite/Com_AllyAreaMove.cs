@@ -108,6 +108,7 @@ public class Com_AllyAreaMove : Com_Loop
                     {
                         m_nCurrentIndex = (int)EORDER_LIST.eMOVE;
                         m_eState = ESTATE.eMOVE_ALLY_AREA;
+                        return true;
                     }
                     m_nCurrentIndex = (int)EORDER_LIST.eWAIT;
                 }
