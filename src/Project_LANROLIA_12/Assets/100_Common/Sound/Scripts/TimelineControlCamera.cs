@@ -173,7 +173,7 @@ namespace LANROLIA {
 		}
 
 		public override void AllDeleteActor() {
-			DeleteActor(null);
+			DeleteActor(s_cCameraTrack != null ? s_cCameraTrack.m_cTrackActor : null);
 		}
 
 		public override void DeleteActor(TrackActorData cActor) {
