@@ -66,6 +66,10 @@ public class TimelineEventCharaActor : TimelineEventActorBase
 
     public override void PlayAnimation(string strAnimName)
     {
+        if (m_cAnimator == null)
+        {
+            return;
+        }
         int nAnimatorIndex = 0;
         var cStateInfo = m_cAnimator.GetCurrentAnimatorStateInfo( 0 );
         AnimationClip[] clips = m_cOriginRuntimeController.animationClips;
@@ -176,15 +180,18 @@ public class TimelineEventCharaActor : TimelineEventActorBase
             m_cCollider.enabled = false;
         }
 
-        // Animatorパラメータ初期化.
-        AnimationManager.DefaultAnimatorParameter(m_cAnimator);
+        if (m_cAnimator != null)
+        {
+            // Animatorパラメータ初期化.
+            AnimationManager.DefaultAnimatorParameter(m_cAnimator);
 
-        // OverrideController 割り込み.
-        m_cAnimator.runtimeAnimatorController = m_cOverrideController;
+            // OverrideController 割り込み.
+            m_cAnimator.runtimeAnimatorController = m_cOverrideController;
 
-        m_bApplyRootMotion = m_cAnimator.applyRootMotion;
-        // RootMotionはオフ.
-        m_cAnimator.applyRootMotion = false;
+            m_bApplyRootMotion = m_cAnimator.applyRootMotion;
+            // RootMotionはオフ.
+            m_cAnimator.applyRootMotion = false;
+        }
 
         if (m_bBossRobot == false)
         {
@@ -205,7 +212,10 @@ public class TimelineEventCharaActor : TimelineEventActorBase
             m_cTransform.localScale = m_vStartScale;
 
             // Animatorパラメータ初期化.
-            AnimationManager.DefaultAnimatorParameter(m_cAnimator);
+            if (m_cAnimator != null)
+            {
+                AnimationManager.DefaultAnimatorParameter(m_cAnimator);
+            }
         }
         
         // 当たり判定を戻す.
@@ -215,10 +225,13 @@ public class TimelineEventCharaActor : TimelineEventActorBase
             m_cRigidBody.isKinematic = m_bRigidbodyIsKinematic;
         }
         
-        // OverrideController 元に戻す.
-        m_cAnimator.runtimeAnimatorController = m_cOriginRuntimeController;
-        // RootMotion変更前に戻す.
-        m_cAnimator.applyRootMotion = m_bApplyRootMotion;
+        if (m_cAnimator != null)
+        {
+            // OverrideController 元に戻す.
+            m_cAnimator.runtimeAnimatorController = m_cOriginRuntimeController;
+            // RootMotion変更前に戻す.
+            m_cAnimator.applyRootMotion = m_bApplyRootMotion;
+        }
         m_bApplyRootMotion = false;
 
         if (m_bBossRobot == false)
