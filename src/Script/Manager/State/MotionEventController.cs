@@ -115,6 +115,7 @@ public class MotionEventController : MonoBehaviour
 				cData.m_cMotionEventData = motionEventData;
 				cData.m_nClipNameHash = hashCode;
 				cData.m_fMotionLength = aClipInfo[0].clip.length;
+				cData.m_nCurrentLoopCount = 0;
 			}
 			if (m_cNextMotionEventData.m_nClipNameHash == hashCode)
 			{
