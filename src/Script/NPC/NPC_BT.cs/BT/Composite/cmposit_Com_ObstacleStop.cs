@@ -104,7 +104,7 @@ public class Com_ObstacleStop : Composite_Base
         //待ちなら
         if(m_nCurrentIndex == 0)
         {
-            CheckNextIndex();
+            CheckDecorator();
         }
         else
         { 
