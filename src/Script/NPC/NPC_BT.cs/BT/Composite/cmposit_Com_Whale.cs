@@ -142,6 +142,7 @@ public class Com_Whale : Com_Loop
         base.Reset();
 
         m_vTargetPos    = GlobalParam.vZero;
+        m_eState        = ESTATE.eNONE;
         m_bInitFlag     = false;
     }
 
