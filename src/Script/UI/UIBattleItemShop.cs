@@ -66,6 +66,11 @@ public class UIBattleItemShop : UIPartsBase
         {
             if (m_aItemShopList[i].m_cShop == null)
             {
+                if (IsShopShown(cShop))
+                {
+                    continue;
+                }
+
                 // 空きが見つかった！
                 m_aItemShopList[i].m_cShop = cShop;
             }
@@ -84,6 +89,18 @@ public class UIBattleItemShop : UIPartsBase
                 return;
             }
         }
+    }
+
+    private bool IsShopShown(ItemShop cShop)
+    {
+        for (int i = 0; i < m_aItemShopList.Length; i++)
+        {
+            if (m_aItemShopList[i].m_cShop != null && m_aItemShopList[i].m_cShop.m_nUuID == cShop.m_nUuID)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public void HideShopBuyItem(ItemShop cShop)
