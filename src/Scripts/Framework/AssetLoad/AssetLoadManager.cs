@@ -75,6 +75,9 @@ public class AssetLoadManager : ManagerBase<AssetLoadManager> {
 	}
 	private static IEnumerator Unload_Inner(AssetLoadHandle cAssetLoadHandle, EASSET_LOAD_OWNER eOwner) {
 		yield return new WaitForSeconds(3f);
+		if ((cAssetLoadHandle as AssetLoadObject).GetRefCountTotal() > 0) {
+			yield break;
+		}
 		Instance.m_dicAssetObjectTable.Remove(cAssetLoadHandle.GetAssetResPath());
 		cAssetLoadHandle.Unload(eOwner);
 		cAssetLoadHandle = null;
@@ -125,6 +128,7 @@ public class AssetLoadManager : ManagerBase<AssetLoadManager> {
 		if (!work.IsLoading()) {
 			// 読込済みだった
 			if (work.GetLoadState() == EASSET_LOAD_STATE.eSUCCESS) {
+				work.AddRefCount(eOwner);
 				return work;
 			}
 			work.LoadAsset_AssetBundle<Type>(strAssetPath, eOwner);
@@ -152,6 +156,7 @@ public class AssetLoadManager : ManagerBase<AssetLoadManager> {
 		if (!work.IsLoading()) {
 			// 読込済みだった
 			if (work.GetLoadState() == EASSET_LOAD_STATE.eSUCCESS) {
+				work.AddRefCount(eOwner);
 				return work;
 			}
 			work.LoadAssetMultiSprite_AssetBundle<Type>(strAssetPath, eOwner);
