@@ -102,6 +102,7 @@ public class AssetLoadObject : AssetLoadHandle {
 				if (bIsComplete) {
 					if (m_bMemoryLoadOnly) {
 						m_eLoadState = EASSET_LOAD_STATE.eSUCCESS;
+						m_bLoading = false;
 						m_eLoadAssetBundleState.ChangeSequence(ELOADSTATE_ASSET_BUNDLE.eFINISH);
 					} else {
 						if (m_bLoadMultiSprite) {
@@ -221,7 +222,7 @@ public class AssetLoadObject : AssetLoadHandle {
 				if (m_lstDependenciesAssetHandles[i] == null) {
 					continue;
 				}
-				AssetLoadManager.Unload(ref m_lstDependenciesAssetHandles[i], eOwner);
+				AssetLoadManager.Unload(ref m_lstDependenciesAssetHandles[i], EASSET_LOAD_OWNER.eASSET_LOAD_JOB);
 			}
 			m_lstDependenciesAssetHandles = null;
 			m_cAssetBundleRequest = null;
