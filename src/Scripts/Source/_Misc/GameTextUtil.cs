@@ -39,7 +39,7 @@ public static class GameTextUtil
 		strDest = strSrc.Replace("\n\r\n", "\n");
 		
 		//	"\n"をdatabaseに登録している場合は修正.
-		strDest = strDest.Replace("\u0080\\n", "\n");
+		strDest = strDest.Replace("\\n", "\n");
 
 		return strDest;
 	}
