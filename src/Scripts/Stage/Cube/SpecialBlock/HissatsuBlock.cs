@@ -316,9 +316,9 @@ public class HissatsuBlock : SpecialBlock
 	/// </summary>
 	public bool IsHit(int nAddressX, int nAddressZ, float fPosY)
 	{
-		for (int x = -2; x < 2; ++x)
+		for (int x = -2; x <= 2; ++x)
 		{
-			for (int z = -2; z < 2; ++z)
+			for (int z = -2; z <= 2; ++z)
 			{
 				int nTargetAddressX = m_cFieldAddress.x + x;
 				int nTargetAddressZ = m_cFieldAddress.y + z;
