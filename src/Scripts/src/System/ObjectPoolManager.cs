@@ -216,6 +216,7 @@ public class ObjectPoolManager : ManagerBase<ObjectPoolManager>
 			foreach ( PoolObject objData in aObjList )
 			{
 				GameObject	cObj	= objData.m_cSelf;
+				if ( cObj == null ) { continue; }
 				cObj.transform.SetParent( ManagerBase<ObjectPoolManager>.Instance.m_cRootTrans );
 				cObj.transform.localPosition = GlobalParam.s_vDisablePos3;
 
