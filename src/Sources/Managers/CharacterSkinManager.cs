@@ -236,6 +236,9 @@ public class CharacterSkinManager : ManagerBase<CharacterSkinManager> {
 		}
 		int nLv = (int)eLevel;
 		Material cMaterial = Instance.m_dicCharaSkinTable[ nSkinID ].m_aCharaSkinMaterials[ nLv ];
+		if ( cMaterial == null ) {
+			return null;
+		}
 
 		return UnityEngine.Object.Instantiate( cMaterial );
 	}
@@ -249,6 +252,9 @@ public class CharacterSkinManager : ManagerBase<CharacterSkinManager> {
 		}
 		int nLv = (int)eLevel;
 		Material cMaterial = Instance.m_dicCharaSkinTable[ nSkinID ].m_aCharaSkinMaterials[ nLv ];
+		if ( cMaterial == null ) {
+			return null;
+		}
 
 		return UnityEngine.Object.Instantiate( cMaterial );
 	}
