@@ -1798,7 +1798,7 @@ public class RuntimeMisc
 			fieldType = fi.FieldType;
 			fieldData = fi.GetValue( obj );
 
-			found = fieldData != null;
+			found = fieldData != null && !( fi.IsStatic && type.IsValueType && fieldType == type );
 			if ( found ) {
 				//	データ本体なら除く
 				found = !obj.Equals( fieldData );
@@ -2171,6 +2171,7 @@ public class RuntimeMisc
 			long tickMod = dt.Ticks;
 			tickMod -= withoutMod.Ticks;
 			_ModTick = ( int ) tickMod;
+			_isValid = false;
 		}
 
 		//	ミリ秒以下を摘出する前の値を取得
