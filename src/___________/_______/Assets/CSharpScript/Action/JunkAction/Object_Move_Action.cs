@@ -762,12 +762,12 @@ public class Object_Move_Action : MonoBehaviour
         {
             case EMOVE_DIRECTION.eTOP:
             case EMOVE_DIRECTION.eBOTTOM:
-                nResult = (int)(vEnd.z - vStart.z);
+                nResult = (int)(vEnd.z - vCurrent.z);
                 break;
 
             case EMOVE_DIRECTION.eMIN:
             case EMOVE_DIRECTION.eLEFT:
-                nResult = (int)(vEnd.x - vStart.x);
+                nResult = (int)(vEnd.x - vCurrent.x);
                 break;
         }
 
