@@ -1109,6 +1109,7 @@ public class NormalCube : BaseObject
                     lstCharacters[c].m_cAddress.y == nArrowZ)
                 {
                     lstCharacters.RemoveAt(c);
+                    continue;
                 }
             }
 
@@ -1130,7 +1131,7 @@ public class NormalCube : BaseObject
             }
 
             // すでに押しだされているキャラなら除外
-            bool bIsNew = false;
+            bool bIsNew = true;
             if (m_lstInvolvedCharacter.Count == 0)
             {
                 bIsNew = true;
@@ -1138,9 +1139,9 @@ public class NormalCube : BaseObject
 
             for (int i = 0; i < m_lstInvolvedCharacter.Count; ++i)
             {
-                if (m_lstInvolvedCharacter[i].cCharacter.m_nUuID != lstCharacters[c].m_nUuID)
+                if (m_lstInvolvedCharacter[i].cCharacter.m_nUuID == lstCharacters[c].m_nUuID)
                 {
-                    bIsNew = true;
+                    bIsNew = false;
                     break;
                 }
             }
