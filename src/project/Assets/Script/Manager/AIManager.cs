@@ -174,7 +174,7 @@ public class AIManager : ManagerBase<AIManager>
 		before = -nSquares + 1;
 		for( int j = 0 ; j < nSquares - 1 ; j ++ )
 		{
-			m_aZValue[ cnt2 ++ ] = before ++;
+			m_aZValue[ cnt2 ++ ] = nSquares;
 		}
 
 		nIndex = cnt;
@@ -472,7 +472,7 @@ public class AIManager : ManagerBase<AIManager>
 
 					if( m_lstPlayerMoveCharas.Contains( cEnemyChara ) == false )
 					{// リストに入っていなければ設定
-						m_listBTrees[ i ].OnPlayerMove_RushVer();
+						m_listBTrees[ nRandomID ].OnPlayerMove_RushVer();
 						m_lstPlayerMoveCharas.Add( cEnemyChara );
 						break;
 					}
@@ -1042,6 +1042,10 @@ public class AIManager : ManagerBase<AIManager>
 
 		foreach( KeyValuePair< int , List<ChainEnemyData> > cData in dicEnemys )
 		{
+			if( cData.Key != nEnemyType )
+			{
+				continue;
+			}
 			for( int i = 0 ; i < cData.Value.Count ; i ++ )
 			{
 				cData.Value[i].m_cSelf.PlayerEscape(nX , nZ);
