@@ -595,6 +595,10 @@ public class SoundManager : ManagerBase<SoundManager>
 				break;
 			}
 		}
+		else if( cLoadRequest.m_eType == SoundObject.ESOUNDTYPE.eTYPE_BGM && m_cAudioClipBGM != null && m_cAudioClipBGM[cLoadRequest.m_nIndex] != null )
+		{
+			m_cAudioClipBGM[cLoadRequest.m_nIndex].m_eReadStatus = SoundCustomAudioClip.EREAD_STATUS.eNONE;
+		}
 	}
 
 	/// <summary>
@@ -1078,6 +1082,11 @@ public class SoundManager : ManagerBase<SoundManager>
 			{
 				//読込開始.
 				this.StartReadBGM_Inner( ePlayBGM , true );
+
+				if( m_cAudioClipBGM[nIndex] == null )
+				{
+					return ERROR_HANDLE;
+				}
 
 				m_cAudioClipBGM[nIndex].m_eReadStatus	= SoundCustomAudioClip.EREAD_STATUS.eREADING;
 				m_cAudioClipBGM[nIndex].m_bAutoRelease	= bAutoRelease;
