@@ -298,6 +298,10 @@ public class UIScreenManager : ManagerBase<UIScreenManager> {
 			return; 
 		}
 		
+		if( m_bAdditiveScreen && nBackCount > 1 ) {
+			StartScreenClose( m_lstCacheScreenList[ nIndex + nBackCount - 1 ] );
+		}
+		
 		// バックしたスクリーンは削除.
 		m_lstCacheScreenList.RemoveRange( nIndex, nBackCount+1 );
 		
@@ -306,6 +310,9 @@ public class UIScreenManager : ManagerBase<UIScreenManager> {
 
 		if( !m_bAdditiveScreen ) {
 			m_bPreScreenOpen = false;
+		} else if( nBackCount > 1 ) {
+			m_bPreScreenOpen = false;
+			m_bAdditiveScreen = false;
 		} else {
 			m_bPreScreenOpen = true;
 			m_bAdditiveScreen = false;
