@@ -59,6 +59,9 @@ public class TimelineEventManager : ManagerBase<TimelineEventManager>
     //再生前のタイムスケール
     private float m_fPreTimeScale = 1f;
 
+    //一時停止前のタイムスケール
+    private float m_fPauseTimeScale = 1f;
+
     //再生基点
     private Vector3 m_vPlayPoint = GlobalParam.vZero;
     private Vector3 m_vPlayAngle = GlobalParam.vZero;
@@ -382,12 +385,12 @@ public class TimelineEventManager : ManagerBase<TimelineEventManager>
         TimelineEventActorBase cActor = null;
 
         //エフェクトの場合はトラック単位で必要
-        if (eActorType == LANROLIA.ECOMMAND_TYPE.eEFFECT)
+        if (eActorType == LANROLIA.ECOMMAND_TYPE.eEFFECT && s_dicEventActorTable.ContainsKey(cActorTrackData.m_nCommandType))
         {
             List<TimelineEventActorBase> cActorList = s_dicEventActorTable[cActorTrackData.m_nCommandType];
             cActor = TimelineEventEffectActor.GetEffectActor(ref cActorList, cActorTrackData.m_nTrackId);
         }
-        else if (eActorType == LANROLIA.ECOMMAND_TYPE.eSE || eActorType == LANROLIA.ECOMMAND_TYPE.eCHARA || eActorType == LANROLIA.ECOMMAND_TYPE.eOBJECT)
+        else if ((eActorType == LANROLIA.ECOMMAND_TYPE.eSE || eActorType == LANROLIA.ECOMMAND_TYPE.eCHARA || eActorType == LANROLIA.ECOMMAND_TYPE.eOBJECT) && s_dicEventActorTable.ContainsKey(cActorTrackData.m_nCommandType))
         {
             cActor = s_dicEventActorTable[cActorTrackData.m_nCommandType].Find((value) => (value.IsPlayableActor() && value.GetTrackID() == cActorTrackData.m_nTrackId));
         }
@@ -726,8 +729,8 @@ public class TimelineEventManager : ManagerBase<TimelineEventManager>
         {
             return;
         }
-        Instance.m_fPreTimeScale = Time.timeScale;
-        Time.timeScale = Instance.m_fPreTimeScale;
+        Instance.m_fPauseTimeScale = Time.timeScale;
+        Time.timeScale = 0f;
 
         foreach (var pair in s_dicEventActorTable)
         {
@@ -751,7 +754,7 @@ public class TimelineEventManager : ManagerBase<TimelineEventManager>
         {
             return;
         }
-        Time.timeScale = Instance.m_fPreTimeScale;
+        Time.timeScale = Instance.m_fPauseTimeScale;
 
         foreach (var pair in s_dicEventActorTable)
         {
