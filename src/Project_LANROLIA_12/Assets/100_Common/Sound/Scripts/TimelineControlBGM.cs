@@ -78,10 +78,12 @@ namespace LANROLIA {
 
 		public override void PauseTimeline() {
 			m_fPauseTime = m_cAudioSource.time;
+			if( !m_cAudioSource.isPlaying ) { m_cAudioSource.clip = null; }
 			m_cAudioSource.Stop();
 		}
 
 		public override void ReplayTimeline() {
+			if( m_cAudioSource.clip == null ) { m_fPauseTime = 0.0f; return; }
 			m_cAudioSource.Play();
 			m_cAudioSource.time = m_fPauseTime;
 			m_fPauseTime = 0.0f;
