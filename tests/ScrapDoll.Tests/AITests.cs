@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 7: NPC の行動(ビヘイビアツリー、優先度の選択、デコレーター、A*)</summary>
+	/// <summary>NPC の行動(ビヘイビアツリー、優先度の選択、デコレーター、A*)</summary>
 	public class AITests
 	{
 		/// <summary>ホームのバトル準備と同じ設定で、全員 CPU(bHuman なら 1P だけ人)のローカルバトルを始める</summary>

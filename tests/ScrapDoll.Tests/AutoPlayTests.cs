@@ -2,7 +2,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 18: オートプレイ、ムービー、テキストの多言語化</summary>
+	/// <summary>オートプレイ、ムービー、テキストの多言語化</summary>
 	public class AutoPlayTests
 	{
 		static object KeyboardDialogTitle(GameRun game)

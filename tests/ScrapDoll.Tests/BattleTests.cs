@@ -148,7 +148,7 @@ namespace ScrapDoll.Tests
 		public void Dispose() { Game.Dispose(); }
 	}
 
-	/// <summary>ジョブ 6: バトル(開始演出、操作、キューブとガラクタ、時間、ポーズ、終了、サドンデス)</summary>
+	/// <summary>バトル(開始演出、操作、キューブとガラクタ、時間、ポーズ、終了、サドンデス)</summary>
 	public class BattleTests
 	{
 		[Fact]

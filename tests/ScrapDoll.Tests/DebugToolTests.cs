@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 17: デバッグ機能(コンソール、ギズモ、ログの保存)</summary>
+	/// <summary>デバッグ機能(コンソール、ギズモ、ログの保存)</summary>
 	public class DebugToolTests
 	{
 		static GameRun StartAtTitle()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 15: エフェクト、ヒットストップ、カメラ</summary>
+	/// <summary>エフェクト、ヒットストップ、カメラ</summary>
 	public class EffectTests
 	{
 		/// <summary>新しいゲームのチュートリアルバトルが始まるところまで</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 8: 敵とボス(EnemyManager、BossCharacter の脚とボスのタスク)、レフェリー、観客</summary>
+	/// <summary>敵とボス(EnemyManager、BossCharacter の脚とボスのタスク)、レフェリー、観客</summary>
 	public class EnemyTests
 	{
 		/// <summary>ホームからミッション(ノーマル 1 周目の nIndex 番目のステージ)を 1P で始める。新規でないのでストーリーは出ない</summary>

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 4: ホームのショップ、ジョブ 5: チュートリアル・ミッション・ヘルプ・言語・キー設定・紙芝居・ダイアログ</summary>
+	/// <summary>ホームのショップ、チュートリアル・ミッション・ヘルプ・言語・キー設定・紙芝居・ダイアログ</summary>
 	public class HomeMenuTests
 	{
 		/// <summary>ショップのキャラクター(スキン)の 1 つ目: SKIN_DOLL_01_05、1500 ポイント</summary>

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 2: ホームのトップメニューと画面の切り替え、ジョブ 3: バトルモードとバトル準備</summary>
+	/// <summary>ホームのトップメニューと画面の切り替え、バトルモードとバトル準備</summary>
 	public class HomeTests
 	{
 		[Fact]

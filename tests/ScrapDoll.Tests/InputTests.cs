@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 14: パッド入力と振動</summary>
+	/// <summary>パッド入力と振動</summary>
 	public class InputTests
 	{
 		/// <summary>タイトル(UI 入力)で nFrame の直前まで進める</summary>

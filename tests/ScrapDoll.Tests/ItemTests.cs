@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 6 のアイテム(パネル、パワーアップ、ブロック変化)とジョブ 4 のバトル中のアイテムショップ</summary>
+	/// <summary>バトルのアイテム(パネル、パワーアップ、ブロック変化)とバトル中のアイテムショップ</summary>
 	public class ItemTests
 	{
 		static object Tile(GameRun game) { return game.GetStatic("TileManager", "Instance"); }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 11: ミッション、アチーブメント、キャラクタースキン</summary>
+	/// <summary>ミッション、アチーブメント、キャラクタースキン</summary>
 	public class MissionTests
 	{
 		static object Save(GameRun game) { return game.Call("GameParam", "GetSaveData"); }

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 9: バトルの結果(サバイバルの終わり、リザルトシーン、リザルト画面、終わったあとの行き先)</summary>
+	/// <summary>バトルの結果(サバイバルの終わり、リザルトシーン、リザルト画面、終わったあとの行き先)</summary>
 	public class ResultTests
 	{
 		/// <summary>BattleResultManager のシーケンス("状態/ステップ")。無ければ ""</summary>

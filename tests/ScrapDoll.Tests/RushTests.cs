@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 9: ラッシュモード(ウェーブ、敵の復活、終わり、リザルト、ランキング)</summary>
+	/// <summary>ラッシュモード(ウェーブ、敵の復活、終わり、リザルト、ランキング)</summary>
 	public class RushTests
 	{
 		/// <summary>ホームのトップメニューからラッシュを選び、バトル準備で 1P が参加・準備完了・開始してラッシュを始める</summary>

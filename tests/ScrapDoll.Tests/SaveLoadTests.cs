@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 12: セーブとロード、ゲームパラメーター</summary>
+	/// <summary>セーブとロード、ゲームパラメーター</summary>
 	public class SaveLoadTests
 	{
 		const string PRESS_A_ON_TITLE = "400 Pad1.A down\n402 Pad1.A up\n";

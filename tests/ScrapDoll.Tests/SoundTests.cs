@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 13: サウンド(BGM・SE・音量)</summary>
+	/// <summary>サウンド(BGM・SE・音量)</summary>
 	public class SoundTests
 	{
 		/// <summary>SoundManager の BGM / SE の再生オブジェクト(SoundObject)</summary>

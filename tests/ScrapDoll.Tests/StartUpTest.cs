@@ -2,7 +2,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 1: 起動の流れ(セーブの無いときはチュートリアルのバトルへ)</summary>
+	/// <summary>起動の流れ(セーブの無いときはチュートリアルのバトルへ)</summary>
 	public class StartUpTest
 	{
 		[Fact]

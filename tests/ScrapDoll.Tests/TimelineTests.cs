@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 16: タイムラインイベントとタイムラインエディター</summary>
+	/// <summary>タイムラインイベントとタイムラインエディター</summary>
 	public class TimelineTests
 	{
 		const string EDITOR_SCENE = "TimelineEditorScene";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ScrapDoll.Tests
 {
-	/// <summary>ジョブ 10: チュートリアル(移動、押す、リスポーン、キューブ生成、レベルアップ、バトル)と、ジョブ 1 の終わり(新しいゲームはチュートリアルへ)</summary>
+	/// <summary>チュートリアル(移動、押す、リスポーン、キューブ生成、レベルアップ、バトル)と、起動の流れの終わり(新しいゲームはチュートリアルへ)</summary>
 	public class TutorialTests
 	{
 		/// <summary>今のシーケンスで待っているものに合わせて操作する(メッセージとダイアログは A、課題はその操作)</summary>
