@@ -171,7 +171,6 @@ public class AIManager : ManagerBase<AIManager>
 			m_aZValue[ cnt2 ++ ] = before ++;
 		}
 		
-		before = -nSquares + 1;
 		for( int j = 0 ; j < nSquares - 1 ; j ++ )
 		{
 			m_aZValue[ cnt2 ++ ] = nSquares;

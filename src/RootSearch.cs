@@ -218,8 +218,6 @@ public abstract class RootSearch : Service_Base
 			m_aZValue[ 0, nLocalIndex_Z++ ] = nPointZ++;
 		}
 
-		nPointZ = -nSquares + 1;
-
 		for( i = 0; i < nSquares - 1; i++ )
 		{
 			m_aZValue[ 0, nLocalIndex_Z++ ] = nSquares;
