@@ -61,12 +61,13 @@ public class UIBattleItemShop : UIPartsBase
     {
         // 表示アイコン取得
         SelroZa.ItemInfo cInfo = ItemManager.GetItemData(eItem);
+        bool bShown = IsShopShown(cShop);
 
         for (int i = 0; i < m_aItemShopList.Length; i++)
         {
             if (m_aItemShopList[i].m_cShop == null)
             {
-                if (IsShopShown(cShop))
+                if (bShown)
                 {
                     continue;
                 }

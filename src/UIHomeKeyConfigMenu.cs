@@ -47,7 +47,6 @@ public class UIHomeKeyConfigMenu : UIPartsBase
 						this.m_aMenuButtons[i].m_cActive.SetActive(true);
 						this.m_aMenuButtons[i].m_cDeactive.SetActive(false);
 						this.m_iSelectIndex = i;
-						this.m_eDispMode = UIHomeKeyConfigMenu.UI_MODE.KeyList;
 					}
 				}
 				else if (this.m_aMenuButtons[i].m_cActive.activeInHierarchy)
@@ -82,15 +81,15 @@ public class UIHomeKeyConfigMenu : UIPartsBase
 			KeyCode keyCode = KeyCode.A;
 			if (this._GetDownKeyCheck(ref keyCode))
 			{
-				for (int j = 0; j < this.m_aTempKeyCode.Length; j++)
-				{
-					if (keyCode == this.m_aTempKeyCode[j] && this.m_iSelectIndex < this.m_aTempKeyCode.Length)
-					{
-						this.m_aTempKeyCode[j] = KeyCode.None;
-					}
-				}
 				if (this.m_iSelectIndex < this.m_aTempKeyCode.Length)
 				{
+					for (int j = 0; j < this.m_aTempKeyCode.Length; j++)
+					{
+						if (keyCode == this.m_aTempKeyCode[j])
+						{
+							this.m_aTempKeyCode[j] = KeyCode.None;
+						}
+					}
 					this.m_aTempKeyCode[this.m_iSelectIndex] = keyCode;
 				}
 				this._ChangeButtonKeyImage(this.m_aTempKeyCode);
