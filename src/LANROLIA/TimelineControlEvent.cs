@@ -28,9 +28,9 @@ namespace LANROLIA
 		/// <summary>
 		/// Desc:インスタンスの取得
 		/// </summary>
-		public static TimelineControlUI GetInstance()
+		public static TimelineControlEvent GetInstance()
 		{
-			return GetInstance<TimelineControlUI>( ECOMMAND_TYPE.eEVENT );
+			return GetInstance<TimelineControlEvent>( ECOMMAND_TYPE.eEVENT );
 		}
 				
 		/// <summary>

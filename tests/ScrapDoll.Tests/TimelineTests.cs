@@ -244,6 +244,9 @@ namespace ScrapDoll.Tests
 
 				// エフェクトのコマンドはプレハブのファイルがなくても選べる
 				AddKey(game, COMMAND_EFFECT, 0, 0f);
+
+				// イベントの制御はイベントの種類で登録したものが取れる
+				Assert.NotNull(game.Call("LANROLIA.TimelineControlEvent", "GetInstance"));
 				Assert.Equal(0, game.ExceptionCount);
 			}
 		}
