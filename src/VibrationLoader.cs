@@ -62,6 +62,14 @@ public class VibrationLoader
 		}
 		return false;
 	}
+
+	/// <summary>
+	/// 読み込みが終わったか(失敗も含む)
+	/// </summary>
+	public bool IsLoadEnd()
+	{
+		return m_eState != ESEQ_STATE.eLOAD;
+	}
 	
 	public InputVib.EVIBRATION_ID GetID()
 	{

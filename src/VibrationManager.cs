@@ -176,7 +176,7 @@ public class VibrationManager : ManagerBase<VibrationManager>
 		for( int i = 0; i < m_lstVibrationLoadList.Count; i++ )
 		{
 			m_lstVibrationLoadList[i].Update();
-			if( !m_lstVibrationLoadList[i].IsLoaded() )
+			if( !m_lstVibrationLoadList[i].IsLoadEnd() )
 			{
 				bLoadAll = false;
 				break;
