@@ -96,7 +96,6 @@ public class TimelineEventCameraActor : TimelineEventActorBase
         m_vStartPos = transform.localPosition;
         m_vStartAngle = transform.localEulerAngles;
 
-        m_ePreCameraType = CameraManager.ECAMETA_TYPE.eMIN;
         m_fDefaultFov = CameraManager.GetCamera().fieldOfView;
     }
 
@@ -121,6 +120,7 @@ public class TimelineEventCameraActor : TimelineEventActorBase
                 default:
                     break;
             }
+            m_ePreCameraType = CameraManager.ECAMETA_TYPE.eMIN;
         }
     }
 }
