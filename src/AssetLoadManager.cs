@@ -132,6 +132,9 @@ public class AssetLoadManager : ManagerBase<AssetLoadManager> {
 				return work;
 			}
 			work.LoadAsset_AssetBundle<Type>(strAssetPath, eOwner);
+		} else {
+			// 読込中だった
+			work.AddRefCount(eOwner);
 		}
 		return work;
 	}
@@ -160,6 +163,9 @@ public class AssetLoadManager : ManagerBase<AssetLoadManager> {
 				return work;
 			}
 			work.LoadAssetMultiSprite_AssetBundle<Type>(strAssetPath, eOwner);
+		} else {
+			// 読込中だった
+			work.AddRefCount(eOwner);
 		}
 		return work;
 	}

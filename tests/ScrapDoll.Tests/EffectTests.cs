@@ -124,11 +124,11 @@ namespace ScrapDoll.Tests
 		}
 
 		/// <summary>
-		/// 同じアセットを 2 か所で読むと同じハンドルが返り、両方が解放すると 3 秒後に 2 回解放される。
-		/// 2 回目は解放済みのバンドル(null と等しい)を飛ばすので例外にならない
+		/// 同じアセットを 2 か所で読むと(2 回目は読込中)同じハンドルが返り、1 か所が解放してもまだ使え、
+		/// 両方が解放すると 3 秒後に解放される
 		/// </summary>
 		[Fact]
-		public void AnAssetLoadedTwiceAndUnloadedTwiceIsReleasedOnceWithoutError()
+		public void AnAssetLoadedTwiceStaysUntilBothUnloadItAndIsThenReleasedWithoutError()
 		{
 			using (var game = new GameRun())
 			{
@@ -141,6 +141,8 @@ namespace ScrapDoll.Tests
 				Assert.True(game.RunUntil(() => cFirst.CallOn("GetLoadState").ToString() == "eSUCCESS", 30));
 
 				game.Invoke("AssetLoadManager", "Unload", cFirst, eOwner);
+				game.Run(100);
+				Assert.Equal("eSUCCESS", cSecond.CallOn("GetLoadState").ToString());
 				game.Invoke("AssetLoadManager", "Unload", cSecond, eOwner);
 				game.Run(100);
 				Assert.Equal("eNONE", cFirst.CallOn("GetLoadState").ToString());
