@@ -78,6 +78,8 @@ public class AssetLoadObject : AssetLoadHandle {
 			for (int i = 0; i < m_aAssetDependencies.Length; ++i) {
 				string strAssetPath = m_aAssetDependencies[i];
 				if (AssetLoadManager.IsAssetLoading(ref strAssetPath)) {
+					// 登録済みなら参照だけ取って読込完了を待つ
+					m_lstDependenciesAssetHandles[i] = AssetLoadManager.Load<Object>(strAssetPath,EASSET_LOAD_OWNER.eASSET_LOAD_JOB);
 					continue;
 				}
 				m_lstDependenciesAssetHandles[i] = AssetLoadManager.Load<Object>(strAssetPath,EASSET_LOAD_OWNER.eASSET_LOAD_JOB);
