@@ -77,12 +77,12 @@ public class AssetLoadObject : AssetLoadHandle {
 			m_lstDependenciesAssetHandles = new AssetLoadHandle[m_aAssetDependencies.Length];
 			for (int i = 0; i < m_aAssetDependencies.Length; ++i) {
 				string strAssetPath = m_aAssetDependencies[i];
-				if (AssetLoadManager.IsAssetLoading(ref strAssetPath)) {
-					// 登録済みなら参照だけ取って読込完了を待つ
-					m_lstDependenciesAssetHandles[i] = AssetLoadManager.Load<Object>(strAssetPath,EASSET_LOAD_OWNER.eASSET_LOAD_JOB);
+				// 登録済みなら参照だけ取って読込完了を待つ(読込方法は変えない)
+				bool bRegistered = AssetLoadManager.IsAssetLoading(ref strAssetPath);
+				m_lstDependenciesAssetHandles[i] = AssetLoadManager.Load<Object>(strAssetPath,EASSET_LOAD_OWNER.eASSET_LOAD_JOB);
+				if (bRegistered) {
 					continue;
 				}
-				m_lstDependenciesAssetHandles[i] = AssetLoadManager.Load<Object>(strAssetPath,EASSET_LOAD_OWNER.eASSET_LOAD_JOB);
 				AssetLoadObject assetLoadObject = (m_lstDependenciesAssetHandles[i] as AssetLoadObject);
 				assetLoadObject.m_bMemoryLoadOnly = true;
 			}
